@@ -1,0 +1,23 @@
+using LansaTec.Classes;
+using LansaTec.Classes.ApiClasses;
+using LansaTec.Helpers;
+using LansaTec.Json.Classes;
+using LansaTec.SQLite;
+using Rg.Plugins.Popup.Extensions;
+using Syncfusion.SfListView.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LansaTec.ViewModels
+{
+   /// <summary>
+   /// Only an empty constructor, so creating it does no work.
+   /// </summary>
+   public class MainPageViewmodel
+    {
+        public MainPageViewmodel()
+        {
+
+        }
+    }
+}

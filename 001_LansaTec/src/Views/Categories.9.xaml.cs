@@ -1,0 +1,23 @@
+using LansaTec.Api;
+using LansaTec.Controls;
+using LansaTec.DataObjects;
+using LansaTec.Helpers;
+using Syncfusion.ListView.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LansaTec.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Categories : ContentPage
+    {
+
+        
+        public Categories()
+        {
+            // Builds the XAML tree and wires its handlers; named elements like imagecounter are
+            // null before this.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace LansaTec.Views.MainPage.Buttons
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class MyCartNew : ContentPage
+	{
+		/// <summary>
+		/// Builds the page; the suggestion tile template and its tap handler come from the XAML.
+		/// </summary>
+		public MyCartNew ()
+		{
+			InitializeComponent ();
+		}
+	}
+}

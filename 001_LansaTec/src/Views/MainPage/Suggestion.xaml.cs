@@ -1,0 +1,56 @@
+using LansaTec.Customviews;
+using LansaTec.Helpers;
+using LansaTec.Views.Staff.MainPage;
+using LansaTec.ViewModels;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using LansaTec.Services.AppCenterAnalyticCrashReport;
+
+namespace LansaTec.Views.MainPage
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Suggestion : ContentPage
+    {
+        public Suggestion()
+        {
+            NavigationPage.SetHasNavigationBar(this, false);
+            InitializeComponent();
+
+            CountItemsSqlite.BackDirection = "out";
+
+        }
+
+        async void BackToMain(object sender, EventArgs e)
+        {
+            // Only the exact value "USERNAMENOTVALID" leads to the customer home. Any other value
+            // goes to the staff home, and a null TypeofUser throws here.
+            if (CountItemsSqlite.TypeofUser.Equals("USERNAMENOTVALID"))
+            {
+                await Navigation.PushAsync(new MainPage());
+            }
+            else
+            {
+                await Navigation.PushAsync(new StaffMainPage());
+            }
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            back();
+            // back() is not awaited, so the default back handling runs as soon as the push starts.
+            return base.OnBackButtonPressed();
+        }
+        public async void back()
+        {
+            if (CountItemsSqlite.TypeofUser.Equals("USERNAMENOTVALID"))
+            {
+                await Navigation.PushAsync(new MainPage());
+            }
+            else
+            {
+                await Navigation.PushAsync(new StaffMainPage());
+            }
+        }
+
+    }
+}
