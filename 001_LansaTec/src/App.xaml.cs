@@ -1,7 +1,6 @@
 using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Crashes;
-using LansaTec.Services.Local_Database;
 using Xamarin.Forms;
 using LansaTec.Views.LoginSignupForgotPass;
 using LansaTec.Helpers;

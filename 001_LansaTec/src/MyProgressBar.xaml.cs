@@ -2,9 +2,7 @@ using Rg.Plugins.Popup.Pages;
 
 using Xamarin.Forms.Xaml;
 
-using LansaTec.Customviews;
 using LansaTec.Helpers;
-using LansaTec.Resources;
 
 namespace LansaTec
 {

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using LansaTec.Classes.Database;
 namespace LansaTec.Helpers
 {
     public static class Constants

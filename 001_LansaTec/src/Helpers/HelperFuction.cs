@@ -1,5 +1,4 @@
 using System;
-using LansaTec.Pages;
 using Xamarin.Forms;
 using LansaTec.Interface;
 using LansaTec.ViewModels;

@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using LansaTec.Classes.ApiRequests;
 using LansaTec.Classes.ApiResponses;
-using LansaTec.Classes.Database;
 using LansaTec.Classes.Static;
 using LansaTec.Customviews;
 using Xamarin.Forms;

@@ -89,5 +89,13 @@ namespace LansaTec.ViewModels
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+
+        protected void SetValue<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        {
+            if (Equals(field, value))
+                return;
+            field = value;
+            OnPropertyChanged(propertyName);
+        }
     }
 }

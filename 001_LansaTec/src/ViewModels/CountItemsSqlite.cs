@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using SQLitePCL;
 using Xamarin.Forms;
 using LansaTec.Classes;
+using LansaTec.SQLite;
 
 namespace LansaTec.ViewModels
 {

@@ -5,6 +5,8 @@ namespace LansaTec.ViewModels
 {
     public partial class FrameBackground : INotifyPropertyChanged
     {
+        Color _isActive;
+
         /// <summary>
         /// Change notification fires only when the colour differs from the stored one.
         /// </summary>

@@ -4,19 +4,11 @@ using LansaTec.Classes.Static;
 using LansaTec.Helpers;
 using LansaTec.Json.Classes;
 using LansaTec.SQLite;
-using FFImageLoading;
-using Json.Entities;
-using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
-using Rg.Plugins.Popup.Extensions;
-using Syncfusion.SfComboBox.XForms;
-using Syncfusion.SfListView.XForms;
-using Syncfusion.SfPopupLayout.XForms;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Message = LansaTec.Classes.ApiClasses.Message;
 
 namespace LansaTec.ViewModels
 {

@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using LansaTec.Abstractions;
-using LansaTec.Enums.General;
 
 namespace LansaTec.ViewModels
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using LansaTec.Classes.ApiClasses.ListofBatchOrder;
+using static LansaTec.Classes.ApiClasses.ListofBatchOrder;
 using LansaTec.Classes.ApiResponses;
 using LansaTec.Classes.Static;
 using Xamarin.Forms;

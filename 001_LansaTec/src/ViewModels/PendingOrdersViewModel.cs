@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using LansaTec.Classes.ApiClasses.ListofBatchOrder;
+using static LansaTec.Classes.ApiClasses.ListofBatchOrder;
 using LansaTec.Classes.ApiResponses;
-using LansaTec.Classes.Interface;
 using LansaTec.Classes.Static;
 using Xamarin.Forms;
 
@@ -341,6 +340,14 @@ namespace LansaTec.ViewModels
 
 
             return allbatches;
+        }
+
+        /// <summary>
+        /// Two lines add up only when they were charged at the same unit price.
+        /// </summary>
+        private bool check_calculation(List_Invoice_Details first, List_Invoice_Details second)
+        {
+            return first.price_including_vat == second.price_including_vat;
         }
 
     }

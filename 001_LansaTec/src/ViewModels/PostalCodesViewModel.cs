@@ -11,7 +11,7 @@ namespace LansaTec.ViewModels
        
 
         IList<Item> addresses;
-        IList<Item2> searchaddress;
+        IList<Item> searchaddress;
 
         public PostalCodesViewModel()
         {

@@ -1,10 +1,9 @@
 using LansaTec.Classes;
 using LansaTec.Classes.ApiClasses;
-using LansaTec.Classes.ApiClasses.ListofBatchOrder;
+using static LansaTec.Classes.ApiClasses.ListofBatchOrder;
 using LansaTec.Classes.ApiResponses;
 using LansaTec.Classes.Static;
 using LansaTec.SQLite;
-using Plugin.Connectivity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

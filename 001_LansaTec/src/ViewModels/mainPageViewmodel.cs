@@ -3,8 +3,6 @@ using LansaTec.Classes.ApiClasses;
 using LansaTec.Helpers;
 using LansaTec.Json.Classes;
 using LansaTec.SQLite;
-using Rg.Plugins.Popup.Extensions;
-using Syncfusion.SfListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

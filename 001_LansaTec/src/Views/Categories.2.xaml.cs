@@ -3,22 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Timers;
-using FFImageLoading.Forms;
 using LansaTec.Classes.ApiClasses;
 using LansaTec.Helpers;
-using LansaTec.SecurePayment;
 using LansaTec.SQLite;
 using LansaTec.ViewModels;
 using LansaTec.Views.Popup;
-using LansaTec.Views.Security;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static FFImageLoading.Forms.CachedImage;
 using Grid = Xamarin.Forms.Grid;
-using LansaTec.Services.Api;
 namespace LansaTec.Views
 {
     public partial class Categories : ContentPage

@@ -1,6 +1,5 @@
 using LansaTec.Helpers;
 using LansaTec.ViewModels;
-using Syncfusion.ListView.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,3 @@
-using DLToolkit.Forms.Controls;
-using Syncfusion.DataSource;
 using LansaTec.Classes;
 using LansaTec.Classes.ApiClasses;
 using LansaTec.Customviews;

@@ -1,11 +1,5 @@
 using LansaTec.Customviews;
-using LansaTec.Directory;
 using LansaTec.Helpers;
-using LansaTec.Models;
-using LansaTec.Services;
-using LansaTec.Views.PopUP;
-using MainMenuApp.Directory;
-using Plugin.Connectivity;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,8 +1,4 @@
-using LansaTec.Api;
-using LansaTec.Controls;
-using LansaTec.DataObjects;
 using LansaTec.Helpers;
-using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,17 +1,14 @@
 using LansaTec.Classes.ApiClasses;
 using LansaTec.Classes.ApiResponses;
-using LansaTec.Classes.Client;
 using LansaTec.Classes.Static;
 using LansaTec.Customviews;
 using LansaTec.Extensions;
 using LansaTec.Helpers;
 using LansaTec.SQLite;
-using LansaTec.Validation;
 using LansaTec.ViewModels;
 using LansaTec.Views.MainPage.Buttons;
 using LansaTec.Views.Popup;
 using Newtonsoft.Json;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using SQLite;
 using Syncfusion.XForms.Buttons;

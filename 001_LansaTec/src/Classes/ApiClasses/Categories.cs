@@ -8,19 +8,16 @@ namespace LansaTec.Classes.ApiClasses
         public List_Item_Categories[] list_item_categories { get; set; }
     }
 
-    public class List_Item_Categories
+    public partial class List_Item_Categories
     {
         public string item_category_parent_code_365 { get; set; }
 
-        public string item_category_parent_name { get; set; }
 
         public string item_category_parent_other_name { get; set; }
 
         public string item_category_parent_secondary_code { get; set; }
 
-        public string item_category_code_365 { get; set; }
 
-        public string item_category_name { get; set; }
 
         public string unit_of_measure_code { get; set; }
 
@@ -62,7 +59,6 @@ namespace LansaTec.Classes.ApiClasses
 
         public bool excluded_from_pos { get; set; }
 
-        public int item_count { get; set; }
    
         /// <summary>
         /// Counting number of items in each category

@@ -9,7 +9,7 @@ namespace LansaTec.Classes.ApiClasses
     /// PropertyChanged only for real changes. Deserialization goes through these setters, so events
     /// fire as fields fill.
     /// </summary>
-    public class Customer : INotifyPropertyChanged
+    public partial class Customer : INotifyPropertyChanged
     {
         private string _customerCode365;
         [Newtonsoft.Json.JsonProperty(PropertyName = "customer_code_365")]

@@ -4,7 +4,7 @@ namespace LansaTec.Classes.ApiClasses
     /// Customer account data; the password, secret key id and Google token are held as plain fields
     /// of this class.
     /// </summary>
-    public class Customer
+    public partial class Customer
     {
         public int StoreID { get; set; }
 
@@ -14,6 +14,7 @@ namespace LansaTec.Classes.ApiClasses
         public int fk_nonce { get; set; }
         public string deviceid { get; set; }
 
+        [Newtonsoft.Json.JsonIgnore]
         public string email { get; set; }
         public string password { get; set; }
         public int Role { get; set; }

@@ -5,7 +5,7 @@ namespace LansaTec.Classes.ApiClasses
     /// <summary>
     /// Subcategory tree node: each one can hold child subcategories as well as its own items.
     /// </summary>
-    public class Item_Sub_Category
+    class Item_Sub_Category
     {
         /// <summary>
         /// Nome da subcategoria

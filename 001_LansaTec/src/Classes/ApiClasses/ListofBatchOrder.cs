@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LansaTec.DataReaders;
-using PropertyChanged;
 using System.ComponentModel;
 
 namespace LansaTec.Classes.ApiClasses
@@ -104,6 +102,7 @@ namespace LansaTec.Classes.ApiClasses
 			public string status_name { get; set; }
 			public string status_html { get; set; }
 			public bool rejected { get; set; }
+			public Xamarin.Forms.Color color { get; set; }
 			/// <summary>
 			/// This is the read-only inverse of rejected: rejected true gives false. It has no
 			/// setter and this class sends no notification, so bindings only get it when they read

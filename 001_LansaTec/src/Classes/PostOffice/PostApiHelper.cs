@@ -35,18 +35,18 @@ namespace LansaTec.Classes.PostOffice
         /// Runs a first-page address search. Failures come back as a response object with status
         /// and message set, never as an exception.
         /// </summary>
-        public async Task<SAddressResponse> GetSaddress(string address)
+        public async Task<AddressResponse> GetSaddress(string address)
         {
             var method = string.Format(_apiGetSaddress, address);
-            return await GetFromApiNew<SAddressResponse>(method);
+            return await GetFromApiNew<AddressResponse>(method);
         }
       /// <summary>
       /// Fetches a later page of the same search. The result has the same shape as GetSaddress.
       /// </summary>
-      public async Task<SAddressResponse> GetSaddressPages(string address, string pagetoken)
+      public async Task<AddressResponse> GetSaddressPages(string address, string pagetoken)
         {
             var method = string.Format(_apiGetSaddressPages, address, pagetoken);
-            return await GetFromApiNew<SAddressResponse>(method);
+            return await GetFromApiNew<AddressResponse>(method);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace LansaTec.Classes.PostOffice
         /// through HandleException. longTask raises the timeout to 200 seconds; otherwise the
         /// HttpClient default applies.
         /// </summary>
-        private async Task<T> GetFromApiNew<T>(string methodWithParameters, bool longTask = false) where T : SAddressResponse, new()
+        private async Task<T> GetFromApiNew<T>(string methodWithParameters, bool longTask = false) where T : AddressResponse, new()
         {
 	  var client = new HttpClient();
             if (longTask)
@@ -93,7 +93,7 @@ namespace LansaTec.Classes.PostOffice
         /// read as an AddressResponse and only status, status_code and message are copied into a
         /// fresh T, so data stays null. A non-JSON error body throws here.
         /// </summary>
-        private async Task<T> HandleResponce<T>(HttpResponseMessage response) where T : SAddressResponse, new()
+        private async Task<T> HandleResponce<T>(HttpResponseMessage response) where T : AddressResponse, new()
         {
             AddressResponse Aresp = new AddressResponse();
             T Resp = new T();

@@ -12,12 +12,12 @@ namespace LansaTec.Classes.PostOffice
         /// data with status_code 200. On any other code it returns null data and status_code 0, and
         /// sets a message only for 400.
         /// </summary>
-        public static async Task<SAddressResponse> SearchAddress(string PostalCode)
+        public static async Task<AddressResponse> SearchAddress(string PostalCode)
         {
             string messageres = string.Empty;
-            Data2 datas = null;
+            Data datas = null;
             int statusres = 0;
-            SAddressResponse resultsuccess = new SAddressResponse();
+            AddressResponse resultsuccess = new AddressResponse();
             // The lambda writes to the captured locals. This is correct only because Task.Run
             // unwraps the async lambda and the await finishes before the locals are read.
             await Task.Run(async () =>
@@ -40,7 +40,7 @@ namespace LansaTec.Classes.PostOffice
                 datas = response.data;
             });
 
-            var result = new SAddressResponse
+            var result = new AddressResponse
             {
                 data = datas,
                 status_code = statusres,

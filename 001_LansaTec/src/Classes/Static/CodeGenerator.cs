@@ -30,7 +30,7 @@ namespace LansaTec.Classes.Static
             return !Settings.ValidationCodeWasSentSuccessfully;
         }
 
-        public static void AddApiResponse(SuccessResponse response)
+        internal static void AddApiResponse(SuccessResponse response)
         {
             Settings.ValidationCodeWasSentSuccessfully = response.IsSuccess;
         }

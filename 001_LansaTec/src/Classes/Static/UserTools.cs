@@ -1,8 +1,7 @@
 using LansaTec.Classes.ApiClasses;
 using LansaTec.Classes.ApiResponses;
-using LansaTec.Essentials;
-using LansaTec.Json.Classes.Orderbatch;
 using LansaTec.Json.Creators;
+using static LansaTec.Json.Classes.Orderbatch;
 using LansaTec.Resources;
 using System;
 using System.Collections.Generic;
@@ -926,7 +925,7 @@ namespace LansaTec.Classes.Static
 		/// Submits a new order batch. On failure, the code is kept and the message combines the
 		/// code and the service text.
 		/// </summary>
-		internal static async Task<ApiResponse> CreateNewOrder(Invoice_Header header, List_Invoice_Details[] details, List_Invoice_Payments[] payment, Table_info tableinfo)
+		internal static async Task<ApiResponse> CreateNewOrder(Json.Classes.Orderbatch.Invoice_Header header, Json.Classes.Orderbatch.List_Invoice_Details[] details, Json.Classes.Orderbatch.List_Invoice_Payments[] payment, Table_info tableinfo)
         {
 			var resToReturn = new ApiResponse();
 

@@ -1,4 +1,3 @@
-using FFImageLoading.Forms;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
@@ -8,7 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using LansaTec.Classes;
 using LansaTec.Classes.ApiClasses;
-using LansaTec.Classes.ApiClasses.Attributes;
+using static LansaTec.Classes.ApiClasses.Attributes;
 using LansaTec.Classes.Extensions;
 using LansaTec.Classes.Static;
 using LansaTec.Extensions;
@@ -18,18 +17,15 @@ using LansaTec.SQLite;
 using LansaTec.ViewModels;
 using LansaTec.Views.MainPage;
 using LansaTec.Views.Popup;
-using LansaTec.Views.Popup.BTP;
 using LansaTec.Views.Staff.MainPage;
 using SQLite;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.XForms.Buttons;
-using LansaTec.Classes.Static.TokenEndPoint;
 using Image = Xamarin.Forms.Image;
 using Color = Xamarin.Forms.Color;
 using LansaTec.Classes.ApiResponses;
-using Syncfusion.XForms.TextInputLayout;
 
 namespace LansaTec.Views.LoginSignupForgotPass
 {

@@ -10,8 +10,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing;
 using ZXing.Net.Mobile.Forms;
-using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using LansaTec.Classes.Static;
 
 namespace LansaTec.Views.MainPage

@@ -1,11 +1,9 @@
-using LansaTec.Customviews;
 using LansaTec.Helpers;
 using LansaTec.Views.Staff.MainPage;
 using LansaTec.ViewModels;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LansaTec.Services.AppCenterAnalyticCrashReport;
 
 namespace LansaTec.Views.MainPage
 {

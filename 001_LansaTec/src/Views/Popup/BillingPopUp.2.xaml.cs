@@ -1,12 +1,8 @@
-using LansaTec.DataObjects.Calls;
 using LansaTec.Helpers;
-using LansaTec.Services;
 using LansaTec.Customviews;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Rg.Plugins.Popup.Services;
-using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using System.Windows.Input;

@@ -1,16 +1,13 @@
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using LansaTec.Classes.ApiClasses;
 using LansaTec.Classes.Static;
-using LansaTec.Customviews;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using LansaTec.ViewModels;
 using LansaTec.Extensions;
-using LansaTec.Json.Classes.CloseBatch;
 
 namespace LansaTec.Views.Popup
 {

@@ -5,22 +5,17 @@ using System.ComponentModel;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using LansaTec.Data;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
-using LansaTec.Classes.ViewModels;
 using LansaTec.ViewModels;
 using LansaTec.Classes.ApiClasses;
-using Syncfusion.SfListView.XForms;
 using System.Runtime.InteropServices.ComTypes;
-using Syncfusion.Licensing;
 using Xamarin.Essentials;
 using LansaTec.Services;
 using LansaTec.Helpers;
 using LansaTec.Interface;
 using static Xamarin.Essentials.Permissions;
-using LansaTec.Classes.ApiClasses.ListofResultANDClasses;
 using System.Diagnostics;
 
 namespace LansaTec.Views.Popup

@@ -4,19 +4,12 @@ using Rg.Plugins.Popup.Extensions;
 using LansaTec.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static LansaTec.Classes.ApiClasses;
+using LansaTec.Classes.ApiClasses;
 using Rg.Plugins.Popup.Pages;
 
-using Syncfusion.DataSource;
 using LansaTec.Classes;
-using LansaTec.Classes.SqlLite;
-using LansaTec.Customviews;
 using System.Runtime.CompilerServices;
-using static LansaTec.ViewModels.ProductsListPageViewModel;
-using static LansaTec.ViewModels.ViewOrdersPageViewModel;
-using static LansaTec.ViewModels.OrdersListPageViewModel;
 using System.ComponentModel.Design;
-using Syncfusion.XForms.PopupLayout;
 
 namespace LansaTec.Views.Popup
 {

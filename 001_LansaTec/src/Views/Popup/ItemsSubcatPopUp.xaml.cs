@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using LansaTec.Classes.ApiClasses;
-using LansaTec.Customviews;
 using LansaTec.Helpers;
 using LansaTec.SQLite;
 using LansaTec.ViewModels;
-using DLToolkit.Forms.Controls;
-using FFImageLoading.Forms;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using SQLite;

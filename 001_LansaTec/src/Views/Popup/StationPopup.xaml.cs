@@ -1,4 +1,3 @@
-using LansaTec.Classes.ApiClasses.SettingsPos;
 using LansaTec.Classes.ApiResponses;
 using LansaTec.Classes.Static;
 using LansaTec.Extensions;
@@ -7,7 +6,6 @@ using LansaTec.ViewModels;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Syncfusion.XForms.Buttons;
-using Syncfusion.XForms.PopupLayout;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

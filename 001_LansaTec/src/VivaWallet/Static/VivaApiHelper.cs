@@ -7,7 +7,6 @@ using LansaTec.VivaWallet.Classes;
 using LansaTec.VivaWallet.Json.Creators;
 using Newtonsoft.Json;
 using LansaTec.Resources;
-using Plugin.Settings;
 
 
 namespace LansaTec.VivaWallet.Static

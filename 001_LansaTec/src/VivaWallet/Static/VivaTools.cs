@@ -6,7 +6,6 @@ using LansaTec.VivaWallet.Classes;
 using LansaTec.VivaWallet.Json.Creators;
 using Newtonsoft.Json;
 using LansaTec.Resources;
-using Plugin.Settings;
 using System.Collections.Generic;
 using System.Linq;
 

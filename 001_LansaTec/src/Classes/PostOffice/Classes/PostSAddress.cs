@@ -6,7 +6,7 @@ namespace LansaTec.Classes.PostOffice.Classes
     /// </summary>
     class AddressResponse : ApiPostResponse
     {
-        public Data2 data2 { get; set; }
+        public Data data2 { get; set; }
         public  Data data{ get; set; }
     }
     /// <summary>

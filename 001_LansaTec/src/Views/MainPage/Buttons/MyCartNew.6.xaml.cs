@@ -1,17 +1,8 @@
 using LansaTec.Extensions.Constants;
-using LansaTec.Extensions.Services;
 using LansaTec.Helpers;
-using LansaTec.Models;
 using LansaTec.SQLite;
-using LansaTec.Translation;
-using LansaTec.Views.MainPage.Items;
 using Newtonsoft.Json;
-using Plugin.Settings;
-using Plugin.Settings.Abstractions;
-using ReusableControlsProject.Popup;
 using SQLite;
-using Syncfusion.ListView.XForms;
-using Syncfusion.XForms.PopupLayout;
 using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;
@@ -19,8 +10,6 @@ using Xamarin.Forms;
 using System.Linq;
 using Xamarin.Forms.Internals;
 using LansaTec.Customviews;
-using LansaTec.Assets;
-using Rg.Plugins.Popup.Extensions;
 
 namespace LansaTec.Views.MainPage.Buttons
 {

@@ -1,22 +1,9 @@
 using LansaTec.Customviews;
 using LansaTec.Helpers;
-using LansaTec.Helpers.Database;
-using LansaTec.Helpers.OrderingSystem;
-using LansaTec.Services.Models;
-using LansaTec.Services.Models.Order;
 using LansaTec.ViewModels;
-using LansaTec.Views.Popups;
-using LansaTec.Views.SecondLoginComponents;
-using FFImageLoading.Forms.Args;
-using Microsoft.AppCenter.Analytics;
 using Newtonsoft.Json;
-using Plugin.Connectivity;
-using Rg.Plugins.Popup.Extensions;
-using Rg.Plugins.Popup.Services;
-using Syncfusion.SfPopupLayout.XForms;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
-using static LansaTec.Customviews.MyFrame;
 
 #pragma warning disable CS1591
 #pragma warning disable CS0108

@@ -1,11 +1,6 @@
 using LansaTec.Customviews;
 using LansaTec.Helpers;
 using LansaTec.ViewModels;
-using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
-using Rg.Plugins.Popup.Extensions;
-using Syncfusion.ListView.XForms;
-using Syncfusion.XForms.PopupLayout;
 using System.Timers;
 using Xamarin.Essentials;
 using Xamarin.Forms;

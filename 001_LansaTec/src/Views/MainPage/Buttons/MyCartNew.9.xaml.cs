@@ -1,12 +1,8 @@
 using LansaTec.Customviews;
-using LansaTec.View;
 using LansaTec.ViewModels;
-using Syncfusion.ListView.XForms;
-using Syncfusion.XForms.PopupLayout;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NavigationPage = LansaTec.View.NavigationPage;
 
 namespace LansaTec.Views.MainPage.Buttons
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using LansaTec.Customviews;
 using LansaTec.Helpers;
-using LansaTec.Models;
 using LansaTec.ViewModels;
 using Newtonsoft.Json;
 using Syncfusion.XForms.PopupLayout;

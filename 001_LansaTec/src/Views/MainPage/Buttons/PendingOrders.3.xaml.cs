@@ -9,9 +9,6 @@ using LansaTec.ViewModels;
 using Newtonsoft.Json;
 using LansaTec.Helpers;
 using LansaTec.Models;
-using Rg.Plugins.Popup.Services;
-using XLabs.Forms.Controls;
-using LansaTec.Services;
 
 namespace LansaTec.Views.MainPage.Buttons
 {

@@ -1,16 +1,8 @@
 using LansaTec.Class;
-using LansaTec.Controller;
 using LansaTec.Customviews;
 using LansaTec.Helpers;
-using LansaTec.Interface;
 using LansaTec.Model;
 using LansaTec.ViewModels;
-using LansaTec.Views.Buttons;
-using LansaTec.Views.MainPage.Buttons.Settings;
-using FFImageLoading.Forms;
-using Plugin.Connectivity;
-using Rg.Plugins.Popup.Services;
-using Syncfusion.XForms.PopupLayout;
 using System;
 using System.ComponentModel;
 using Xamarin.Forms;

@@ -1,17 +1,7 @@
 using System.ComponentModel;
 using LansaTec.Helpers;
-using LansaTec.Services;
-using LansaTec.Services.BackgroundService;
 using LansaTec.ViewModels;
 using LansaTec.Customviews;
-using LansaTec.Views.MainPage.MenuOption.SubPage;
-using LansaTec.Views.MainPage.MenuOption.SubPage.ChangeCheck;
-using LansaTec.Views.MainPage.MenuOption.SubPage.CheckInfo;
-using LansaTec.Views.MainPage.MenuOption.SubPage.Orders;
-using LansaTec.Views.MainPage.Tables;
-using LansaTec.Views.MainPage.Tables.SubTables;
-using FFImageLoading.Forms;
-using Syncfusion.SfPopupLayout.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace LansaTec.Views.MainPage.Buttons

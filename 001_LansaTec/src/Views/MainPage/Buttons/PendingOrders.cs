@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using LansaTec.Customviews;
-using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
-using FlowListView = DLToolkit.Forms.Controls.FlowListView;
 
 namespace LansaTec.Views.MainPage.Buttons
 {

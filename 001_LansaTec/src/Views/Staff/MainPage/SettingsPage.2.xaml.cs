@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
-using Syncfusion.XForms.ComboBox;
 using LansaTec.Extensions;
 using LansaTec.Helpers;
-using Plugin.Connectivity;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Syncfusion.XForms.ComboBox;
 using LansaTec.Extensions;
 using Constants = LansaTec.Helpers.Constants;
 using Settings = LansaTec.Helpers.Settings;

@@ -1,5 +1,5 @@
 using LansaTec.Classes.ApiClasses;
-using LansaTec.Classes.ApiClasses.GETstockcheckingClass;
+using static LansaTec.Classes.ApiClasses.GETstockcheckingClass;
 using LansaTec.Classes.ApiResponses;
 using LansaTec.Classes.Static;
 using LansaTec.Extensions;
@@ -13,7 +13,6 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Rg.Plugins.Popup.Extensions;
 using SQLite;
-using Syncfusion.XForms.PopupLayout;
 using System;
 using System.Collections.Generic;
 using System.Linq;

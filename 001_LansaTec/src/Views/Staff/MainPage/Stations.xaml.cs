@@ -1,9 +1,8 @@
-using LansaTec.Customviews;
 using LansaTec.Extensions;
 using LansaTec.Classes.ApiClasses;
-using LansaTec.Classes.ApiClasses.Attributes;
-using LansaTec.Classes.ApiClasses.SettingsPos;
-using LansaTec.Classes.ApiClasses.Tables;
+using static LansaTec.Classes.ApiClasses.Attributes;
+using static LansaTec.Classes.ApiClasses.SettingsPos;
+using static LansaTec.Classes.ApiClasses.Tables;
 using LansaTec.Classes.ApiResponses;
 using LansaTec.Classes.Static;
 using LansaTec.Helpers;
