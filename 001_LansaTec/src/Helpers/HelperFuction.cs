@@ -228,5 +228,22 @@ namespace LansaTec.Helpers
                 Source = ImageSource.FromStream(() => DependencyService.Get<IRaiseImage>().RaiseImage(imageStream1))
             };
         }
+
+        /// <summary>
+        /// The pending orders last loaded for the table (the billing popup pays the first one).
+        /// </summary>
+        internal static System.Collections.ObjectModel.ObservableCollection<Classes.ApiClasses.ListofBatchOrder.Invoice_Header> getLastListofOrders365batch()
+        {
+            return PendingOrdersViewModel.LastordersStatic;
+        }
+
+        /// <summary>
+        /// Writes one line of the payment trail (the terminal's answer, the page and the time) to
+        /// the debug log.
+        /// </summary>
+        public static void AddTransContact(string text)
+        {
+            System.Diagnostics.Debug.WriteLine("Transaction: " + text);
+        }
     }
 }

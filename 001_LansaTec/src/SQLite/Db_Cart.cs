@@ -71,6 +71,7 @@ namespace LansaTec.SQLite
         public bool ResultToShowIngredient { get; set; }
         public bool HideIngredients { get; set; }
         public bool DontHideIngredients { get; set; }
+        public Xamarin.Forms.Color BorderColor { get; set; }
         /// <summary>
         /// Computed from ItemCode on every read and has no setter.
         /// </summary>

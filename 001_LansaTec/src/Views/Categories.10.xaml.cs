@@ -6,6 +6,7 @@ using Xamarin.Forms.Internals;
 namespace LansaTec.Views {
 	public partial class Categories : ContentPage {
 		private sealed partial class ay {
+			internal Categories root;
 			/// <summary>
 			/// Builds one category tile per call, so every cell gets its own views, name scope and
 			/// tap handler rather than sharing them between rows.

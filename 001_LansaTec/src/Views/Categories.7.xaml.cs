@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LansaTec.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Categories : ContentPage
     {
         #region VIEWS
@@ -29,7 +28,7 @@ namespace LansaTec.Views
             // The tap is attached to the card, not the inner grid, so a tap anywhere on the tile
             // reaches the page handler.
             var tapGesture = new TapGestureRecognizer();
-            tapGesture.Tapped += TapGestureRecognizer_OnTapped;
+            tapGesture.Tapped += OnCategoryButtonClick;
             box.GestureRecognizers.Add(tapGesture);
 
             // Main View

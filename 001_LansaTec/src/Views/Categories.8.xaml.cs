@@ -9,6 +9,7 @@ namespace LansaTec.Views
     {
         private sealed partial class CategoryItemTemplate
         {
+            internal Categories root;
             /// <summary>
             /// Builds one category tile for the item template; each call returns a new Grid, so
             /// every tile gets its own tap recognizer and size handler.

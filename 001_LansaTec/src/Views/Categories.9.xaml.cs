@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LansaTec.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Categories : ContentPage
     {
 

@@ -52,6 +52,11 @@ namespace LansaTec.Views
             InitializeComponent();
             // The two-column list takes its column count from the ItemByLine setting.
             ListTwoinColumn.FlowColumnCount = Settings.ItemByLine;
+            // The category strip, the subcategory grid and the one-per-row list show the tiles
+            // built in code (Categories.7, .8 and .10), whose taps reach this page.
+            ListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+            ListSubcategories.FlowColumnTemplate = new DataTemplate(new CategoryItemTemplate { root = this }.LoadDataTemplate);
+            ListOneinColumn.ItemTemplate = new DataTemplate(new ay { root = this }.LoadDataTemplate);
         }
         protected override async void OnAppearing()
         {
@@ -61,6 +66,17 @@ namespace LansaTec.Views
                 addCategories();
             
 
+        }
+
+        /// <summary>
+        /// Reads the categories again on every appearance: onAppearing (Categories.4) resets the tap
+        /// lock and the cart badge, rebuilds the category strip through addCategories and shows the
+        /// chosen category's subcategories or items. The addCategories call that follows it in
+        /// OnAppearing then finds the strip already built.
+        /// </summary>
+        private void GetListcategories()
+        {
+            onAppearing(this, EventArgs.Empty);
         }
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
@@ -730,7 +746,7 @@ count=0;
                     {
                         if (Settings.ShowStock)
                         {
-                            item.DisplaySttock = LanguagesResource.Out_Of_Stock;
+                            item.DisplaySttock = AppStrings.Out_Of_Stock;
                             item.OutOfStockbox = true;
                         }
                         else
@@ -767,7 +783,7 @@ count=0;
         /// CategoryBtn is passed along so the ingredients page receives the current category with
         /// the item.
         /// </summary>
-        private async void Nav(string title, ImageSource source, string desc, string price, string code, string category, string vat, string vatper, string note2, string note3, string note1, bool fromcat, string CategoryIfAttributes, Ingredient[] ingredient)
+        private async System.Threading.Tasks.Task Nav(string title, ImageSource source, string desc, string price, string code, string category, string vat, string vatper, string note2, string note3, string note1, bool fromcat, string CategoryIfAttributes, Ingredient[] ingredient)
         {
             await Navigation.PushAsync(new Ingrediants(title, source, desc, price, code, category, vat, vatper, note2, note3, note1, fromcat, CategoryBtn,CategoryIfAttributes, ingredient));
         }

@@ -263,6 +263,112 @@ namespace LansaTec.Views
 
         MyLabel Amount = new MyLabel { HorizontalOptions = LayoutOptions.End, TextColor = Color.Black, FontSize = 20 };
 
+        /// <summary>
+        /// Builds the option area under the photo. The group codes in the item's notes name modifier
+        /// groups by their description, compared with spaces removed and case ignored. A group that
+        /// allows one choice gets a combo box and one that allows several gets a check box per
+        /// modifier; the Note1 groups are the ones AddCart requires. A choice that costs something
+        /// shows its charge after '€', which ChangeValueCombox reads back. Then come the quantity
+        /// -/+ and the comment editor. Amount starts at the displayed price, so an item added
+        /// untouched costs its base price.
+        /// </summary>
+        void myfunction()
+        {
+            listmod = new List<List_Modifiers_Groups>();
+            if (ModifiersClass.modifiersGroupsList != null)
+            {
+                foreach (var groupCode in ListNote1.Concat(ListNote2).Concat(ListNote3))
+                {
+                    var group = ModifiersClass.modifiersGroupsList.FirstOrDefault(g => g.modifier_group_header != null && g.list_modifiers != null
+                        && g.modifier_group_header.modifier_group_description.Replace(" ", "").ToUpper().Equals(groupCode.Replace(" ", "").ToUpper()));
+                    if (group != null && !listmod.Contains(group))
+                        listmod.Add(group);
+                }
+            }
+            // Checkedchanged looks the ticked names up here.
+            Allgroups = listmod;
+
+            var options = new StackLayout { Padding = new Thickness(10, 10, 10, 0), Spacing = 5 };
+            foreach (var group in listmod)
+            {
+                string groupName = group.modifier_group_header.modifier_group_description;
+                options.Children.Add(new MyLabel { Text = groupName, Bold = true, TextColor = Constants.Black, FontSize = 15 });
+                var modifiers = group.list_modifiers.OrderBy(c => c.position_inside_group).ToList();
+
+                if (group.modifier_group_header.allow_multiple_selection)
+                {
+                    foreach (var modifier in modifiers)
+                    {
+                        // Checkedchanged finds the modifier by the exact text of the box.
+                        var check = new SfCheckBox { Text = modifier.modifier_name, TextColor = Color.Black, StyleId = modifier.modifier_code_365 };
+                        check.StateChanged += Checkedchanged;
+                        check.StateChanged += CheckBox_StateChanged;
+                        if (modifier.charge_amount != 0)
+                        {
+                            options.Children.Add(new StackLayout
+                            {
+                                Orientation = StackOrientation.Horizontal,
+                                Children = { check, new MyLabel { Text = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(modifier.charge_amount)), TextColor = Color.Black, FontSize = 12, VerticalOptions = LayoutOptions.Center } }
+                            });
+                        }
+                        else
+                            options.Children.Add(check);
+                    }
+                }
+                else
+                {
+                    // "Oat milk € 0.40": the name, then the charge as the last word.
+                    var choices = modifiers.Select(c => c.charge_amount != 0 ? c.modifier_name + " € " + string.Format("{0:0.00}", Convert.ToDecimal(c.charge_amount)) : c.modifier_name).ToList();
+                    ComboxGroupnames.Add(new ComboboxClass.ComboboxGroup
+                    {
+                        CodeGroup = groupName,
+                        WasSelected = false,
+                        modifiersName = modifiers.Select(c => c.modifier_name.Replace(" ", "")).ToList()
+                    });
+                    ComboxCode.Add(groupName);
+                    countCombobox++;
+
+                    var box = new SfComboBox { DataSource = choices, TextColor = Color.Black, StyleId = groupName.Replace(" ", "") };
+                    // ChangeValueCombox takes back SaveCost and removes the name in previous before
+                    // it records the new choice. Each box keeps its own pair, so a choice in one
+                    // group leaves the charge and the name chosen in another group alone.
+                    decimal boxCost = 0;
+                    string boxChoice = null;
+                    box.ValueChanged += (s, e) => { SaveCost = boxCost; previous = boxChoice; };
+                    box.ValueChanged += ChangeValueCombox;
+                    box.ValueChanged += (s, e) => { boxCost = SaveCost; boxChoice = previous; };
+                    options.Children.Add(box);
+                }
+            }
+            GridMain.Children.Add(options, 0, 0);
+
+            // ChangeQuantity tells the two images apart by their source, "File: plus".
+            var quantityRow = new StackLayout { Orientation = StackOrientation.Horizontal, Padding = new Thickness(10, 10, 10, 0) };
+            quantityRow.Children.Add(new MyLabel { Text = "Quantity", TextColor = Constants.Black, FontSize = 15, VerticalOptions = LayoutOptions.Center });
+            var minusImage = new Image { Source = "minus", StyleId = "minus", Aspect = Aspect.AspectFit, VerticalOptions = LayoutOptions.Center, Margin = new Thickness(10, 0, 0, 0) };
+            var minusTap = new TapGestureRecognizer();
+            minusTap.Tapped += ChangeQuantity;
+            minusImage.GestureRecognizers.Add(minusTap);
+            quantityRow.Children.Add(minusImage);
+            quantityRow.Children.Add(quanLabel);
+            var plusImage = new Image { Source = "plus", StyleId = "plus", Aspect = Aspect.AspectFit, VerticalOptions = LayoutOptions.Center };
+            var plusTap = new TapGestureRecognizer();
+            plusTap.Tapped += ChangeQuantity;
+            plusImage.GestureRecognizers.Add(plusTap);
+            quantityRow.Children.Add(plusImage);
+            Amount.HorizontalOptions = LayoutOptions.EndAndExpand;
+            Amount.VerticalOptions = LayoutOptions.Center;
+            Amount.Text = stringPrice.Text;
+            quantityRow.Children.Add(Amount);
+            GridMain.Children.Add(quantityRow, 0, 1);
+
+            comments.StyleId = "comments";
+            comments.HeightRequest = 100;
+            comments.Margin = new Thickness(10, 10, 10, 10);
+            comments.Focused += focuscomment;
+            GridMain.Children.Add(comments, 0, 2);
+        }
+
         private void CheckBox_StateChanged(object sender, StateChangedEventArgs e)
         {
         }

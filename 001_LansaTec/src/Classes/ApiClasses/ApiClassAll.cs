@@ -60,6 +60,16 @@ namespace LansaTec.Classes.ApiClasses
         /// </summary>
         [JsonIgnore]
         public bool DontShownToUser { get; set; }
+        /// <summary>
+        /// Data a client-side call hands back with the status (UserTools.Getsubitems: the item's
+        /// ingredients). Not part of the service reply, so it is never read or written as JSON.
+        /// </summary>
+        [JsonIgnore]
+        internal SubItemsDataSet ResponseDataSet { get; set; }
+        internal class SubItemsDataSet
+        {
+            public List<Ingredient> Sub_Items_Group { get; set; }
+        }
     }
 
     class PagingFiltersStockChecking

@@ -114,6 +114,27 @@ namespace LansaTec.Classes.Static
         }
 
         /// <summary>
+        /// Loads one item through list_items and hands back its ingredients (list_item_subitems) as
+        /// ResponseDataSet.Sub_Items_Group, null when it has none. A failed load keeps the error
+        /// title and text as code and message.
+        /// </summary>
+        internal static async Task<ApiResponse> Getsubitems(string itemCode)
+        {
+            var offers = await GetAllOffers("", "", "", "", "", "", "", itemCode);
+            if (!string.IsNullOrEmpty(offers.ErrorContext))
+            {
+                return new ApiResponse() { ResponseCode = offers.ErrorTitle, ResponseMsg = offers.ErrorContext };
+            }
+
+            var item = offers.items.FirstOrDefault(x => x.Code == itemCode);
+            return new ApiResponse()
+            {
+                ResponseCode = "1",
+                ResponseDataSet = new ApiResponse.SubItemsDataSet() { Sub_Items_Group = item?.Ingredients?.ToList() }
+            };
+        }
+
+        /// <summary>
         /// Any failure gives a null Customer and a generic message.
         /// </summary>
         public static async Task<CustomerResponse> GetCustomerByCode(string customerCode)

@@ -781,7 +781,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         Loginbutton.IsEnabled = true;
                         this.ShowProgressBar(false);
                     }
-                    else if (response == LogInManagerResponse.NoInternet)
+                    else if (response == LogInManagerResponse.NoInternetConnection)
                     {
                         DisplayAlert(AppStrings.CheckInternet, AppStrings.ConnectWithInternet, AppStrings.OK);
                     }
@@ -1062,7 +1062,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         demobtn.IsEnabled = true;
                         this.ShowProgressBar(false);
                     }
-                    else if (response == LogInManagerResponse.NoInternet)
+                    else if (response == LogInManagerResponse.NoInternetConnection)
                     {
                         DisplayAlert(AppStrings.CheckInternet, AppStrings.ConnectWithInternet, AppStrings.OK);
                     }

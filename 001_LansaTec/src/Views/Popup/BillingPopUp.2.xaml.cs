@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LansaTec.Views.Popup
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BillingPopUp : Rg.Plugins.Popup.Pages.PopupPage, INotifyPropertyChanged
     {
         /// <summary>
@@ -217,7 +216,7 @@ namespace LansaTec.Views.Popup
                 HorizontalOptions = LayoutOptions.Center,
                 VerticalOptions = LayoutOptions.Center
             };
-            tryagainCash.Clicked += tryagainCash_Clicked;
+            tryagainCash.Clicked += TryAgainCash_Clicked;
             var responseCashStack = new StackLayout();
             responseCashStack.Children.Add(ResponseLabelCash);
             responseCashStack.Children.Add(tryagainCash);
@@ -450,7 +449,7 @@ namespace LansaTec.Views.Popup
                 TextColor = Constants.white,
                 BackgroundColor = Constants.Blue
             };
-            tryagain.Clicked += tryagain_Clicked;
+            tryagain.Clicked += Confirm_Clicked;
             var responseStack = new StackLayout();
             responseStack.Children.Add(ResponseLabel);
             responseStack.Children.Add(tryagain);

@@ -15,7 +15,6 @@ using Xamarin.Essentials;
 using LansaTec.Services;
 using LansaTec.Helpers;
 using LansaTec.Interface;
-using static Xamarin.Essentials.Permissions;
 using System.Diagnostics;
 
 namespace LansaTec.Views.Popup
@@ -42,6 +41,11 @@ namespace LansaTec.Views.Popup
                 
             }
         }
+
+        /// <summary>
+        /// The app's main page; it shows the alerts when no popup is open.
+        /// </summary>
+        Page MasterDetailpage => Application.Current.MainPage;
 
         /// <summary>
         /// Takes the displayed total (for example "€ 20.00") and the batch invoice number. The card
@@ -272,6 +276,7 @@ namespace LansaTec.Views.Popup
                         GridMethod.IsVisible = false;
                         payment.IsEnabled = false;
                         Cancel.IsVisible = true;
+                        PaymentSucceedProccess(status);
                     }
                     else
                     {
@@ -430,6 +435,7 @@ namespace LansaTec.Views.Popup
                     // Cancel is hidden after a cash success, so the result grid stays until the
                     // popup is closed another way.
                     Cancel.IsVisible = false;
+                    Confirm(sender, e);
                 }
 
             }

@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Widget;
-using Plugin.FacebookClient;
 using GarlaLio.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

@@ -470,7 +470,7 @@ namespace LansaTec.Views.MainPage.Buttons
         /// passed. Returns null when the call reports an error, after showing an alert and undoing
         /// the tap's UI changes.
         /// </summary>
-        public async Task<List<Item>> CheckApi(string code)
+        async Task<List<Item>> CheckApi(string code)
         {
             var result = await UserTools.GetAllOffers("", "", "", "", "", "", "", code);
 

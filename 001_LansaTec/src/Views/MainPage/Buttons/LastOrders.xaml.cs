@@ -19,6 +19,7 @@ using SQLite;
 using TapGestureRecognizer = Xamarin.Forms.TapGestureRecognizer;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Label = LansaTec.Customviews.MyLabel;
 
 namespace LansaTec.Views.MainPage.Buttons

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LansaTec.Views.MainPage.Buttons
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MyCartNew : ContentPage
 	{
 		/// <summary>
@@ -12,6 +11,7 @@ namespace LansaTec.Views.MainPage.Buttons
 		public MyCartNew ()
 		{
 			InitializeComponent ();
+			BuildPage ();
 		}
 	}
 }

@@ -15,7 +15,7 @@ using Xamarin.Forms.Xaml;
 using static System.Int32;
 
 namespace LansaTec.Views.MainPage.Buttons
-{	[XamlCompilation(XamlCompilationOptions.Compile)]
+{
 	public partial class MyCartNew : ContentPage
     {
         private async void CreateOrder(string orderCode)

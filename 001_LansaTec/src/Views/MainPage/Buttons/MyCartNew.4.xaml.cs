@@ -464,11 +464,11 @@ namespace LansaTec.Views.MainPage.Buttons
 
         private async void recipebutton(object sender, EventArgs e)
         {
-            // The handler is attached to a Frame, and the item code is carried in its ClassId.
-            var senderButton = (Frame)sender;
+            // The handler is attached to a cart line's recipe icon and caption; its item has the code.
+            var senderButton = (View)sender;
             
 
-            var itemCode = (string)senderButton.ClassId;
+            var itemCode = ((Db_Items)senderButton.BindingContext).ItemCode;
             ApiResponse response = await UserTools.Getsubitems(itemCode);
             if (response.ResponseCode.Equals("1"))
             {
@@ -477,7 +477,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 // is hidden.
                 if (recipelist != null)
                 {
-                    await PopupNavigation.PushAsync(new RecipeView(recipelist, itemCode));
+                    await PopupNavigation.PushAsync(new Views.Popup.RecipesPopup(recipelist));
                 }
                 else
                 {

@@ -15,12 +15,11 @@ namespace LansaTec.Views.MainPage.Buttons
         /// Builds the cart page in code; both cart panels start hidden until code elsewhere shows
         /// one.
         /// </summary>
-        private void InitializeComponent()
+        private void BuildPage()
         {
             test2 = new CArtViewModel();
             DealsPageViewModel categoriesViewModel = new DealsPageViewModel();
 
-            Resources = new ResourceDictionary();
             Resources.Add("Categories", categoriesViewModel);
             BackgroundColor = Color.White;
             BindingContext = test2;
@@ -419,7 +418,7 @@ namespace LansaTec.Views.MainPage.Buttons
             };
             Grid.SetRow(ListView, 1);
             ListView.SetBinding(SfListView.ItemsSourceProperty, new Binding("SuggestItems"));
-            ListView.SetValue(Layout.PaddingProperty, new Thickness(0));
+            ListView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             suggestionsGrid.Children.Add(ListView);
 
             contentGrid.Children.Add(suggestionsGrid);

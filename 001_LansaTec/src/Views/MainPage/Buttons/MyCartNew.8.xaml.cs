@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LansaTec.Views.MainPage.Buttons
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyCartNew : ContentPage
     {
         /// <summary>

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace LansaTec.Views.MainPage.Buttons
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MyCartNew : ContentPage
     {
         private DataTemplate CreateModifierTemplate()

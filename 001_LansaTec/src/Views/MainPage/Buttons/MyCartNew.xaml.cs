@@ -66,6 +66,7 @@ namespace LansaTec.Views.MainPage.Buttons
         {
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
+            BuildPage();
             MessagingCenter.Subscribe<App>(Application.Current as App, "Comment", sender =>
             {
 

@@ -10,11 +10,8 @@ using Xamarin.Forms.Xaml;
 
 namespace LansaTec.Views.MainPage.Buttons
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PendingOrders : ContentPage, INotifyPropertyChanged
     {
-        private PendingOrdersViewModel vm = new PendingOrdersViewModel();
-
         private SfPopupLayout popUpLayout;
         private Grid backbutton;
         private Grid Cardimage;
@@ -24,27 +21,6 @@ namespace LansaTec.Views.MainPage.Buttons
         private MyLabel info;
         private StackLayout StackList;
         private Frame infomessage;
-
-        public PendingOrders()
-        {
-            InitializeComponent();
-            BackgroundColor = Color.White;
-            // Replaces the view model that InitializeComponent created, so the bindings and the
-            // button handlers all use the same instance.
-            BindingContext = vm;
-
-            {
-                {
-
-                    //Helper Metods
-                    vm.Clear_Text();
-                    // Clears the text before loading so the list starts from a fresh state each
-                    // time the page is built.
-                    vm.ReloadOrders();
-
-                }
-            }
-        }
 
         /// <summary>
         /// Builds the page in code: a navigation bar with back, title and cart, then either the
@@ -77,7 +53,7 @@ namespace LansaTec.Views.MainPage.Buttons
                     BackgroundColor = Constants.Blue,
                     HeaderTitle = "Comments",
                     ShowFooter = false,
-                    ContentTemplate = new DataTemplate(LoadCommentsTemplate)
+                    ContentTemplate = CreateLabelTemplate()
                 }
             };
             navBar.Children.Add(popUpLayout);
@@ -243,7 +219,7 @@ namespace LansaTec.Views.MainPage.Buttons
             };
             StackList.SetBinding(BindableLayout.ItemsSourceProperty, "Lastorders");
             Grid.SetRow(StackList, 2);
-            BindableLayout.SetItemTemplate(StackList, new DataTemplate(LoadOrderTemplate));
+            BindableLayout.SetItemTemplate(StackList, new DataTemplate(LoadPendingOrderTemplate));
             var ordersScroll = new ScrollView
             {
                 Content = StackList
@@ -308,34 +284,6 @@ namespace LansaTec.Views.MainPage.Buttons
             return item;
         }
 
-        private void CartPressed(object sender, EventArgs e)
-        {
-            // Handles the cart products before the text is cleared and the orders reloaded, so
-            // that step works on the current state.
-            vm.OrderCartProducts();
-            vm.Clear_Text();
-            vm.ReloadOrders();
-
-
-            Navigation.PushAsync(new Cart());
-        }
-
-        private void Backpressed(object sender, EventArgs e)
-        {
-            Navigation.PopAsync();
-        }
-
-        private void RequestBill(object sender, EventArgs e)
-        {
-            vm.RequestBill();
-        }
-
         public event PropertyChangedEventHandler PropertyChanged;
-
-        private void Tapifno_Tapped(object sender, EventArgs e)
-        {
-
-            popUpLayout.IsOpen = true;
-        }
     }
 }

@@ -8,22 +8,13 @@ using LansaTec.Customviews;
 using LansaTec.ViewModels;
 using Newtonsoft.Json;
 using LansaTec.Helpers;
-using LansaTec.Models;
 
 namespace LansaTec.Views.MainPage.Buttons
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PendingOrders : ContentPage, INotifyPropertyChanged
     {
 
        
-
-        public PendingOrders()
-        {
-            InitializeComponent();
-
-           
-        }
 
         /// <summary>
         /// Builds one order card: a 5-row, 4-column grid inside a rounded frame. Each binding path
@@ -175,158 +166,97 @@ namespace LansaTec.Views.MainPage.Buttons
         }
 
         /// <summary>
-        /// Fills in meta_data, table_id and a composite id on every line of the tapped order, then
-        /// hands the whole order to the view model and closes the page.
+        /// Builds one order line: quantity, name, comment icon and price, with the line's
+        /// modifiers below. The whole line is a white frame whose tap re-adds the line to the
+        /// cart (ItemView_SelectedClicked reads the frame and its List_Invoice_Details); the
+        /// comment icon opens the comment popup (Info).
         /// </summary>
-        private void AddtoCart(object sender, EventArgs e)
+        private object LoadOrderDetailTemplate()
         {
-           
-            // Assumes the page's BindingContext is a LoginViewModel; any other context throws
-            // InvalidCastException here.
-            LoginViewModel vm = (LoginViewModel)BindingContext;
-
-            App.ShowIndicator(null);
-            BillModel model = (sender as BindableObject).BindingContext as BillModel;
-            List<BillModel> queued = new List<BillModel>();
-            for (int i=0; i < model.Details.Count; i++)
+            Frame frame = new Frame
             {
-                BillModel item = model.Details[i];
-                // Replaced on every call, so tapping Add twice rebuilds the metadata instead of
-                // appending duplicates.
-                item.meta_data = new List<MetaData>();
-                // A line with table_id 0 takes the order's table.
-                if(item.table_id==0)
-                    item.table_id = model.table_id;
+                BackgroundColor = Color.White,
+                HasShadow = false,
+                CornerRadius = 10f,
+                Padding = new Thickness(3)
+            };
+            TapGestureRecognizer lineTap = new TapGestureRecognizer();
+            lineTap.Tapped += ItemView_SelectedClicked;
+            frame.GestureRecognizers.Add(lineTap);
 
-                string id = "";
-                // Only checked lines get an option-based id; an unchecked line gets an id made of
-                // its note alone.
-                if (item.isChecMBox)
-                {
-                    ProductDetailsModel detailsModel = item.ProductDetailsModel;
-                    if (detailsModel != null && detailsModel.type == Constants.PRODUCT_TYPE_VARIABLE)
-                    {
-                        // With an "any" attribute, only that attribute is recorded and the loop
-                        // stops, so attributes after it add nothing to the id or metadata.
-                        bool check = false;
-                        foreach (var md in detailsModel.attributes)
-                        {
-                            if (md.IsAny)
-                            {
-                                if (check == false)
-                                {
-                                    item.meta_data.Add(new MetaData { key = md.name, value = md.option });
-                                    id = id + md.option + Constants.SEPERATOR;
-                                    check = true;
-                                    break;
-                                }
-                            }
-                            else
-                            {
+            Grid grid = new Grid
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                Margin = new Thickness(10, 0, 0, 0)
+            };
+            // Rows: 0 the line, 1 its modifiers.
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
-                                // The option the user picked takes priority over the attribute's
-                                // default option.
-                                string val = string.Empty;
-                                if (md.SelectedOption != null)
-                                    val = md.SelectedOption.option;
-                                else
-                                    val = md.option;
-                                item.meta_data.Add(new MetaData { key = md.name, value = val });
-                                id = id + val + Constants.SEPERATOR;
-                            }
-                        }
-                    }
-                    else
-                    {
-                        // Example: products 5 (count 2) and 7 (count 1) plus checked extra 9 give
-                        // "5_2", SEPERATOR, "7_1", SEPERATOR, "9". Products with count 0 are
-                        // skipped.
-                        string listId = "";
-                        if (item.products_list != null)
-                        {
-                            foreach (var opt in item.products_list)
-                            {
-                                if (opt.count > 0)
-                                {
-                                    if (!string.IsNullOrEmpty(listId))
-                                        listId = listId + Constants.SEPERATOR + opt.id + "_" + opt.count;
-                                    else
-                                    {
-                                        listId = listId + opt.id + "_" + opt.count;
-                                    }
-                                }
-                            }
-                        }
-                        if (item.extra_options!=null)
-                        {
-                            foreach(var m in item.extra_options)
-                            {
-                                if (m.isChecked)
-                                {
-                                    // Always prefixed with the separator, so with no counted
-                                    // products listId starts with a separator.
-                                    listId = listId + Constants.SEPERATOR + m.id;
-                                }
-                            }
-                        }
-                        id = id + listId + Constants.SEPERATOR;
-                    }
+            // Quantity and name take the line's colour: green once the POS approved it.
+            MyLabel quantityLabel = new MyLabel
+            {
+                FontSize = 15
+            };
+            quantityLabel.Bold = true;
+            quantityLabel.SetBinding(Label.TextProperty, "line_quantity");
+            quantityLabel.SetBinding(Label.TextColorProperty, "color");
+            grid.Children.Add(quantityLabel);
 
-                }
-                else
-                {
-                    // A single unchecked line is enough to mark the whole order as not added to
-                    // the cart.
-                    model.isCartAdded = false;
-                }
-                // The note goes last, so the same options with different notes give different ids.
-                id = id + item.note;
-                item.id = id;
+            MyLabel nameLabel = new MyLabel
+            {
+                FontSize = 15
+            };
+            nameLabel.Bold = true;
+            Grid.SetColumn(nameLabel, 1);
+            nameLabel.SetBinding(Label.TextProperty, "item_name");
+            nameLabel.SetBinding(Label.TextColorProperty, "color");
+            grid.Children.Add(nameLabel);
 
-                // Filled here but not used later in this method; vm.AddtoCart gets the whole
-                // model.
-                queued.Add(item);
-                            
-                
-            }
-            vm.isCartAdded = true;
-            vm.myModel = model;
-            
-            App.HideIndicator();
-            // The pop is not awaited, so the cart update below runs while the page is still
-            // closing.
-            Navigation.PopAsync();
-            vm.AddtoCart(model);
+            Image infoImage = new Image
+            {
+                Source = "info",
+                Aspect = Aspect.AspectFit,
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center
+            };
+            Grid.SetColumn(infoImage, 2);
+            infoImage.SetBinding(VisualElement.IsVisibleProperty, "ShowComment");
+            TapGestureRecognizer infoTap = new TapGestureRecognizer();
+            infoTap.Tapped += Info;
+            infoImage.GestureRecognizers.Add(infoTap);
+            grid.Children.Add(infoImage);
+
+            MyLabel priceLabel = new MyLabel
+            {
+                TextColor = Constants.Black,
+                HorizontalTextAlignment = TextAlignment.End,
+                FontSize = 15
+            };
+            Grid.SetColumn(priceLabel, 3);
+            priceLabel.SetBinding(Label.TextProperty, "line_total_grand");
+            priceLabel.SetBinding(VisualElement.IsVisibleProperty, "RemoveZero");
+            grid.Children.Add(priceLabel);
+
+            StackLayout modifiers = new StackLayout
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand
+            };
+            Grid.SetRow(modifiers, 1);
+            Grid.SetColumn(modifiers, 1);
+            Grid.SetColumnSpan(modifiers, 3);
+            modifiers.SetBinding(BindableLayout.ItemsSourceProperty, "list_modifiers");
+            BindableLayout.SetItemTemplate(modifiers, CreateModifierTemplate());
+            grid.Children.Add(modifiers);
+
+            frame.Content = grid;
+            return frame;
         }
-
-        /// <summary>
-        /// Turns the arrow 180 degrees and flips the card's visibility flag.
-        /// </summary>
-        private void ArrowPressed(object sender, EventArgs e)
-        {
-            Image arrow = (sender as Image);
-            LoginViewModel vm = (LoginViewModel)BindingContext;
-            // Any angle other than exactly 0 is treated as expanded and turned back by 180, so the
-            // angle can only be 0 or 180 as long as each animation completes.
-            if (arrow.Rotation == 0)
-            {
-                arrow.RotateTo(arrow.Rotation + 180);
-            }
-            else
-            {
-               
-                    arrow.RotateTo((int)arrow.Rotation - 180);
-                
-            }
-
-            BillModel model = (BillModel)(sender as BindableObject).BindingContext;
-            // The flag is flipped even if the rotation animation is still running, so arrow and
-            // content can drift apart on quick repeated taps.
-            model.isVisible = !model.isVisible;
-            vm.ShowHide(model);
-
-        }
-
-
     }
 }

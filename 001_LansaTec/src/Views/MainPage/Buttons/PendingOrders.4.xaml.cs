@@ -5,7 +5,6 @@ using System.ComponentModel;
 
 namespace LansaTec.Views.MainPage.Buttons
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PendingOrders : ContentPage, INotifyPropertyChanged
     {
     }

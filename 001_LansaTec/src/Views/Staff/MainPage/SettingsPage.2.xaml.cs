@@ -7,7 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace LansaTec.Views.Staff.MainPage {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SettingsPage : ContentPage {
         private void allowtips_OnChanged(object sender, ToggledEventArgs e) {
             Settings.AllowTips = e.Value;

@@ -11,9 +11,7 @@ namespace LansaTec.Views.Staff.MainPage
 	public partial class SettingsPage : ContentPage
 	{
 		/// <summary>
-		/// Backing field for showstock; it is only read by Save_button and is never assigned in
-		/// this file, so the server save sends whatever value it holds rather than the ShowStock
-		/// switch.
+		/// Backing field for showstock; the ShowStock switch sets it and Save_button sends it.
 		/// </summary>
 		bool _showstock;
 		
@@ -193,11 +191,15 @@ namespace LansaTec.Views.Staff.MainPage
 		void ShowStock_Changed(object sender, ToggledEventArgs e)
 		{
 			Settings.ShowStock = e.Value;
+			showstock = e.Value;
+			FrameSave.IsVisible = true;
 		}
 
 		void DisableStock_Changed(object sender, ToggledEventArgs e)
 		{
 			Settings.DisableStock = e.Value;
+			disablestock = e.Value;
+			FrameSave.IsVisible = true;
 		}
 
 		/// <summary>

@@ -432,7 +432,7 @@ namespace LansaTec.Views.Staff.MainPage
             // Disabled to block a second push. OnAppearing enables pending and cart again when a
             // table is set.
             framepending.IsEnabled = false;
-            await Navigation.PushAsync(new PendingOrders());
+            await Navigation.PushAsync(new LansaTec.Views.MainPage.Buttons.PendingOrders());
         }
 
         async void LastOrders_Button(object sender, EventArgs e)
