@@ -38,6 +38,7 @@ namespace Xamarin.Forms
             Context = activity;
             var metrics = activity.Resources.DisplayMetrics;
             Device.PlatformServices = new AndroidPlatformServices(DeviceHost.Looper);
+            Ticker.SetDefault(null);   // the animation ticker of an earlier start ran on an earlier main thread
             Device.Info = new AndroidDeviceInfo(metrics);
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
@@ -65,7 +66,7 @@ namespace Xamarin.Forms
         readonly MainLooper looper;
         Timer timer;
         public AndroidTicker(MainLooper looper) => this.looper = looper;
-        protected override void EnableTimer() => timer = new Timer(_ => looper.Post(() => SendSignals()), null, 16, 16);
+        protected override void EnableTimer() => timer = new Timer(_ => looper.PostTick(() => SendSignals()), null, 16, 16);
         protected override void DisableTimer() { timer?.Dispose(); timer = null; }
     }
 
@@ -85,7 +86,7 @@ namespace Xamarin.Forms
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ => looper.Post(() =>
+            timer = new Timer(_ => looper.PostTick(() =>
             {
                 var again = false;
                 try { again = callback(); }

@@ -155,7 +155,7 @@ namespace Android.Standin
     /// </summary>
     public sealed class MainLooper : SynchronizationContext
     {
-        readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        readonly BlockingCollection<(Action Action, bool Counts)> queue = new BlockingCollection<(Action, bool)>();
         readonly Action<Exception> unhandled;
         int pending;
         long lastTick = System.Environment.TickCount64;
@@ -173,13 +173,24 @@ namespace Android.Standin
         public int AsyncVoidPending;
         public Action AfterEach { get; set; }
 
-        public void Post(Action action) { Interlocked.Increment(ref pending); queue.Add(action); }
+        public void Post(Action action) { Interlocked.Increment(ref pending); if (!Add((action, true))) Interlocked.Decrement(ref pending); }
+        /// <summary>Timer and animation ticks: they run like the rest, but don't keep the phone from being idle.</summary>
+        public void PostTick(Action action) => Add((action, false));
+
+        // Once the phone is off, nothing runs any more (as in a process that ended).
+        bool Add((Action, bool) item)
+        {
+            try { queue.Add(item); return true; }
+            catch (InvalidOperationException) { return false; }
+        }
+
         public override void Post(SendOrPostCallback d, object state) => Post(() => d(state));
 
         /// <summary>Runs on the main thread and waits; exceptions come back to the caller.</summary>
         public override void Send(SendOrPostCallback d, object state)
         {
             if (IsCurrent) { d(state); return; }
+            if (queue.IsAddingCompleted) return;
             ExceptionDispatchInfo error = null;
             using (var done = new ManualResetEventSlim())
             {
@@ -196,11 +207,14 @@ namespace Android.Standin
         void Run()
         {
             SetSynchronizationContext(this);
-            foreach (var action in queue.GetConsumingEnumerable())
+            foreach (var item in queue.GetConsumingEnumerable())
             {
-                try { action(); AfterEach?.Invoke(); }
+                try { item.Action(); AfterEach?.Invoke(); }
                 catch (Exception e) { unhandled(e); }
-                finally { Volatile.Write(ref lastTick, System.Environment.TickCount64); Interlocked.Decrement(ref pending); }
+                finally
+                {
+                    if (item.Counts) { Volatile.Write(ref lastTick, System.Environment.TickCount64); Interlocked.Decrement(ref pending); }
+                }
             }
         }
 

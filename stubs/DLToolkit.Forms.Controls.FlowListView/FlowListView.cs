@@ -4,7 +4,7 @@
 // count change. Children[i] is the view of item i, at row i / FlowColumnCount, column i % FlowColumnCount.
 // The pages handle a tap on an item with a TapGestureRecognizer inside FlowColumnTemplate.
 // Phone entry point: TapItem(index) (0-based) is a tap on item index: it fires the first TapGestureRecognizer
-// found in the item's view (the item itself first, then its children depth-first).
+// found in the item's view (the item itself first, then its children depth-first), sent by the view that holds it.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -50,19 +50,19 @@ namespace DLToolkit.Forms.Controls
         {
             if (index < 0 || index >= Children.Count)
                 throw new ArgumentOutOfRangeException(nameof(index), $"{StyleId ?? "FlowListView"} has {Children.Count} items");
-            FirstTap(Children[index])?.SendTapped(Children[index]);
+            var view = FirstTapped(Children[index]);
+            view?.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
         }
 
-        static TapGestureRecognizer FirstTap(Element element)
+        static View FirstTapped(Element element)
         {
             if (element is View view && !view.IsVisible)
                 return null;
-            var tap = (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-            if (tap != null)
-                return tap;
+            if ((element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().Any() == true)
+                return (View)element;
             foreach (var child in ((IElementController)element).LogicalChildren)
-                if ((tap = FirstTap(child)) != null)
-                    return tap;
+                if (FirstTapped(child) is View tapped)
+                    return tapped;
             return null;
         }
 

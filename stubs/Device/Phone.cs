@@ -24,6 +24,7 @@ namespace StandinPhone
         readonly List<string> errors = new List<string>();
         readonly List<IDisposable> hooks = new List<IDisposable>();
         DelegateLogListener formsLog;
+        TextWriter console;
         int httpInFlight;
         long lastHttp;
 
@@ -44,6 +45,9 @@ namespace StandinPhone
         {
             app = app ?? FindApp();
             DeviceHost.Output += Print;
+            // What the app and the other stand-ins write to the console is the phone's output too.
+            console = Console.Out;
+            Console.SetOut(new LineWriter(Print));
             DeviceHost.Install(Root, Path.Combine(Path.GetDirectoryName(app.Location), "apk"), app);
             WriteSettings(settings ?? new Dictionary<string, string>());
             TaskScheduler.UnobservedTaskException += OnUnobserved;
@@ -140,7 +144,7 @@ namespace StandinPhone
             catch (Exception e) { Crash(e); }
         }
 
-        /// <summary>Turns the phone off. Its popup stack is static, so it is cleared for a phone started later in this process.</summary>
+        /// <summary>Turns the phone off and clears what would die with the app's process (popups, subscriptions, the app).</summary>
         public void Stop()
         {
             if (IsOff) return;
@@ -152,9 +156,13 @@ namespace StandinPhone
             }
             IsOff = true;
             DeviceHost.Output -= Print;
-            UnsubscribeDialogs();
+            // As when the app's process ends: no subscriptions and no app are left for a phone started later in this process.
+            var subscriptions = typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.Instance | BindingFlags.NonPublic);
+            ((System.Collections.IDictionary)subscriptions.GetValue(MessagingCenter.Instance)).Clear();
+            Xamarin.Forms.Application.Current = null;
             TaskScheduler.UnobservedTaskException -= OnUnobserved;
             Xamarin.Forms.Internals.Log.Listeners.Remove(formsLog);
+            Console.SetOut(console);
             foreach (var hook in hooks.ToList()) hook.Dispose();
             Print("[phone] off");
         }
@@ -209,6 +217,23 @@ namespace StandinPhone
         string TakeOutput()
         {
             lock (output) { var s = output.ToString(); output.Clear(); return s; }
+        }
+
+        /// <summary>Hands each whole line written to it on.</summary>
+        class LineWriter : TextWriter
+        {
+            readonly Action<string> line;
+            readonly StringBuilder pending = new StringBuilder();
+            public LineWriter(Action<string> line) => this.line = line;
+            public override Encoding Encoding => Encoding.UTF8;
+            public override void Write(char value)
+            {
+                lock (pending)
+                {
+                    if (value == '\n') { line(pending.ToString().TrimEnd('\r')); pending.Clear(); }
+                    else pending.Append(value);
+                }
+            }
         }
 
         class CommandException : Exception { public CommandException(string message) : base(message) { } }

@@ -69,14 +69,6 @@ namespace StandinPhone
             MessagingCenter.Subscribe<Page, bool>(this, Page.BusySetSignalName, (p, busy) => Print($"[screen] busy {busy}"));
         }
 
-        void UnsubscribeDialogs()
-        {
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
-            MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
-            MessagingCenter.Unsubscribe<Page, bool>(this, Page.BusySetSignalName);
-        }
-
         void OpenDialog(object args, string text)
         {
             lock (dialogs) { dialogs.Add(args); dialogTexts[args] = text; }
@@ -223,8 +215,10 @@ namespace StandinPhone
         static bool Tappable(Element e) => (e as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().Any() == true;
 
         // Forms' own layouts show only when they have a name or take taps; their children show either way.
-        static bool Plain(Element e) => e.GetType().Assembly == typeof(View).Assembly
-            && (e is Layout || e is ViewCell) && !Tappable(e) && NameOf(e) == null && !(e is ListView);
+        // Nor do unnamed elements that show nothing: hidden ones, and labels without text.
+        static bool Plain(Element e) => NameOf(e) == null && (e.GetType().Assembly == typeof(View).Assembly
+            && (e is Layout || e is ViewCell || e is BoxView) && !Tappable(e) && !(e is ListView)
+            || e is VisualElement v && !v.IsVisible || e is Label l && string.IsNullOrEmpty(TextOf(l)));
 
         string Line(Node n)
         {
@@ -274,7 +268,7 @@ namespace StandinPhone
 
         // ---- the user's side ----
 
-        /// <summary>NAME (x:Name, StyleId or text), LIST#N (item N of a list, from 0) or LIST#N/NAME, on the current page or popup.</summary>
+        /// <summary>NAME (x:Name or StyleId, else a text, else the first of a type), LIST#N (item N of a list, from 0) or LIST#N/NAME, on the current page or popup.</summary>
         Element Find(string target)
         {
             var page = CurrentPage ?? throw new CommandException("no page on screen");
@@ -295,7 +289,8 @@ namespace StandinPhone
                 target = rest.Substring(slash + 1);
             }
             var nodes = Nodes(scope).ToList();
-            return (nodes.FirstOrDefault(n => NameOf(n.Element) == target) ?? nodes.FirstOrDefault(n => TextOf(n.Element) == target))?.Element
+            return (nodes.FirstOrDefault(n => NameOf(n.Element) == target) ?? nodes.FirstOrDefault(n => TextOf(n.Element) == target)
+                ?? nodes.FirstOrDefault(n => n.Element.GetType().Name == target))?.Element
                 ?? throw new CommandException($"nothing named or showing '{target}' on {Describe(page)}");
         }
 

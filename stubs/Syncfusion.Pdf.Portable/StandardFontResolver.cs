@@ -21,7 +21,8 @@ namespace Syncfusion.Pdf.Graphics
         {
             lock (gate)
             {
-                if (!installed) { GlobalFontSettings.FontResolver = new StandardFontResolver(); installed = true; }
+                // PdfSharpCore takes one resolver a process: if another user of it came first (the iOS head's PDFCreator, in the tests), its faces serve.
+                if (!installed) { installed = true; try { GlobalFontSettings.FontResolver = new StandardFontResolver(); } catch (InvalidOperationException) { } }
             }
             return new XFont(family.ToString(), size, style == PdfFontStyle.Bold ? XFontStyle.Bold : XFontStyle.Regular,
                 new XPdfFontOptions(PdfFontEncoding.Unicode));

@@ -52,20 +52,19 @@ namespace Syncfusion.ListView.XForms
             if (items == null || index < 0 || index >= items.Count)
                 throw new ArgumentOutOfRangeException(nameof(index), $"{StyleId ?? "SfListView"} has {items?.Count ?? 0} items");
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(items[index]));
-            if (index < Children.Count)
-                FirstTap(Children[index])?.SendTapped(Children[index]);
+            var view = index < Children.Count ? FirstTapped(Children[index]) : null;
+            view?.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
         }
 
-        static TapGestureRecognizer FirstTap(Element element)
+        static View FirstTapped(Element element)
         {
             if (element is View view && !view.IsVisible)
                 return null;
-            var tap = (element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-            if (tap != null)
-                return tap;
+            if ((element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().Any() == true)
+                return (View)element;
             foreach (var child in ((IElementController)element).LogicalChildren)
-                if ((tap = FirstTap(child)) != null)
-                    return tap;
+                if (FirstTapped(child) is View tapped)
+                    return tapped;
             return null;
         }
 

@@ -1130,6 +1130,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                 CountItemsSqlite.CustomerCode = LogInManager.Customer.CustomerCode365;
                 CountItemsSqlite.UserCode = LogInManager.Customer.CustomerCode365;
 
+                await this.ShowProgressBar(false);
                 await Navigation.PushAsync(new Views.MainPage.MainPage());
 
                 try {

@@ -51,6 +51,9 @@ namespace GarlaLio.Droid
        
         void OnCheckedChange(object sender, Android.Widget.CompoundButton.CheckedChangeEventArgs e)
         {
+            // This handler takes the native listener slot over from SwitchRenderer, so it hands the
+            // new state on to the Forms Switch itself.
+            ((IElementController)Element).SetValueFromRenderer(Xamarin.Forms.Switch.IsToggledProperty, Control.Checked);
             if (Control.Checked)
             {
                 Control.ThumbDrawable.SetColorFilter(greenColor ,PorterDuff.Mode.SrcAtop);
