@@ -231,7 +231,7 @@ namespace LansaTec.Views.Staff.MainPage
 				disable = "N";
 			}
 
-			var edittask = await LansaTec.Classes.Static.UserTools.UpdateB2BUser(LansaTec.Classes.Static.LogInManager.B2BUser.CustomerCode365, Settings.Email, "",stock, disable, Settings.Password, "BoolSettings");
+			var edittask = await LansaTec.Classes.Static.UserTools.UpdateB2BUser(LansaTec.Classes.Static.LogInManager.B2BUser.CustomerCode365, LansaTec.Classes.Static.LogInManager.B2BUser.UserName365, "",stock, disable, Settings.Password, "BoolSettings");
 			if (edittask.IsSuccess)
 			{
 				// The logged-in user is updated only after the server accepts the change, so the
