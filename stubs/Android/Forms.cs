@@ -120,10 +120,26 @@ namespace Xamarin.Forms
         public Color GetNamedColor(string name) => Color.Default;
         public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
             await (await http.GetAsync(uri, cancellationToken)).Content.ReadAsStreamAsync();
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("no isolated storage on the stand-in phone");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new AppStorage(DeviceHost.FilesDir);
         public void OpenUriAction(Uri uri) => Android.App.Application.Context.StartActivity(
             new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri.ToString())).SetFlags(ActivityFlags.NewTask));
         public void QuitApplication() => DeviceHost.Print("[system] the app asked to quit");
+    }
+
+    /// <summary>The app's own storage (Forms keeps its image cache there): a folder of the app's files.</summary>
+    sealed class AppStorage : IIsolatedStorageFile
+    {
+        readonly string root;
+        public AppStorage(string root) => this.root = root;
+        string Full(string path) => Path.Combine(root, path.TrimStart('/'));
+
+        public Task CreateDirectoryAsync(string path) { Directory.CreateDirectory(Full(path)); return Task.CompletedTask; }
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 }
 

@@ -22,6 +22,7 @@ namespace LansaTec.Tests
     {
         static readonly string Repo = FindRepo();
         readonly Process server;
+        string firstModel;
 
         public AppSession(IDictionary<string, string> settings = null)
         {
@@ -46,7 +47,7 @@ namespace LansaTec.Tests
 
         public string Api { get; }
 
-        public Phone Phone { get; }
+        public Phone Phone { get; private set; }
 
         /// <summary>What the phone showed while the app started.</summary>
         public string Started { get; }
@@ -61,8 +62,25 @@ namespace LansaTec.Tests
         /// <summary>Signs in and confirms the station; the staff hub is then the screen.</summary>
         public string SignInAtStation(string station = "Bar") => SignIn() + Do("tap " + station, "tap mButton");
 
+        /// <summary>
+        /// Turns this phone off and starts another phone (its own disk, the given device model)
+        /// against the same server; returns what it showed while the app started.
+        /// </summary>
+        public string StartAnotherPhone(string model)
+        {
+            Phone.Stop();
+            Assert.Empty(Phone.Errors);
+            Directory.Delete(Phone.Root, true);
+            firstModel ??= Xamarin.Essentials.DeviceInfo.Model;
+            Xamarin.Essentials.DeviceInfo.Model = model;
+            Phone = new Phone(Path.Combine(Path.GetTempPath(), "lansatec-test-" + Guid.NewGuid()));
+            return Phone.Start(new Dictionary<string, string> { ["Api"] = Api });
+        }
+
         public void Dispose()
         {
+            if (firstModel != null)
+                Xamarin.Essentials.DeviceInfo.Model = firstModel;
             Phone.Stop();
             Assert.Empty(Phone.Errors);
             server.Kill(true);

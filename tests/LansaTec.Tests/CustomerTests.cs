@@ -8,31 +8,53 @@ namespace LansaTec.Tests
     /// user without a back-office role signs in.
     /// </summary>
     [Collection("app")]
-    public class CustomerTests
+    public class CustomerTests : IDisposable
     {
+        public CustomerTests()
+        {
+            Constants.AndForCustomers = true;
+        }
+
+        public void Dispose()
+        {
+            Constants.AndForCustomers = false;
+        }
+
+        static string SignInAsCustomer(AppSession app)
+        {
+            app.SignIn(user: "eleni", password: "eleni1234");
+            return app.Do("screen");
+        }
+
         [Fact]
         public void CustomerSignsInToTheCustomerHomeAndScansATable()
         {
-            Constants.AndForCustomers = true;
-            try
-            {
-                using var app = new AppSession();
+            using var app = new AppSession();
 
-                app.SignIn(user: "eleni", password: "eleni1234");
-                var home = app.Do("screen");
-                Assert.Contains("page MainPage", home);
-                Assert.DoesNotContain("LoginPopupPage", home);
-                Assert.Contains("Welcome Eleni Stavrou", home);
-                Assert.Contains("#Orderbtn [tappable] [hidden]", home);
+            var home = SignInAsCustomer(app);
+            Assert.Contains("page MainPage", home);
+            Assert.DoesNotContain("LoginPopupPage", home);
+            Assert.Contains("Welcome Eleni Stavrou", home);
+            Assert.Contains("#Orderbtn [tappable] [hidden]", home);
 
-                var scanned = app.Do("tap Scan", "scan 12", "screen");
-                Assert.Contains("#NumberofTable \"12\"", scanned);
-                Assert.DoesNotContain("#Orderbtn [tappable] [hidden]", scanned);
-            }
-            finally
-            {
-                Constants.AndForCustomers = false;
-            }
+            var scanned = app.Do("tap Scan", "scan 12", "screen");
+            Assert.Contains("#NumberofTable \"12\"", scanned);
+            Assert.DoesNotContain("#Orderbtn [tappable] [hidden]", scanned);
+        }
+
+        [Fact]
+        public void CustomerOpensContactUsAndLogsOutFromTheMenu()
+        {
+            using var app = new AppSession();
+            SignInAsCustomer(app);
+
+            var contact = app.Do("tap menu", "tap Contact us", "screen");
+            Assert.Contains("page ContactusPage", contact);
+            Assert.Contains("info@harbourview.example", contact);
+            Assert.Contains("+357 20 555 010", contact);
+
+            Assert.Contains("[screen] MainPage", app.Do("back"));
+            Assert.Contains("[screen] ContinuePage", app.Do("tap menu", "tap Log out"));
         }
     }
 }

@@ -18,12 +18,15 @@ namespace LansaTec.Tests
     /// and which price it takes.
     /// </summary>
     [Collection("app")]
-    public class RuleTests
+    public class RuleTests : IDisposable
     {
         public RuleTests()
         {
             CrossSettings.FilePath = Path.Combine(Path.GetTempPath(), "lansatec-rules-" + Guid.NewGuid() + ".json");
         }
+
+        // The phone started by a later test names its own settings file.
+        public void Dispose() => CrossSettings.FilePath = null;
 
         [Fact]
         public void TokenRequestSendsThePasswordEncodedAndNoCredentials()

@@ -97,11 +97,10 @@ namespace LansaTec.Views
                         Grid1List.IsVisible = true;
 						Grid4List.IsVisible = false;
 						List<Classes.ApiClasses.Item> SortedResult = new List<Classes.ApiClasses.Item>();
-						// In the one-per-row layout an unknown sort setting leaves the list empty,
-						// whereas the four-per-row branch falls back to the unsorted items.
 						if (Settings.ItemPositioning.Equals("Code")) SortedResult = ItemsResult.OrderBy(c => c.Code).ToList();
 						else if(Settings.ItemPositioning.Equals("Name")) SortedResult = ItemsResult.OrderBy(c => c.Name).ToList();
 						else if(Settings.ItemPositioning.Equals("Description")) SortedResult = ItemsResult.OrderBy(c => c.description).ToList();
+						else SortedResult = ItemsResult;
 
 						addby1List(SortedResult);
 					}

@@ -232,7 +232,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     {
                         DisplayAlert(AppStrings.CheckInternet, AppStrings.ConnectWithInternet, AppStrings.OK);
                         demobtn.IsEnabled = true;
-                        demobtn.IsEnabled = true;
+                        Loginbutton.IsEnabled = true;
                         this.ShowProgressBar(false);
                         return;
                     }
@@ -253,7 +253,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         {
                             DisplayAlert(AppStrings.CheckInternet, AppStrings.ConnectWithInternet, AppStrings.OK);
                             demobtn.IsEnabled = true;
-                            demobtn.IsEnabled = true;
+                            Loginbutton.IsEnabled = true;
                             this.ShowProgressBar(false);
                             return;
                         }
@@ -343,7 +343,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             {
                                 items = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
-                            if (string.IsNullOrEmpty(items.ErrorTitle))
+                            if (string.IsNullOrEmpty(items.ErrorContext))
                             {
                                 foreach (var cat in CountItemsSqlite.categories)
                                 {
@@ -374,7 +374,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             {
                                 items = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
-                            if (string.IsNullOrEmpty(items.ErrorTitle))
+                            if (string.IsNullOrEmpty(items.ErrorContext))
                             {
                                 foreach (var cat in CountItemsSqlite.categories)
                                 {
@@ -406,7 +406,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                                 items = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
 
-                            if (string.IsNullOrEmpty(items.ErrorTitle))
+                            if (string.IsNullOrEmpty(items.ErrorContext))
                             {
                                 foreach (var cat in CountItemsSqlite.categories)
                                 {
@@ -438,7 +438,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                                 items = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
 
-                            if (string.IsNullOrEmpty(items.ErrorTitle))
+                            if (string.IsNullOrEmpty(items.ErrorContext))
                             {
                                 foreach (var cat in CountItemsSqlite.categories)
                                 {
@@ -471,7 +471,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                                 items = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
 
-                            if (string.IsNullOrEmpty(items.ErrorTitle))
+                            if (string.IsNullOrEmpty(items.ErrorContext))
                             {
                                 foreach (var cat in CountItemsSqlite.categories)
                                 {
@@ -503,7 +503,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                                 items = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
 
-                            if (string.IsNullOrEmpty(items.ErrorTitle))
+                            if (string.IsNullOrEmpty(items.ErrorContext))
                             {
                                 foreach (var cat in CountItemsSqlite.categories)
                                 {
@@ -589,6 +589,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
             base.OnDisappearing();
             Execute = false;
 
+            MessagingCenter.Unsubscribe<App>(Application.Current, "Stations");
             MessagingCenter.Send((App)Application.Current, "OnLogin");
 
         }
@@ -1123,7 +1124,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                 {
                     DisplayAlert("", "Only for staff", "ok");
                     demobtn.IsEnabled = true;
-                    demobtn.IsEnabled = true;
+                    Loginbutton.IsEnabled = true;
                     this.ShowProgressBar(false);
                     return;
                 }
@@ -1247,7 +1248,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     {
                         DisplayAlert(" ", "You are not connected with a Station", AppStrings.OK);
                         demobtn.IsEnabled = true;
-                        demobtn.IsEnabled = true;
+                        Loginbutton.IsEnabled = true;
                         this.ShowProgressBar(false);
                         return;
                     }

@@ -548,6 +548,16 @@ namespace LansaTec.Views.Popup
         }
 
         /// <summary>
+        /// A closed popup stops listening for the terminal, so a later reply (another table's
+        /// bill) is not reported against this popup's batch.
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            MessagingCenter.Unsubscribe<Xamarin.Forms.Application, string>(this, "ISENGINEON");
+        }
+
+        /// <summary>
         /// Keeps the Tips and Total labels in step with what is typed. Changing TipEntry.Text
         /// inside this handler raises it again, so each rewrite returns at once and lets the next
         /// call do the update.

@@ -366,11 +366,8 @@ namespace LansaTec.Views.Staff.MainPage
             {
                 await this.ShowProgressBar(true, true, "Retrieving Stock");
 
-                // itemsSqlite is the same list object as CountItemsSqlite.allitems, not a copy, so
-                // the AddRange below appends Subitems into allitems itself on every Order tap
-                // where Subitems is set.
                 List<string> listcodeitem = CountItemsSqlite.allitems.Select(c => c.Code).ToList();
-                List<Item> itemsSqlite = CountItemsSqlite.allitems;
+                List<Item> itemsSqlite = CountItemsSqlite.allitems.ToList();
 
                 if (CountItemsSqlite.Subitems != null)
                 {

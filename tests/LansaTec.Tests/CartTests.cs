@@ -1,0 +1,162 @@
+using System.Net.Http;
+using System.Text;
+using LansaTec.Classes.Static;
+using LansaTec.ViewModels;
+using Xunit;
+
+namespace LansaTec.Tests
+{
+    [Collection("app")]
+    public class CartTests
+    {
+        /// <summary>Signs in at the Bar, picks table N of the Bar counter and opens the menu.</summary>
+        static void OpenMenuAtTable(AppSession app, int table)
+        {
+            app.SignInAtStation("Bar");
+            app.Do("tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
+            if (app.Do("screen").Contains("popup TableInfoPopUp"))
+                app.Do("tap Select");
+            app.Do("tap Orderbtn");
+        }
+
+        /// <summary>From the menu's top level: two espressos with medium sugar, an extra shot and a comment.</summary>
+        static string AddEspressos(AppSession app) => app.Do("tap ListViewCategories#0/Drinks", "tap ListViewCategories#0/Coffee",
+            "tap ListTwoinColumn#1/Espresso", "type SUGAR Medium sugar", "tap XSHOT", "tap plus", "type comments no foam", "tap Add to cart");
+
+        /// <summary>The open batch the server holds for the table id, as the server writes it.</summary>
+        static string OpenBatchOf(AppSession app, int tableId)
+        {
+            using var http = new HttpClient();
+            return http.GetStringAsync($"{app.Api}stock_batch_invoice?token={LogInManager.Tokencompany}&table_id={tableId}").Result;
+        }
+
+        static void OpenBatch(AppSession app, int tableId, string number)
+        {
+            var json = "{\"batch_invoice\":{\"invoice_header\":{\"comments\":\"\",\"shopping_cart_code\":\"" + number + "W001\",\"store_code_365\":\"100\","
+                + "\"station_code_365\":\"S1\",\"invoice_type\":\"I\",\"agent_code_365\":\"AG01\",\"customer_code_365\":\"CASH01\",\"user_code_365\":\"W001\"},"
+                + "\"table\":{\"table_number\":\"" + number + "\",\"table_id\":" + tableId + ",\"table_no_person\":1,\"compartment_name\":\"Bar counter\"},"
+                + "\"list_invoice_details\":[{\"line_number\":\"1\",\"item_code_365\":\"COLA\",\"line_quantity\":\"1\",\"line_price_incl_vat\":2.00,"
+                + "\"line_vat_code_365\":\"1\",\"line_total_vat_percentage\":19.00,\"line_total_grand\":2.00,\"is_modifier\":false,\"is_subitem\":false,"
+                + "\"root_line_number\":0,\"list_modifiers\":[]}],\"list_invoice_payments\":[]},"
+                + "\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
+            using var http = new HttpClient();
+            var reply = http.PostAsync(app.Api + "stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("\"response_code\":\"1\"", reply.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void CartShowsTheLinesAndChangesThem()
+        {
+            using var app = new AppSession();
+            OpenMenuAtTable(app, 1);
+            Assert.Contains("\"Your cart is empty\"", app.Do("tap backbutton", "tap framemycart", "screen"));
+            app.Do("back", "tap Orderbtn");
+            AddEspressos(app);
+
+            var cart = app.Do("tap Cardimage", "screen");
+            Assert.Contains("page MyCartNew", cart);
+            Assert.Contains("MyImage source=" + app.Api + "images/100/items/ESP.jpg", cart);
+            Assert.Contains("MyLabel \"Espresso\"\n  MyLabel \"€ 2.50\"\n  MyLabel \"Quantity:\"\n  MyLabel \"2\"", cart.Replace("\r", ""));
+            Assert.Contains("MyLabel \"no foam\"", cart);
+            Assert.Contains("MyLabel \"Medium sugar\"\n  MyLabel \"Extra shot\"\n  MyLabel \"€ 0.50\"", cart.Replace("\r", ""));
+            Assert.Contains("MyLabel \"€ 6.00\"", cart);
+            Assert.Contains("MyLabel \"2  Coffee\"", cart);
+
+            var more = app.Do("tap plus", "screen");
+            Assert.Contains("MyLabel \"€ 9.00\"", more);
+            Assert.Contains("MyLabel \"3  Coffee\"", more);
+            var one = app.Do("tap minus", "tap minus", "tap minus", "screen");
+            Assert.Contains("Quantity:\"\n  MyLabel \"1\"", one.Replace("\r", ""));
+            Assert.Contains("MyLabel \"€ 3.00\"", one);
+
+            var none = app.Do("tap bin", "screen");
+            Assert.Contains("\"Your cart is empty\"", none);
+            Assert.DoesNotContain("Coffee", none);
+        }
+
+        [Fact]
+        public void TableCommentShowsInTheCartAndTravelsWithTheNewOrder()
+        {
+            using var app = new AppSession();
+            OpenMenuAtTable(app, 1);
+            AddEspressos(app);
+
+            Assert.Contains("\"Comments\": Do you want to add some comments? [ADD] [NO]", app.Do("tap Cardimage", "tap Comment"));
+            Assert.Contains("popup CommnetsPopUp", app.Do("answer ADD"));
+            var cart = app.Do("type EditorComment window seat", "tap ADD", "screen");
+            Assert.Contains("MyLabel \"Table Notes/Comments\"\n  MyLabel \"window seat\"", cart.Replace("\r", ""));
+
+            app.Do("tap Order Now");
+            var batch = OpenBatchOf(app, 101);
+            Assert.Contains("\"comments\":\"window seat\"", batch);
+            Assert.Contains("\"table_notes\":\"window seat\"", batch);
+        }
+
+        [Fact]
+        public void OrderOnAFreeTableOpensABatchAndEmptiesTheCart()
+        {
+            using var app = new AppSession();
+            OpenMenuAtTable(app, 1);
+            AddEspressos(app);
+
+            var sent = app.Do("tap Cardimage", "tap Order Now", "screen");
+            Assert.Contains("page Suggestion", sent);
+            Assert.Contains("\"Your Order Was Successfull\"", sent);
+            var batch = OpenBatchOf(app, 101);
+            Assert.Contains("\"item_code_365\":\"ESP\",\"item_name\":\"Espresso\",\"line_notes\":\"no foam\",\"line_quantity\":2", batch);
+            Assert.Contains("\"item_code_365\":\"XSHOT\",\"item_name\":\"Extra shot\",\"line_notes\":\"\",\"line_quantity\":2", batch);
+            Assert.Contains("\"total_grand\":\"6.00\"", batch);
+
+            Assert.Contains("page StaffMainPage", app.Do("tap Go to Main Page", "screen"));
+            Assert.Contains("MyLabel \"No' 1\"\n                MyLabel \"occupied\"", app.Do("tap Framescan", "screen").Replace("\r", ""));
+            Assert.Contains("\"Your cart is empty\"", app.Do("tap ListTwoinColumn#0/No' 1", "tap framemycart", "screen"));
+        }
+
+        [Fact]
+        public void OrderOnAnOccupiedTableIsAddedToItsBatch()
+        {
+            using var app = new AppSession();
+            OpenMenuAtTable(app, 1);
+            AddEspressos(app);
+            app.Do("tap Cardimage", "tap Order Now", "tap Go to Main Page");
+            var number = OpenBatchOf(app, 101).Split("\"batch_invoice_number_365\":\"")[1].Substring(0, 8);
+
+            app.Do("tap Framescan", "tap ListTwoinColumn#0/No' 1", "tap Orderbtn", "tap ListViewCategories#1/Food", "tap ListViewCategories#0/Pizza",
+                "tap ListTwoinColumn#1/Pizza Pepperoni", "tap XBACON", "tap Add to cart");
+            Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
+
+            var batch = OpenBatchOf(app, 101);
+            Assert.Contains("\"batch_invoice_number_365\":\"" + number + "\"", batch);
+            Assert.Contains("\"item_code_365\":\"ESP\"", batch);
+            Assert.Contains("\"item_code_365\":\"PEPP\"", batch);
+            Assert.Contains("\"total_grand\":\"18.50\"", batch);
+        }
+
+        [Fact]
+        public void TableTakenMeanwhileGetsTheOrderAddedToItsOpenBatch()
+        {
+            using var app = new AppSession();
+            OpenMenuAtTable(app, 1);
+            AddEspressos(app);
+            OpenBatch(app, 101, "1");
+
+            Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
+            var batch = OpenBatchOf(app, 101);
+            Assert.Contains("\"item_code_365\":\"COLA\"", batch);
+            Assert.Contains("\"item_code_365\":\"ESP\"", batch);
+        }
+
+        [Fact]
+        public void CartWithoutATableAsksForOne()
+        {
+            using var app = new AppSession();
+            OpenMenuAtTable(app, 1);
+            AddEspressos(app);
+            CountItemsSqlite.Barcode = "";   // the table dropped while the menu was open
+
+            var cart = app.Do("tap Cardimage", "tap Order Now");
+            Assert.Contains("\"Table required\": Please go back and select table  [OK]", cart);
+            Assert.Contains("MyLabel \"Espresso\"", app.Do("answer OK", "screen"));
+        }
+    }
+}

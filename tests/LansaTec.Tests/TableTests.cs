@@ -1,0 +1,179 @@
+using System.Net.Http;
+using System.Text;
+using LansaTec.Classes.Static;
+using LansaTec.Resources;
+using LansaTec.ViewModels;
+using Xunit;
+
+namespace LansaTec.Tests
+{
+    [Collection("app")]
+    public class TableTests
+    {
+        /// <summary>
+        /// Opens a batch on a Bar table through stock_batch_invoice, with the JSON the cart sends
+        /// at checkout (api.md 2.19) and the signed-in waiter's token.
+        /// </summary>
+        static void OpenBatch(AppSession app, int tableId, string number)
+        {
+            var json = "{\"batch_invoice\":{\"invoice_header\":{\"comments\":\"\",\"shopping_cart_code\":\"" + number + "W001\",\"store_code_365\":\"100\","
+                + "\"station_code_365\":\"S1\",\"invoice_type\":\"I\",\"agent_code_365\":\"AG01\",\"customer_code_365\":\"CASH01\",\"user_code_365\":\"W001\","
+                + "\"customer_email\":\"anna@example.test\",\"total_sub\":4.20,\"total_discount\":0.00,\"total_vat\":0.80,\"total_grand\":5.00},"
+                + "\"table\":{\"table_number\":\"" + number + "\",\"table_id\":" + tableId + ",\"table_no_person\":3,\"table_name\":\"CASH CUSTOMER\","
+                + "\"table_notes\":null,\"compartment_name\":\"Bar counter\"},"
+                + "\"list_invoice_details\":[{\"line_number\":\"1\",\"item_code_365\":\"ESP\",\"line_quantity\":\"2\",\"line_price_incl_vat\":2.50,"
+                + "\"line_total_sub\":4.20,\"line_total_discount\":0.00,\"line_total_discount_percentage\":0,\"line_vat_code_365\":\"1\","
+                + "\"line_total_vat\":0.80,\"line_total_vat_percentage\":19.00,\"line_total_grand\":5.00,\"line_notes\":\"\",\"line_comments\":\"\","
+                + "\"is_modifier\":false,\"is_subitem\":false,\"root_line_number\":0,\"list_modifiers\":[]}],\"list_invoice_payments\":[]},"
+                + "\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
+            using var http = new HttpClient();
+            var reply = http.PostAsync(app.Api + "stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("\"response_code\":\"1\"", reply.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
+        public void OccupiedTableIsTakenAtOnce()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            OpenBatch(app, 102, "2");
+
+            var floor = app.Do("tap Framescan", "screen");
+            Assert.Contains("MyLabel \"Bar counter\"", floor);
+            Assert.Contains("MyLabel \"occupied\"", floor);
+
+            var hub = app.Do("tap ListTwoinColumn#1/No' 2", "screen");
+            Assert.Contains("page StaffMainPage", hub);
+            Assert.Contains("#NumberofTable \"No' 2\"", hub);
+            Assert.DoesNotContain("#framepending [tappable] [disabled]", hub);
+            Assert.DoesNotContain("#Orderbtn [tappable] [hidden]", hub);
+            Assert.Equal(3, CountItemsSqlite.PeopleonTable);
+        }
+
+        [Fact]
+        public void FreeTableFromTheNumberFrameOpensTheTableDetails()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+
+            Assert.Contains("#tablenumber \"No' 1\"", app.Do("tap FrameofNumber", "tap ListTwoinColumn#0/No' 1", "screen"));
+            var hub = app.Do("tap Select", "screen");
+
+            Assert.Contains("#NumberofTable \"No' 1\"", hub);
+            Assert.Contains("#framepending [tappable] [disabled]", hub);
+            Assert.DoesNotContain("#framemycart [tappable] [disabled]", hub);
+            Assert.DoesNotContain("#Orderbtn [tappable] [hidden]", hub);
+        }
+
+        [Fact]
+        public void WithTableInfoAfterAFreeTableTakesTheDefaultCustomer()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["TAbleInfoAfter"] = "True" });
+            app.SignInAtStation("Bar");
+
+            var hub = app.Do("tap Framescan", "tap ListTwoinColumn#2/No' 3", "screen");
+
+            Assert.Contains("page StaffMainPage", hub);
+            Assert.Contains("#NumberofTable \"No' 3\"", hub);
+            Assert.Equal("CASH01", CountItemsSqlite.CustomerCode);
+        }
+
+        [Fact]
+        public void ScannedTableIdFindsTheTable()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["scantable"] = "True" });
+            app.SignInAtStation("Bar");
+
+            Assert.Contains("#ButtonTables \"Scan Table\"", app.Do("screen"));
+            Assert.Contains("[screen] ZXingScannerPage", app.Do("tap Framescan"));
+            var details = app.Do("scan 104", "screen");
+
+            Assert.Contains("popup TableInfoPopUp", details);
+            Assert.Contains("#tablenumber \"No' 4\"", details);
+            Assert.Contains("#NumberofTable \"No' 4\"", app.Do("tap Select", "screen"));
+        }
+
+        [Fact]
+        public void UnknownScannedCodeChangesNothing()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["scantable"] = "True" });
+            app.SignInAtStation("Bar");
+
+            var hub = app.Do("tap Framescan", "scan 999", "screen");
+
+            Assert.Contains("page StaffMainPage", hub);
+            Assert.Contains("#NumberofTable \"\"", hub);
+            Assert.Contains("#Orderbtn [tappable] [hidden]", hub);
+        }
+
+        [Fact]
+        public void TableDetailsLinkAPickedCustomerAndThePeople()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.Do("tap Framescan", "tap ListTwoinColumn#0/No' 1");
+
+            var found = app.Do("type SearchEntry Maria", "tap Search", "screen");
+            Assert.Contains("MyLabel \"Maria Georgiou\"", found);
+            Assert.Contains("MyLabel \"Maria Christou\"", found);
+
+            Assert.Contains("#cnameentry \"Maria Georgiou\"", app.Do("tap ListCustomers#0/Maria Georgiou", "screen"));
+            Assert.Contains("#NumberofTable \"No' 1\"", app.Do("type Peopleentry 4", "tap Select", "screen"));
+            Assert.Equal("C101", CountItemsSqlite.CustomerCode);
+            Assert.Equal("Maria Georgiou", CountItemsSqlite.Tablename);
+            Assert.Equal(4, CountItemsSqlite.PeopleonTable);
+        }
+
+        [Fact]
+        public void CompanyAndTelephoneSearchesFindTheirCustomer()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.Do("tap Framescan", "tap ListTwoinColumn#0/No' 1");
+
+            Assert.Contains("MyLabel \"Blue Sea Ltd\"", app.Do("tap radioSurname", "type SearchEntry Blue", "tap Search", "screen"));
+            app.Do("tap ListCustomers#0/Blue Sea Ltd");
+            Assert.Contains("MyLabel \"George Charalambous\"", app.Do("tap radioTel", "type SearchEntry 99887766", "tap Search", "screen"));
+        }
+
+        [Fact]
+        public void SearchChecksShowTheirMessages()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.Do("tap Framescan", "tap ListTwoinColumn#0/No' 1");
+
+            Assert.Contains(AppStrings.EmptySearch, app.Do("tap Search", "screen"));
+            Assert.Contains(AppStrings.NoResult, app.Do("type SearchEntry Zzyzx", "tap Search", "screen"));
+            Assert.Contains(AppStrings.Morethan8, app.Do("tap radioTel", "type SearchEntry 9912", "tap Search", "screen"));
+        }
+
+        [Fact]
+        public void ProfileShowsTheSignedInCustomer()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+
+            var profile = app.Do("tap menu", "tap Profile", "screen");
+
+            Assert.Contains("page ProfilePage", profile);
+            Assert.Contains("120\nLoyalty points", profile);
+            foreach (var shown in new[] { "W001", "Female", new DateTime(1990, 3, 7).ToString("dd/MM/yyyy"), "99100001", "anna@example.test" })
+                Assert.Contains($"MyLabel \"{shown}\"", profile);
+        }
+
+        [Fact]
+        public void LogOutClearsTheTableAndANewSignInWorks()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.Do("tap Framescan", "tap ListTwoinColumn#0/No' 1", "tap Select");
+
+            Assert.Contains("page ContinuePage", app.Do("tap menu", "tap Log out", "screen"));
+            var hub = app.SignInAtStation("Restaurant") + app.Do("screen");
+
+            Assert.Contains("page StaffMainPage", hub);
+            Assert.Contains("#NumberofTable \"\"", hub);
+        }
+    }
+}
