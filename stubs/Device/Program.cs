@@ -1,5 +1,5 @@
 // The stand-in phone on the console: one command a line from standard input (see Phone.Help).
-//   dotnet run --project stubs/Device -- [--setting KEY=VALUE]... [--data DIR] [--fresh]
+//   dotnet run --project stubs/Device -- [--setting KEY=VALUE]... [--data DIR] [--fresh] [--model NAME]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,7 +17,8 @@ for (var i = 0; i < args.Length; i++)
     }
     else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
     else if (args[i] == "--fresh") fresh = true;
-    else { Console.Error.WriteLine("usage: Device [--setting KEY=VALUE]... [--data DIR] [--fresh]"); return 2; }
+    else if (args[i] == "--model" && i + 1 < args.Length) Xamarin.Essentials.DeviceInfo.Model = args[++i];
+    else { Console.Error.WriteLine("usage: Device [--setting KEY=VALUE]... [--data DIR] [--fresh] [--model NAME]"); return 2; }
 }
 if (fresh && Directory.Exists(data)) Directory.Delete(data, true);
 

@@ -9,10 +9,9 @@ namespace LansaTec.Tests
     [Collection("app")]
     public class CartTests
     {
-        /// <summary>Signs in at the Bar, picks table N of the Bar counter and opens the menu.</summary>
+        /// <summary>From the staff hub: picks table N of the Bar counter and opens the menu.</summary>
         static void OpenMenuAtTable(AppSession app, int table)
         {
-            app.SignInAtStation("Bar");
             app.Do("tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
             if (app.Do("screen").Contains("popup TableInfoPopUp"))
                 app.Do("tap Select");
@@ -30,7 +29,8 @@ namespace LansaTec.Tests
             return http.GetStringAsync($"{app.Api}stock_batch_invoice?token={LogInManager.Tokencompany}&table_id={tableId}").Result;
         }
 
-        static void OpenBatch(AppSession app, int tableId, string number)
+        /// <summary>Another waiter's order of a cola on the table; returns the batch number.</summary>
+        static string OpenBatch(AppSession app, int tableId, string number)
         {
             var json = "{\"batch_invoice\":{\"invoice_header\":{\"comments\":\"\",\"shopping_cart_code\":\"" + number + "W001\",\"store_code_365\":\"100\","
                 + "\"station_code_365\":\"S1\",\"invoice_type\":\"I\",\"agent_code_365\":\"AG01\",\"customer_code_365\":\"CASH01\",\"user_code_365\":\"W001\"},"
@@ -41,6 +41,17 @@ namespace LansaTec.Tests
                 + "\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
             using var http = new HttpClient();
             var reply = http.PostAsync(app.Api + "stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            var text = reply.Content.ReadAsStringAsync().Result;
+            Assert.Contains("\"response_code\":\"1\"", text);
+            return text.Split("\"response_id\":\"")[1].Substring(0, 8);
+        }
+
+        static void PayBatch(AppSession app, string number, decimal amount)
+        {
+            var json = "{\"batch_invoice\":{\"batch_invoice_code_365\":\"" + number + "\",\"list_invoice_payments\":[{\"payment_amount\":" + amount
+                + ",\"payment_type_code_365\":\"CASH\",\"payment_number\":\"1\"}]},\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
+            using var http = new HttpClient();
+            var reply = http.PostAsync(app.Api + "sale_from_stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
             Assert.Contains("\"response_code\":\"1\"", reply.Content.ReadAsStringAsync().Result);
         }
 
@@ -48,6 +59,7 @@ namespace LansaTec.Tests
         public void CartShowsTheLinesAndChangesThem()
         {
             using var app = new AppSession();
+            app.SignInAtStation("Bar");
             OpenMenuAtTable(app, 1);
             Assert.Contains("\"Your cart is empty\"", app.Do("tap backbutton", "tap framemycart", "screen"));
             app.Do("back", "tap Orderbtn");
@@ -78,6 +90,7 @@ namespace LansaTec.Tests
         public void TableCommentShowsInTheCartAndTravelsWithTheNewOrder()
         {
             using var app = new AppSession();
+            app.SignInAtStation("Bar");
             OpenMenuAtTable(app, 1);
             AddEspressos(app);
 
@@ -96,6 +109,7 @@ namespace LansaTec.Tests
         public void OrderOnAFreeTableOpensABatchAndEmptiesTheCart()
         {
             using var app = new AppSession();
+            app.SignInAtStation("Bar");
             OpenMenuAtTable(app, 1);
             AddEspressos(app);
 
@@ -107,7 +121,7 @@ namespace LansaTec.Tests
             Assert.Contains("\"item_code_365\":\"XSHOT\",\"item_name\":\"Extra shot\",\"line_notes\":\"\",\"line_quantity\":2", batch);
             Assert.Contains("\"total_grand\":\"6.00\"", batch);
 
-            Assert.Contains("page StaffMainPage", app.Do("tap Go to Main Page", "screen"));
+            Assert.Contains("page StaffMainPage", app.Do("tap MyButton", "screen"));
             Assert.Contains("MyLabel \"No' 1\"\n                MyLabel \"occupied\"", app.Do("tap Framescan", "screen").Replace("\r", ""));
             Assert.Contains("\"Your cart is empty\"", app.Do("tap ListTwoinColumn#0/No' 1", "tap framemycart", "screen"));
         }
@@ -116,9 +130,10 @@ namespace LansaTec.Tests
         public void OrderOnAnOccupiedTableIsAddedToItsBatch()
         {
             using var app = new AppSession();
+            app.SignInAtStation("Bar");
             OpenMenuAtTable(app, 1);
             AddEspressos(app);
-            app.Do("tap Cardimage", "tap Order Now", "tap Go to Main Page");
+            app.Do("tap Cardimage", "tap Order Now", "tap MyButton");
             var number = OpenBatchOf(app, 101).Split("\"batch_invoice_number_365\":\"")[1].Substring(0, 8);
 
             app.Do("tap Framescan", "tap ListTwoinColumn#0/No' 1", "tap Orderbtn", "tap ListViewCategories#1/Food", "tap ListViewCategories#0/Pizza",
@@ -136,6 +151,7 @@ namespace LansaTec.Tests
         public void TableTakenMeanwhileGetsTheOrderAddedToItsOpenBatch()
         {
             using var app = new AppSession();
+            app.SignInAtStation("Bar");
             OpenMenuAtTable(app, 1);
             AddEspressos(app);
             OpenBatch(app, 101, "1");
@@ -147,9 +163,26 @@ namespace LansaTec.Tests
         }
 
         [Fact]
+        public void BatchClosedMeanwhileGetsTheOrderANewBatch()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            var closed = OpenBatch(app, 101, "1");
+            OpenMenuAtTable(app, 1);
+            AddEspressos(app);
+            PayBatch(app, closed, 2.00m);
+
+            Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
+            var batch = OpenBatchOf(app, 101);
+            Assert.DoesNotContain(closed, batch);
+            Assert.Contains("\"item_code_365\":\"ESP\"", batch);
+        }
+
+        [Fact]
         public void CartWithoutATableAsksForOne()
         {
             using var app = new AppSession();
+            app.SignInAtStation("Bar");
             OpenMenuAtTable(app, 1);
             AddEspressos(app);
             CountItemsSqlite.Barcode = "";   // the table dropped while the menu was open

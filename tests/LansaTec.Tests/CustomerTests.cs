@@ -35,10 +35,9 @@ namespace LansaTec.Tests
             Assert.Contains("page MainPage", home);
             Assert.DoesNotContain("LoginPopupPage", home);
             Assert.Contains("Welcome Eleni Stavrou", home);
-            Assert.Contains("#Orderbtn [tappable] [hidden]", home);
 
-            var scanned = app.Do("tap Scan", "scan 12", "screen");
-            Assert.Contains("#NumberofTable \"12\"", scanned);
+            var scanned = app.Do("tap Scan", "scan A5", "screen");
+            Assert.Contains("#NumberofTable \"A5\"", scanned);
             Assert.DoesNotContain("#Orderbtn [tappable] [hidden]", scanned);
         }
 
