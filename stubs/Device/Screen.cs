@@ -289,7 +289,7 @@ namespace StandinPhone
                 target = rest.Substring(slash + 1);
             }
             var nodes = Nodes(scope).ToList();
-            return (nodes.FirstOrDefault(n => NameOf(n.Element) == target) ?? nodes.FirstOrDefault(n => TextOf(n.Element) == target)
+            return (nodes.FirstOrDefault(n => NameOf(n.Element) == target) ?? nodes.FirstOrDefault(n => TextOf(n.Element)?.Trim() == target)
                 ?? nodes.FirstOrDefault(n => n.Element is Image i && i.Source is FileImageSource f && f.File == target)
                 ?? nodes.FirstOrDefault(n => n.Element.GetType().Name == target))?.Element
                 ?? throw new CommandException($"nothing named or showing '{target}' on {Describe(page)}");

@@ -528,7 +528,7 @@ namespace LansaTec.Views
 
                         if (db.hasCharge)
                         {
-                            db.price = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(item.PreviewsPrice));
+                            db.price = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(item.PreviewsPrice.Replace("€", "")));
                         }
                         else
                         {

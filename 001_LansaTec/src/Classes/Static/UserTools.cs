@@ -1044,6 +1044,7 @@ namespace LansaTec.Classes.Static
 				{
 					response.ApiResponse.ResponseCode = "";
 					response.ApiResponse.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, (response.ApiResponse.ResponseCode + " - " + response.ApiResponse.ResponseMsg));
+					resToReturn = response.ApiResponse;
 					return;
 				}
 

@@ -271,8 +271,9 @@ namespace LansaTec.Views.Popup
                         ApiHttpClient.Tracked_Event("Approved");
                         ResponseFrame.BackgroundColor = Color.FromHex("#05F4B7");
                         ResponseLabel.Text = "PAYMENT SUCCEDED";
+                        ResponseFrame.IsVisible = true;
                         GridFinish.IsVisible = true;
-                        GridPayment.IsVisible = false;
+                        GridPay.IsVisible = false;
                         GridMethod.IsVisible = false;
                         payment.IsEnabled = false;
                         Cancel.IsVisible = true;
@@ -286,7 +287,8 @@ namespace LansaTec.Views.Popup
                         GridFinish.IsVisible = true;
                         ResponseFrame.BackgroundColor = Color.FromHex("#FF6161");
                         ResponseLabel.Text = "PAYMENT FAILED";
-                        GridPayment.IsVisible = false;
+                        ResponseFrame.IsVisible = true;
+                        GridPay.IsVisible = false;
                         GridMethod.IsVisible = false;
                         Cancel.IsVisible = true;
                         payment.IsEnabled = false;
@@ -430,7 +432,7 @@ namespace LansaTec.Views.Popup
                     string tipso = totalorder.TotalOrderCash;
                     string typeo = Type + "/CASH";
                     GridFinishCash.IsVisible = true;
-                    GridPayment.IsVisible = false;
+                    GridPay.IsVisible = false;
                     GridMethod.IsVisible = false;
                     // Cancel is hidden after a cash success, so the result grid stays until the
                     // popup is closed another way.
