@@ -119,6 +119,7 @@ namespace StandinPhone
         {
             if (!(e is VisualElement ve) || seen.TryGetValue(e, out _)) return;
             seen.Add(e, null);
+            ve.IsPlatformEnabled = true;   // measured and laid out again when it changes, as a renderer would
             ve.FocusChangeRequested += (s, a) => { ((IElementController)s).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, a.Focus); a.Result = true; };
             if (ve is ScrollView sv)
                 sv.ScrollToRequested += (s, a) => { sv.SetScrolledPosition(a.ScrollX, a.ScrollY); sv.SendScrollFinished(); };

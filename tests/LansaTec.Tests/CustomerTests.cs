@@ -13,6 +13,8 @@ namespace LansaTec.Tests
         public CustomerTests()
         {
             Constants.AndForCustomers = true;
+            // The app's table is static; earlier tests in this process leave theirs, a new app has none.
+            LansaTec.ViewModels.CountItemsSqlite.Barcode = "";
         }
 
         public void Dispose()

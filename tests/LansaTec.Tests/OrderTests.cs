@@ -1,0 +1,219 @@
+using System.Diagnostics;
+using System.Net.Http;
+using System.Text;
+using LansaTec.Classes.Static;
+using LansaTec.Helpers;
+using LansaTec.ViewModels;
+using Xunit;
+
+namespace LansaTec.Tests
+{
+    [Collection("app")]
+    public class OrderTests
+    {
+        const string Approved = "open mycallbackscheme://result?status=success&result=Approved&message=Transaction_successful(0)&action=sale"
+            + "&clientTransactionId=BI000001&rrn=123&cardType=VISA&amount=250&tipAmount=200&verificationMethod=PIN";
+
+        /// <summary>
+        /// From the staff hub: an espresso with medium sugar ordered through the cart on Bar table N,
+        /// then back on the hub with that table picked again.
+        /// </summary>
+        static void OrderEspresso(AppSession app, int table)
+        {
+            app.Do("tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
+            if (app.Do("screen").Contains("popup TableInfoPopUp"))
+                app.Do("tap Select");
+            app.Do("tap Orderbtn", "tap ListViewCategories#0/Drinks", "tap ListViewCategories#0/Coffee", "tap ListTwoinColumn#1/Espresso",
+                "type SUGAR Medium sugar", "tap Add to cart", "tap Cardimage");
+            Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Order Now", "screen"));
+            app.Do("tap Go to Main Page", "tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
+        }
+
+        /// <summary>The table's open batch as the server holds it, or its refusal when there is none.</summary>
+        static string OpenBatchOf(AppSession app, int tableId)
+        {
+            using var http = new HttpClient();
+            return http.GetStringAsync($"{app.Api}stock_batch_invoice?token={LogInManager.Tokencompany}&table_id={tableId}").Result;
+        }
+
+        /// <summary>Two espressos ordered for the customer on Bar table 1 (the JSON the cart sends); returns the batch number.</summary>
+        internal static string OpenBatch(AppSession app, string customer)
+        {
+            var json = "{\"batch_invoice\":{\"invoice_header\":{\"comments\":\"\",\"shopping_cart_code\":\"1W001\",\"store_code_365\":\"100\","
+                + "\"station_code_365\":\"S1\",\"invoice_type\":\"I\",\"agent_code_365\":\"AG01\",\"customer_code_365\":\"" + customer + "\",\"user_code_365\":\"W001\"},"
+                + "\"table\":{\"table_number\":\"1\",\"table_id\":101,\"table_no_person\":1,\"compartment_name\":\"Bar counter\"},"
+                + "\"list_invoice_details\":[{\"line_number\":\"1\",\"item_code_365\":\"ESP\",\"line_quantity\":\"2\",\"line_price_incl_vat\":2.50,"
+                + "\"line_vat_code_365\":\"1\",\"line_total_vat_percentage\":19.00,\"line_total_grand\":5.00,\"is_modifier\":false,\"is_subitem\":false,"
+                + "\"root_line_number\":0,\"list_modifiers\":[]}],\"list_invoice_payments\":[]},"
+                + "\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
+            using var http = new HttpClient();
+            var reply = http.PostAsync(app.Api + "stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            var text = reply.Content.ReadAsStringAsync().Result;
+            Assert.Contains("\"response_code\":\"1\"", text);
+            return text.Split("\"response_id\":\"")[1].Substring(0, 8);
+        }
+
+        /// <summary>Another waiter takes the batch's whole bill in cash at the POS.</summary>
+        internal static void PayAtThePos(AppSession app, string number, decimal amount)
+        {
+            var json = "{\"batch_invoice\":{\"batch_invoice_code_365\":\"" + number + "\",\"list_invoice_payments\":[{\"payment_amount\":" + amount
+                + ",\"payment_type_code_365\":\"CASH\",\"payment_number\":\"POS1\"}]},\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
+            using var http = new HttpClient();
+            var reply = http.PostAsync(app.Api + "sale_from_stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("\"response_code\":\"1\"", reply.Content.ReadAsStringAsync().Result);
+        }
+
+        static AppSession Payments() => new AppSession(new Dictionary<string, string> { ["AllowPayment"] = "True", ["AllowTips"] = "True" });
+
+        [Fact]
+        public void PendingOrdersListTheTableOrderAndTheArrowFoldsIt()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+
+            var pending = app.Do("tap framepending", "screen");
+            Assert.Contains("page PendingOrders", pending);
+            Assert.Contains("MyLabel \"Table number: 1\"\n  MyLabel \"" + DateTime.Now.ToString("dd/MM/yyyy") + "\"", pending.Replace("\r", ""));
+            Assert.Contains("MyLabel \"1\"\n    MyLabel \"Espresso\"\n    MyLabel \" € 2.50\"\n    MyLabel \"Medium sugar\"", pending.Replace("\r", ""));
+            Assert.Contains("MyLabel \"Total\"\n  MyLabel \"€ 2.50\"", pending.Replace("\r", ""));
+            Assert.DoesNotContain("MyLabel \"Espresso\"", app.Do("tap arrow", "screen"));
+        }
+
+        [Fact]
+        public void PendingOrdersOfAPaidTableSayThereAreNone()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            PayAtThePos(app, "BI000001", 2.50m);
+
+            Assert.Contains("There are no orders available", app.Do("tap framepending", "screen"));
+        }
+
+        [Fact]
+        public void TappedLineGoesBackToTheCartThroughTheQuantityPopup()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["ShowPopUpOnAdditems"] = "True", ["UseDefautlQuantity"] = "True" });
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+
+            Assert.Contains("popup SelectQuantityPoPup", app.Do("tap framepending", "tap Espresso", "screen"));
+            Assert.Contains("[toast Long] Item was added to your Cart", app.Do("tap D3", "tap mButton"));
+            var cart = app.Do("tap cart", "screen");
+            Assert.Contains("MyLabel \"Espresso\"\n  MyLabel \"€ 2.50\"\n  MyLabel \"Quantity:\"\n  MyLabel \"3\"", cart.Replace("\r", ""));
+            Assert.Contains("MyLabel \"Medium sugar\"", cart);
+        }
+
+        [Fact]
+        public void BillWithATipIsPaidInCashAndFreesTheTable()
+        {
+            using var app = Payments();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+
+            var card = app.Do("tap framepending", "tap Request Bill", "tap Card Payment", "tap € 2.00 Tips", "screen");
+            Assert.Contains("MyButton \"€ 1.00 Tips\"", card);
+            Assert.Contains("MyLabel \"Cost amount : € 2.50\"", card);
+            Assert.Contains("MyLabel \"Total amount : € 4.50\"", card);
+            Assert.Contains("MyLabel \"Total amount : € 5.50\"", app.Do("type MyEntry 3", "screen"));
+
+            Assert.Contains("\"Payed?\"", app.Do("tap Cancel", "tap Cash", "tap Payed", "answer Okay"));
+            Assert.Contains("Payment was Succeful", app.Do("answer YES", "screen"));
+            Assert.Contains("\"response_code\":\"500\"", OpenBatchOf(app, 101));
+        }
+
+        [Fact]
+        public void PaymentTheServerRefusesAsksToCloseTheTableAtThePos()
+        {
+            using var app = Payments();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            app.Do("tap framepending", "tap Request Bill", "tap Cash");
+            PayAtThePos(app, "BI000001", 2.50m);
+
+            var refused = app.Do("tap Payed", "answer Okay", "answer YES", "screen");
+            Assert.Contains("must be closed from POS", refused);
+            Assert.Contains("is already closed", refused);
+        }
+
+        [Fact]
+        public void RequestBillWithoutPaymentsOpensTheReceiptPdf()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+
+            var shown = app.Do("tap framepending", "tap Request Bill");
+            Assert.Contains("[chooser \"Choose App\"]", shown);
+            Assert.Contains("typ=application/pdf", shown);
+            var file = Path.Combine(app.Phone.Root, "storage", "emulated", "0", "Syncfusion", "Receipt No-BI000001.pdf");
+            Assert.Contains(file, shown);
+
+            var text = Process.Start(new ProcessStartInfo("pdftotext", $"-layout \"{file}\" -") { RedirectStandardOutput = true }).StandardOutput.ReadToEnd();
+            Assert.Contains("Inovice : BI000001", text);
+            Assert.Matches(@"Espresso\s+€ 2\.50\s+1\s+2\.50", text);
+            Assert.Matches(@"Total Amount :\s+€ 2\.50", text);
+        }
+
+        [Fact]
+        public void ApprovedCardReplyIsReportedAndFreesTheTable()
+        {
+            using var app = Payments();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+
+            var sent = app.Do("tap framepending", "tap Request Bill", "tap Card Payment", "tap € 2.00 Tips", "tap Payment");
+            Assert.Contains("vivapayclient://pay/v1?", sent);
+            Assert.Contains("clientTransactionId=BI000001&amount=250&tipAmount=200&", sent);
+
+            var paid = app.Do(Approved, "screen");
+            Assert.Contains("Payment was Succeful", paid);
+            Assert.Contains("\"response_code\":\"500\"", OpenBatchOf(app, 101));
+        }
+
+        [Fact]
+        public void DeclinedCardReplyShowsPaymentFailedAndLeavesTheBatchOpen()
+        {
+            using var app = Payments();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            app.Do("tap framepending", "tap Request Bill", "tap Card Payment", "tap Payment");
+
+            var failed = app.Do(Approved.Replace("result=Approved", "result=Declined").Replace("successful", "declined"), "screen");
+            Assert.Contains("MyLabel \"PAYMENT FAILED\"", failed);
+            Assert.Contains("\"batch_invoice_number_365\":\"BI000001\"", OpenBatchOf(app, 101));
+        }
+    }
+
+    /// <summary>The customer build's last orders (its flag set as that build sets it; see CustomerTests).</summary>
+    [Collection("app")]
+    public class LastOrdersTests : IDisposable
+    {
+        public LastOrdersTests()
+        {
+            Constants.AndForCustomers = true;
+        }
+
+        public void Dispose()
+        {
+            Constants.AndForCustomers = false;
+            CountItemsSqlite.Barcode = string.Empty;
+        }
+
+        [Fact]
+        public void LastOrdersListTheCustomersCompletedOrder()
+        {
+            using var app = new AppSession();
+            app.SignIn(user: "eleni", password: "eleni1234");
+            OrderTests.PayAtThePos(app, OrderTests.OpenBatch(app, "C300"), 5.00m);
+
+            // The stand-in phone raises no SizeChanged, where the home takes the scanned table (NumberofTable_OnSizeChanged).
+            CountItemsSqlite.Barcode = "A5";
+            var last = app.Do("tap Scan", "scan A5", "tap framelastorders", "screen");
+            Assert.Contains("page LastOrders", last);
+            Assert.Contains("MyLabel \"INV: BI000001\"", last);
+            Assert.Contains("MyLabel \"2\"\n      MyLabel \"Espresso\"\n      MyLabel \" € 2.50\"\n      MyLabel \"Total\"\n      MyLabel \"€ 5.00\"", last.Replace("\r", ""));
+        }
+    }
+}
