@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using LansaTec.Classes.Static;
 using StandinPhone;
 using Xunit;
 
@@ -75,6 +77,31 @@ namespace LansaTec.Tests
             Xamarin.Essentials.DeviceInfo.Model = model;
             Phone = new Phone(Path.Combine(Path.GetTempPath(), "lansatec-test-" + Guid.NewGuid()));
             return Phone.Start(new Dictionary<string, string> { ["Api"] = Api });
+        }
+
+        /// <summary>From the staff hub: picks table N of the Bar counter, with the details popup's Select when it opens.</summary>
+        public void OpenTable(int table)
+        {
+            Do("tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
+            if (Do("screen").Contains("popup TableInfoPopUp"))
+                Do("tap Select");
+        }
+
+        /// <summary>The table's open batch as the server holds it, or its refusal when there is none.</summary>
+        public string OpenBatchOf(int tableId)
+        {
+            using var http = new HttpClient();
+            return http.GetStringAsync($"{Api}stock_batch_invoice?token={LogInManager.Tokencompany}&table_id={tableId}").Result;
+        }
+
+        /// <summary>Another waiter takes the batch's whole bill in cash at the POS.</summary>
+        public void PayAtThePos(string number, decimal amount)
+        {
+            var json = "{\"batch_invoice\":{\"batch_invoice_code_365\":\"" + number + "\",\"list_invoice_payments\":[{\"payment_amount\":" + amount
+                + ",\"payment_type_code_365\":\"CASH\",\"payment_number\":\"POS1\"}]},\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
+            using var http = new HttpClient();
+            var reply = http.PostAsync(Api + "sale_from_stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            Assert.Contains("\"response_code\":\"1\"", reply.Content.ReadAsStringAsync().Result);
         }
 
         public void Dispose()

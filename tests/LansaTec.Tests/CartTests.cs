@@ -9,25 +9,9 @@ namespace LansaTec.Tests
     [Collection("app")]
     public class CartTests
     {
-        /// <summary>From the staff hub: picks table N of the Bar counter and opens the menu.</summary>
-        static void OpenMenuAtTable(AppSession app, int table)
-        {
-            app.Do("tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
-            if (app.Do("screen").Contains("popup TableInfoPopUp"))
-                app.Do("tap Select");
-            app.Do("tap Orderbtn");
-        }
-
         /// <summary>From the menu's top level: two espressos with medium sugar, an extra shot and a comment.</summary>
         static string AddEspressos(AppSession app) => app.Do("tap ListViewCategories#0/Drinks", "tap ListViewCategories#0/Coffee",
             "tap ListTwoinColumn#1/Espresso", "type SUGAR Medium sugar", "tap XSHOT", "tap plus", "type comments no foam", "tap Add to cart");
-
-        /// <summary>The open batch the server holds for the table id, as the server writes it.</summary>
-        static string OpenBatchOf(AppSession app, int tableId)
-        {
-            using var http = new HttpClient();
-            return http.GetStringAsync($"{app.Api}stock_batch_invoice?token={LogInManager.Tokencompany}&table_id={tableId}").Result;
-        }
 
         /// <summary>Another waiter's order of a cola on the table; returns the batch number.</summary>
         static string OpenBatch(AppSession app, int tableId, string number)
@@ -46,21 +30,13 @@ namespace LansaTec.Tests
             return text.Split("\"response_id\":\"")[1].Substring(0, 8);
         }
 
-        static void PayBatch(AppSession app, string number, decimal amount)
-        {
-            var json = "{\"batch_invoice\":{\"batch_invoice_code_365\":\"" + number + "\",\"list_invoice_payments\":[{\"payment_amount\":" + amount
-                + ",\"payment_type_code_365\":\"CASH\",\"payment_number\":\"1\"}]},\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
-            using var http = new HttpClient();
-            var reply = http.PostAsync(app.Api + "sale_from_stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
-            Assert.Contains("\"response_code\":\"1\"", reply.Content.ReadAsStringAsync().Result);
-        }
-
         [Fact]
         public void CartShowsTheLinesAndChangesThem()
         {
             using var app = new AppSession();
             app.SignInAtStation("Bar");
-            OpenMenuAtTable(app, 1);
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
             Assert.Contains("\"Your cart is empty\"", app.Do("tap backbutton", "tap framemycart", "screen"));
             app.Do("back", "tap Orderbtn");
             AddEspressos(app);
@@ -91,7 +67,8 @@ namespace LansaTec.Tests
         {
             using var app = new AppSession();
             app.SignInAtStation("Bar");
-            OpenMenuAtTable(app, 1);
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
             AddEspressos(app);
 
             Assert.Contains("\"Comments\": Do you want to add some comments? [ADD] [NO]", app.Do("tap Cardimage", "tap Comment"));
@@ -100,7 +77,7 @@ namespace LansaTec.Tests
             Assert.Contains("MyLabel \"Table Notes/Comments\"\n  MyLabel \"window seat\"", cart.Replace("\r", ""));
 
             app.Do("tap Order Now");
-            var batch = OpenBatchOf(app, 101);
+            var batch = app.OpenBatchOf(101);
             Assert.Contains("\"comments\":\"window seat\"", batch);
             Assert.Contains("\"table_notes\":\"window seat\"", batch);
         }
@@ -110,13 +87,14 @@ namespace LansaTec.Tests
         {
             using var app = new AppSession();
             app.SignInAtStation("Bar");
-            OpenMenuAtTable(app, 1);
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
             AddEspressos(app);
 
             var sent = app.Do("tap Cardimage", "tap Order Now", "screen");
             Assert.Contains("page Suggestion", sent);
             Assert.Contains("\"Your Order Was Successfull\"", sent);
-            var batch = OpenBatchOf(app, 101);
+            var batch = app.OpenBatchOf(101);
             Assert.Contains("\"item_code_365\":\"ESP\",\"item_name\":\"Espresso\",\"line_notes\":\"no foam\",\"line_quantity\":2", batch);
             Assert.Contains("\"item_code_365\":\"XSHOT\",\"item_name\":\"Extra shot\",\"line_notes\":\"\",\"line_quantity\":2", batch);
             Assert.Contains("\"total_grand\":\"6.00\"", batch);
@@ -131,16 +109,17 @@ namespace LansaTec.Tests
         {
             using var app = new AppSession();
             app.SignInAtStation("Bar");
-            OpenMenuAtTable(app, 1);
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
             AddEspressos(app);
             app.Do("tap Cardimage", "tap Order Now", "tap MyButton");
-            var number = OpenBatchOf(app, 101).Split("\"batch_invoice_number_365\":\"")[1].Substring(0, 8);
+            var number = app.OpenBatchOf(101).Split("\"batch_invoice_number_365\":\"")[1].Substring(0, 8);
 
             app.Do("tap Framescan", "tap ListTwoinColumn#0/No' 1", "tap Orderbtn", "tap ListViewCategories#1/Food", "tap ListViewCategories#0/Pizza",
                 "tap ListTwoinColumn#1/Pizza Pepperoni", "tap XBACON", "tap Add to cart");
             Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
 
-            var batch = OpenBatchOf(app, 101);
+            var batch = app.OpenBatchOf(101);
             Assert.Contains("\"batch_invoice_number_365\":\"" + number + "\"", batch);
             Assert.Contains("\"item_code_365\":\"ESP\"", batch);
             Assert.Contains("\"item_code_365\":\"PEPP\"", batch);
@@ -152,12 +131,13 @@ namespace LansaTec.Tests
         {
             using var app = new AppSession();
             app.SignInAtStation("Bar");
-            OpenMenuAtTable(app, 1);
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
             AddEspressos(app);
             OpenBatch(app, 101, "1");
 
             Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
-            var batch = OpenBatchOf(app, 101);
+            var batch = app.OpenBatchOf(101);
             Assert.Contains("\"item_code_365\":\"COLA\"", batch);
             Assert.Contains("\"item_code_365\":\"ESP\"", batch);
         }
@@ -168,12 +148,13 @@ namespace LansaTec.Tests
             using var app = new AppSession();
             app.SignInAtStation("Bar");
             var closed = OpenBatch(app, 101, "1");
-            OpenMenuAtTable(app, 1);
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
             AddEspressos(app);
-            PayBatch(app, closed, 2.00m);
+            app.PayAtThePos(closed, 2.00m);
 
             Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
-            var batch = OpenBatchOf(app, 101);
+            var batch = app.OpenBatchOf(101);
             Assert.DoesNotContain(closed, batch);
             Assert.Contains("\"item_code_365\":\"ESP\"", batch);
         }
@@ -183,7 +164,8 @@ namespace LansaTec.Tests
         {
             using var app = new AppSession();
             app.SignInAtStation("Bar");
-            OpenMenuAtTable(app, 1);
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
             AddEspressos(app);
             CountItemsSqlite.Barcode = "";   // the table dropped while the menu was open
 

@@ -11,7 +11,8 @@ namespace LansaTec.Tests
         {
             var app = new AppSession(settings);
             app.SignInAtStation();
-            app.Do("tap ButtonTables", "tap ListTwoinColumn#0", "tap Select", "tap Orderbtn");
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
             return app;
         }
 

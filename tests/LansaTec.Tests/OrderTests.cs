@@ -20,20 +20,11 @@ namespace LansaTec.Tests
         /// </summary>
         static void OrderEspresso(AppSession app, int table)
         {
-            app.Do("tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
-            if (app.Do("screen").Contains("popup TableInfoPopUp"))
-                app.Do("tap Select");
+            app.OpenTable(table);
             app.Do("tap Orderbtn", "tap ListViewCategories#0/Drinks", "tap ListViewCategories#0/Coffee", "tap ListTwoinColumn#1/Espresso",
                 "type SUGAR Medium sugar", "tap Add to cart", "tap Cardimage");
             Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Order Now", "screen"));
             app.Do("tap Go to Main Page", "tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
-        }
-
-        /// <summary>The table's open batch as the server holds it, or its refusal when there is none.</summary>
-        static string OpenBatchOf(AppSession app, int tableId)
-        {
-            using var http = new HttpClient();
-            return http.GetStringAsync($"{app.Api}stock_batch_invoice?token={LogInManager.Tokencompany}&table_id={tableId}").Result;
         }
 
         /// <summary>Two espressos ordered for the customer on Bar table 1 (the JSON the cart sends); returns the batch number.</summary>
@@ -51,16 +42,6 @@ namespace LansaTec.Tests
             var text = reply.Content.ReadAsStringAsync().Result;
             Assert.Contains("\"response_code\":\"1\"", text);
             return text.Split("\"response_id\":\"")[1].Substring(0, 8);
-        }
-
-        /// <summary>Another waiter takes the batch's whole bill in cash at the POS.</summary>
-        internal static void PayAtThePos(AppSession app, string number, decimal amount)
-        {
-            var json = "{\"batch_invoice\":{\"batch_invoice_code_365\":\"" + number + "\",\"list_invoice_payments\":[{\"payment_amount\":" + amount
-                + ",\"payment_type_code_365\":\"CASH\",\"payment_number\":\"POS1\"}]},\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
-            using var http = new HttpClient();
-            var reply = http.PostAsync(app.Api + "sale_from_stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
-            Assert.Contains("\"response_code\":\"1\"", reply.Content.ReadAsStringAsync().Result);
         }
 
         static AppSession Payments() => new AppSession(new Dictionary<string, string> { ["AllowPayment"] = "True", ["AllowTips"] = "True" });
@@ -86,7 +67,7 @@ namespace LansaTec.Tests
             using var app = new AppSession();
             app.SignInAtStation("Bar");
             OrderEspresso(app, 1);
-            PayAtThePos(app, "BI000001", 2.50m);
+            app.PayAtThePos("BI000001", 2.50m);
 
             Assert.Contains("There are no orders available", app.Do("tap framepending", "screen"));
         }
@@ -120,7 +101,7 @@ namespace LansaTec.Tests
 
             Assert.Contains("\"Payed?\"", app.Do("tap Cancel", "tap Cash", "tap Payed", "answer Okay"));
             Assert.Contains("Payment was Succeful", app.Do("answer YES", "screen"));
-            Assert.Contains("\"response_code\":\"500\"", OpenBatchOf(app, 101));
+            Assert.Contains("\"response_code\":\"500\"", app.OpenBatchOf(101));
         }
 
         [Fact]
@@ -130,7 +111,7 @@ namespace LansaTec.Tests
             app.SignInAtStation("Bar");
             OrderEspresso(app, 1);
             app.Do("tap framepending", "tap Request Bill", "tap Cash");
-            PayAtThePos(app, "BI000001", 2.50m);
+            app.PayAtThePos("BI000001", 2.50m);
 
             var refused = app.Do("tap Payed", "answer Okay", "answer YES", "screen");
             Assert.Contains("must be closed from POS", refused);
@@ -169,7 +150,7 @@ namespace LansaTec.Tests
 
             var paid = app.Do(Approved, "screen");
             Assert.Contains("Payment was Succeful", paid);
-            Assert.Contains("\"response_code\":\"500\"", OpenBatchOf(app, 101));
+            Assert.Contains("\"response_code\":\"500\"", app.OpenBatchOf(101));
         }
 
         [Fact]
@@ -182,7 +163,7 @@ namespace LansaTec.Tests
 
             var failed = app.Do(Approved.Replace("result=Approved", "result=Declined").Replace("successful", "declined"), "screen");
             Assert.Contains("MyLabel \"PAYMENT FAILED\"", failed);
-            Assert.Contains("\"batch_invoice_number_365\":\"BI000001\"", OpenBatchOf(app, 101));
+            Assert.Contains("\"batch_invoice_number_365\":\"BI000001\"", app.OpenBatchOf(101));
         }
     }
 
@@ -206,7 +187,7 @@ namespace LansaTec.Tests
         {
             using var app = new AppSession();
             app.SignIn(user: "eleni", password: "eleni1234");
-            OrderTests.PayAtThePos(app, OrderTests.OpenBatch(app, "C300"), 5.00m);
+            app.PayAtThePos(OrderTests.OpenBatch(app, "C300"), 5.00m);
 
             // The stand-in phone raises no SizeChanged, where the home takes the scanned table (NumberofTable_OnSizeChanged).
             CountItemsSqlite.Barcode = "A5";
