@@ -94,10 +94,33 @@ namespace LansaTec.Tests
             return http.GetStringAsync($"{Api}stock_batch_invoice?token={LogInManager.Tokencompany}&table_id={tableId}").Result;
         }
 
+        /// <summary>
+        /// Another waiter's order on a Bar table, sent to stock_batch_invoice as the cart sends it at
+        /// checkout, with the signed-in waiter's token; returns the batch number.
+        /// </summary>
+        public string OpenBatch(int tableId, string number, string item = "ESP", int quantity = 2, decimal price = 2.50m,
+            string customer = "CASH01", int people = 1)
+        {
+            var json = "{\"batch_invoice\":{\"invoice_header\":{\"comments\":\"\",\"shopping_cart_code\":\"" + number + "W001\",\"store_code_365\":\"100\","
+                + "\"station_code_365\":\"S1\",\"invoice_type\":\"I\",\"agent_code_365\":\"AG01\",\"customer_code_365\":\"" + customer + "\",\"user_code_365\":\"W001\"},"
+                + "\"table\":{\"table_number\":\"" + number + "\",\"table_id\":" + tableId + ",\"table_no_person\":" + people + ",\"compartment_name\":\"Bar counter\"},"
+                + "\"list_invoice_details\":[{\"line_number\":\"1\",\"item_code_365\":\"" + item + "\",\"line_quantity\":\"" + quantity + "\",\"line_price_incl_vat\":" + Number(price) + ","
+                + "\"line_vat_code_365\":\"1\",\"line_total_vat_percentage\":19.00,\"line_total_grand\":" + Number(price * quantity) + ",\"is_modifier\":false,\"is_subitem\":false,"
+                + "\"root_line_number\":0,\"list_modifiers\":[]}],\"list_invoice_payments\":[]},"
+                + "\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
+            using var http = new HttpClient();
+            var reply = http.PostAsync(Api + "stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
+            var text = reply.Content.ReadAsStringAsync().Result;
+            Assert.Contains("\"response_code\":\"1\"", text);
+            return text.Split("\"response_id\":\"")[1].Substring(0, 8);
+        }
+
+        static string Number(decimal value) => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
         /// <summary>Another waiter takes the batch's whole bill in cash at the POS.</summary>
         public void PayAtThePos(string number, decimal amount)
         {
-            var json = "{\"batch_invoice\":{\"batch_invoice_code_365\":\"" + number + "\",\"list_invoice_payments\":[{\"payment_amount\":" + amount
+            var json = "{\"batch_invoice\":{\"batch_invoice_code_365\":\"" + number + "\",\"list_invoice_payments\":[{\"payment_amount\":" + Number(amount)
                 + ",\"payment_type_code_365\":\"CASH\",\"payment_number\":\"POS1\"}]},\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
             using var http = new HttpClient();
             var reply = http.PostAsync(Api + "sale_from_stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;

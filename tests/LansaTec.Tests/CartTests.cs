@@ -1,6 +1,3 @@
-using System.Net.Http;
-using System.Text;
-using LansaTec.Classes.Static;
 using LansaTec.ViewModels;
 using Xunit;
 
@@ -12,23 +9,6 @@ namespace LansaTec.Tests
         /// <summary>From the menu's top level: two espressos with medium sugar, an extra shot and a comment.</summary>
         static string AddEspressos(AppSession app) => app.Do("tap ListViewCategories#0/Drinks", "tap ListViewCategories#0/Coffee",
             "tap ListTwoinColumn#1/Espresso", "type SUGAR Medium sugar", "tap XSHOT", "tap plus", "type comments no foam", "tap Add to cart");
-
-        /// <summary>Another waiter's order of a cola on the table; returns the batch number.</summary>
-        static string OpenBatch(AppSession app, int tableId, string number)
-        {
-            var json = "{\"batch_invoice\":{\"invoice_header\":{\"comments\":\"\",\"shopping_cart_code\":\"" + number + "W001\",\"store_code_365\":\"100\","
-                + "\"station_code_365\":\"S1\",\"invoice_type\":\"I\",\"agent_code_365\":\"AG01\",\"customer_code_365\":\"CASH01\",\"user_code_365\":\"W001\"},"
-                + "\"table\":{\"table_number\":\"" + number + "\",\"table_id\":" + tableId + ",\"table_no_person\":1,\"compartment_name\":\"Bar counter\"},"
-                + "\"list_invoice_details\":[{\"line_number\":\"1\",\"item_code_365\":\"COLA\",\"line_quantity\":\"1\",\"line_price_incl_vat\":2.00,"
-                + "\"line_vat_code_365\":\"1\",\"line_total_vat_percentage\":19.00,\"line_total_grand\":2.00,\"is_modifier\":false,\"is_subitem\":false,"
-                + "\"root_line_number\":0,\"list_modifiers\":[]}],\"list_invoice_payments\":[]},"
-                + "\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
-            using var http = new HttpClient();
-            var reply = http.PostAsync(app.Api + "stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
-            var text = reply.Content.ReadAsStringAsync().Result;
-            Assert.Contains("\"response_code\":\"1\"", text);
-            return text.Split("\"response_id\":\"")[1].Substring(0, 8);
-        }
 
         [Fact]
         public void CartShowsTheLinesAndChangesThem()
@@ -134,7 +114,7 @@ namespace LansaTec.Tests
             app.OpenTable(1);
             app.Do("tap Orderbtn");
             AddEspressos(app);
-            OpenBatch(app, 101, "1");
+            app.OpenBatch(101, "1", "COLA", 1, 2.00m);
 
             Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
             var batch = app.OpenBatchOf(101);
@@ -147,7 +127,7 @@ namespace LansaTec.Tests
         {
             using var app = new AppSession();
             app.SignInAtStation("Bar");
-            var closed = OpenBatch(app, 101, "1");
+            var closed = app.OpenBatch(101, "1", "COLA", 1, 2.00m);
             app.OpenTable(1);
             app.Do("tap Orderbtn");
             AddEspressos(app);

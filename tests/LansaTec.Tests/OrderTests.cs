@@ -1,7 +1,4 @@
 using System.Diagnostics;
-using System.Net.Http;
-using System.Text;
-using LansaTec.Classes.Static;
 using LansaTec.Helpers;
 using LansaTec.ViewModels;
 using Xunit;
@@ -25,23 +22,6 @@ namespace LansaTec.Tests
                 "type SUGAR Medium sugar", "tap Add to cart", "tap Cardimage");
             Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Order Now", "screen"));
             app.Do("tap Go to Main Page", "tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
-        }
-
-        /// <summary>Two espressos ordered for the customer on Bar table 1 (the JSON the cart sends); returns the batch number.</summary>
-        internal static string OpenBatch(AppSession app, string customer)
-        {
-            var json = "{\"batch_invoice\":{\"invoice_header\":{\"comments\":\"\",\"shopping_cart_code\":\"1W001\",\"store_code_365\":\"100\","
-                + "\"station_code_365\":\"S1\",\"invoice_type\":\"I\",\"agent_code_365\":\"AG01\",\"customer_code_365\":\"" + customer + "\",\"user_code_365\":\"W001\"},"
-                + "\"table\":{\"table_number\":\"1\",\"table_id\":101,\"table_no_person\":1,\"compartment_name\":\"Bar counter\"},"
-                + "\"list_invoice_details\":[{\"line_number\":\"1\",\"item_code_365\":\"ESP\",\"line_quantity\":\"2\",\"line_price_incl_vat\":2.50,"
-                + "\"line_vat_code_365\":\"1\",\"line_total_vat_percentage\":19.00,\"line_total_grand\":5.00,\"is_modifier\":false,\"is_subitem\":false,"
-                + "\"root_line_number\":0,\"list_modifiers\":[]}],\"list_invoice_payments\":[]},"
-                + "\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
-            using var http = new HttpClient();
-            var reply = http.PostAsync(app.Api + "stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
-            var text = reply.Content.ReadAsStringAsync().Result;
-            Assert.Contains("\"response_code\":\"1\"", text);
-            return text.Split("\"response_id\":\"")[1].Substring(0, 8);
         }
 
         static AppSession Payments() => new AppSession(new Dictionary<string, string> { ["AllowPayment"] = "True", ["AllowTips"] = "True" });
@@ -187,7 +167,7 @@ namespace LansaTec.Tests
         {
             using var app = new AppSession();
             app.SignIn(user: "eleni", password: "eleni1234");
-            app.PayAtThePos(OrderTests.OpenBatch(app, "C300"), 5.00m);
+            app.PayAtThePos(app.OpenBatch(101, "1", customer: "C300"), 5.00m);
 
             // The stand-in phone raises no SizeChanged, where the home takes the scanned table (NumberofTable_OnSizeChanged).
             CountItemsSqlite.Barcode = "A5";

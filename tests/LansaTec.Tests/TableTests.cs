@@ -1,6 +1,3 @@
-using System.Net.Http;
-using System.Text;
-using LansaTec.Classes.Static;
 using LansaTec.Resources;
 using LansaTec.ViewModels;
 using Xunit;
@@ -10,33 +7,12 @@ namespace LansaTec.Tests
     [Collection("app")]
     public class TableTests
     {
-        /// <summary>
-        /// Opens a batch on a Bar table through stock_batch_invoice, with the JSON the cart sends
-        /// at checkout (api.md 2.19) and the signed-in waiter's token.
-        /// </summary>
-        static void OpenBatch(AppSession app, int tableId, string number)
-        {
-            var json = "{\"batch_invoice\":{\"invoice_header\":{\"comments\":\"\",\"shopping_cart_code\":\"" + number + "W001\",\"store_code_365\":\"100\","
-                + "\"station_code_365\":\"S1\",\"invoice_type\":\"I\",\"agent_code_365\":\"AG01\",\"customer_code_365\":\"CASH01\",\"user_code_365\":\"W001\","
-                + "\"customer_email\":\"anna@example.test\",\"total_sub\":4.20,\"total_discount\":0.00,\"total_vat\":0.80,\"total_grand\":5.00},"
-                + "\"table\":{\"table_number\":\"" + number + "\",\"table_id\":" + tableId + ",\"table_no_person\":3,\"table_name\":\"CASH CUSTOMER\","
-                + "\"table_notes\":null,\"compartment_name\":\"Bar counter\"},"
-                + "\"list_invoice_details\":[{\"line_number\":\"1\",\"item_code_365\":\"ESP\",\"line_quantity\":\"2\",\"line_price_incl_vat\":2.50,"
-                + "\"line_total_sub\":4.20,\"line_total_discount\":0.00,\"line_total_discount_percentage\":0,\"line_vat_code_365\":\"1\","
-                + "\"line_total_vat\":0.80,\"line_total_vat_percentage\":19.00,\"line_total_grand\":5.00,\"line_notes\":\"\",\"line_comments\":\"\","
-                + "\"is_modifier\":false,\"is_subitem\":false,\"root_line_number\":0,\"list_modifiers\":[]}],\"list_invoice_payments\":[]},"
-                + "\"api_credentials\":{\"token\":\"" + LogInManager.Tokencompany + "\"}}";
-            using var http = new HttpClient();
-            var reply = http.PostAsync(app.Api + "stock_batch_invoice", new StringContent(json, Encoding.UTF8, "application/json")).Result;
-            Assert.Contains("\"response_code\":\"1\"", reply.Content.ReadAsStringAsync().Result);
-        }
-
         [Fact]
         public void OccupiedTableIsTakenAtOnce()
         {
             using var app = new AppSession();
             app.SignInAtStation("Bar");
-            OpenBatch(app, 102, "2");
+            app.OpenBatch(102, "2", people: 3);
 
             var floor = app.Do("tap Framescan", "screen");
             Assert.Contains("MyLabel \"Bar counter\"", floor);
