@@ -1,4 +1,5 @@
 using LansaTec.Helpers;
+using Xamarin.Forms;
 using Xunit;
 
 namespace LansaTec.Tests
@@ -44,6 +45,43 @@ namespace LansaTec.Tests
         }
 
         [Fact]
+        public void CustomerOrdersFromTheMenuIntoTheCart()
+        {
+            using var app = new AppSession();
+            SignInAsCustomer(app);
+
+            // No station loaded the menu: the menu page gets it from the server.
+            var menu = app.Do("tap Scan", "scan A5", "tap Orderbtn", "screen");
+            Assert.Contains("MyLabel #LabelCategory \"Drinks\"", menu);
+            Assert.Contains("MyLabel \"Coffee\"", menu);
+
+            app.Do("tap ListSubcategories#0", "tap Espresso", "type SUGAR Medium sugar", "tap Add to cart");
+            var cart = app.Do("tap Cardimage", "screen");
+            Assert.Contains("page MyCartNew", cart);
+            Assert.Contains("MyLabel \"A5\"", cart);
+            Assert.Contains("MyLabel \"Espresso\"", cart);
+            Assert.Contains("MyLabel \"Medium sugar\"", cart);
+        }
+
+        [Fact]
+        public void CustomerSeesTheirOpenOrderThenTheCompletedOne()
+        {
+            using var app = new AppSession();
+            SignInAsCustomer(app);
+            var number = app.OpenBatch(101, "1", customer: "C300");
+
+            var pending = app.Do("tap Scan", "scan A5", "tap framepending", "screen");
+            Assert.Contains("MyLabel \"Table number: 1\"", pending);
+            Assert.Contains("MyLabel \"Espresso\"", pending);
+
+            app.PayAtThePos(number, 5.00m);
+            var last = app.Do("back", "tap framelastorders", "screen");
+            Assert.Contains("page LastOrders", last);
+            Assert.Contains("MyLabel \"INV: BI000001\"", last);
+            Assert.Contains("MyLabel \"2\"\n      MyLabel \"Espresso\"\n      MyLabel \" € 2.50\"\n      MyLabel \"Total\"\n      MyLabel \"€ 5.00\"", last.Replace("\r", ""));
+        }
+
+        [Fact]
         public void CustomerOpensContactUsAndLogsOutFromTheMenu()
         {
             using var app = new AppSession();
@@ -54,8 +92,22 @@ namespace LansaTec.Tests
             Assert.Contains("info@harbourview.example", contact);
             Assert.Contains("+357 20 555 010", contact);
 
+            // The location card is declared hidden; shown, its Direction opens the map.
+            Android.Standin.DeviceHost.Looper.Send(_ =>
+            {
+                var card = Find(app.Phone.CurrentPage, "Direction");
+                while (card is not Frame)
+                    card = card.Parent;
+                ((Frame)card).IsVisible = true;
+            }, null);
+            Assert.Contains("[Map] Harbourview Diner: Seaside 1000,  Bayside, Harbour Road 12, Cyprus", app.Do("tap Direction"));
+
             Assert.Contains("[screen] MainPage", app.Do("back"));
             Assert.Contains("[screen] ContinuePage", app.Do("tap menu", "tap Log out"));
         }
+
+        static Element Find(Element element, string button) => element is Button { Text: var text } && text == button
+            ? element
+            : ((IElementController)element).LogicalChildren.Select(child => Find(child, button)).FirstOrDefault(found => found != null);
     }
 }

@@ -1,6 +1,4 @@
 using System.Diagnostics;
-using LansaTec.Helpers;
-using LansaTec.ViewModels;
 using Xunit;
 
 namespace LansaTec.Tests
@@ -144,37 +142,6 @@ namespace LansaTec.Tests
             var failed = app.Do(Approved.Replace("result=Approved", "result=Declined").Replace("successful", "declined"), "screen");
             Assert.Contains("MyLabel \"PAYMENT FAILED\"", failed);
             Assert.Contains("\"batch_invoice_number_365\":\"BI000001\"", app.OpenBatchOf(101));
-        }
-    }
-
-    /// <summary>The customer build's last orders (its flag set as that build sets it; see CustomerTests).</summary>
-    [Collection("app")]
-    public class LastOrdersTests : IDisposable
-    {
-        public LastOrdersTests()
-        {
-            Constants.AndForCustomers = true;
-        }
-
-        public void Dispose()
-        {
-            Constants.AndForCustomers = false;
-            CountItemsSqlite.Barcode = string.Empty;
-        }
-
-        [Fact]
-        public void LastOrdersListTheCustomersCompletedOrder()
-        {
-            using var app = new AppSession();
-            app.SignIn(user: "eleni", password: "eleni1234");
-            app.PayAtThePos(app.OpenBatch(101, "1", customer: "C300"), 5.00m);
-
-            // The stand-in phone raises no SizeChanged, where the home takes the scanned table (NumberofTable_OnSizeChanged).
-            CountItemsSqlite.Barcode = "A5";
-            var last = app.Do("tap Scan", "scan A5", "tap framelastorders", "screen");
-            Assert.Contains("page LastOrders", last);
-            Assert.Contains("MyLabel \"INV: BI000001\"", last);
-            Assert.Contains("MyLabel \"2\"\n      MyLabel \"Espresso\"\n      MyLabel \" € 2.50\"\n      MyLabel \"Total\"\n      MyLabel \"€ 5.00\"", last.Replace("\r", ""));
         }
     }
 }

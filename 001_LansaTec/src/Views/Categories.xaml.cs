@@ -9,6 +9,7 @@ using SQLite;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -61,7 +62,7 @@ namespace LansaTec.Views
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            GetListcategories();
+            await GetListcategories();
 
                 addCategories();
             
@@ -69,13 +70,49 @@ namespace LansaTec.Views
         }
 
         /// <summary>
-        /// Reads the categories again on every appearance: onAppearing (Categories.4) resets the tap
-        /// lock and the cart badge, rebuilds the category strip through addCategories and shows the
-        /// chosen category's subcategories or items. The addCategories call that follows it in
-        /// OnAppearing then finds the strip already built.
+        /// A customer picks no station, so nothing has loaded the menu: this page gets it on every
+        /// appearance (the top categories under TokenType, their subcategories, the items of both
+        /// and the item options). onAppearing (Categories.4) then resets the tap lock and the cart
+        /// badge, rebuilds the category strip through addCategories and shows the chosen category's
+        /// subcategories or items. The addCategories call that follows it in OnAppearing then finds
+        /// the strip built.
         /// </summary>
-        private void GetListcategories()
+        private async Task GetListcategories()
         {
+            if (CountItemsSqlite.TypeofUser.Equals("USERNAMENOTVALID"))
+            {
+                var res = await UserTools.GetCategoriesPos();
+                var items = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
+                if (!res.ErrorContext.Equals("") || !items.ErrorContext.Equals(""))
+                {
+                    CountItemsSqlite.categories = new List<List_Item_Categories>();
+                    await DisplayAlert(AppStrings.CheckInternet, AppStrings.ConnectWithInternet, AppStrings.OK);
+                    return;
+                }
+                var all = res.categories.ToList().FindAll(x => x.excluded_from_app == false);
+                CountItemsSqlite.categories = all.FindAll(x => x.item_category_parent_name.ToUpper().Equals(LogInManager.TokenType.ToUpper()));
+                CountItemsSqlite.Subcategories = all.FindAll(x => CountItemsSqlite.categories.Exists(c => c.item_category_name.ToUpper().Equals(x.item_category_parent_name.ToUpper())));
+                foreach (List_Item_Categories category in CountItemsSqlite.categories)
+                {
+                    category.HasSubCategories = CountItemsSqlite.Subcategories.Exists(c => c.item_category_parent_name.ToUpper().Equals(category.item_category_name.ToUpper()));
+                }
+                CountItemsSqlite.allitems = items.items.ToList();
+                CountItemsSqlite.allitemsCount = items.TotalNumberOfModels;
+                CountItemsSqlite.Subitems = CountItemsSqlite.allitems.FindAll(i => CountItemsSqlite.Subcategories.Exists(c => c.item_category_code_365.Equals(i.CategoryCode)));
+                CountItemsSqlite.SubitemsCount = CountItemsSqlite.Subitems.Count;
+                CountItemsSqlite.categoriesWithitems = CountItemsSqlite.categories;
+                CountItemsSqlite.SubcategoriesWithitems = CountItemsSqlite.Subcategories;
+                var modifiers = await UserTools.GetModifiers();
+                if (modifiers.ErrorContext.Equals(""))
+                {
+                    ModifiersClass.modifiersList = modifiers.modifiers;
+                }
+                var groups = await UserTools.GetGroupModifiers();
+                if (groups.ErrorContext.Equals(""))
+                {
+                    ModifiersClass.modifiersGroupsList = groups.groupmodifiers;
+                }
+            }
             onAppearing(this, EventArgs.Empty);
         }
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;

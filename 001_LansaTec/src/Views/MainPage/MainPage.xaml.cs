@@ -5,6 +5,7 @@ using LansaTec.Views.Staff.MainPage;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using System;
+using System.Collections.Generic;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -32,6 +33,10 @@ namespace LansaTec.Views.MainPage
         {
             // LogInManager.Customer must be set before this page appears.
             Username.Text = LogInManager.Customer.FullName;
+            // As on the staff hub, Order starts from no category selection and no saved items.
+            CountItemsSqlite.subcategoriesRefreshed = new List<Classes.ApiClasses.List_Item_Categories>();
+            CountItemsSqlite.subategoriesselected = new List<string>();
+            CountItemsSqlite.savedItems = new List<Classes.ApiClasses.Item>();
             // Last orders, pending and cart stay disabled until a table has been scanned. They are
             // re-enabled on every appearance because their tap handlers disable them before
             // navigating.
