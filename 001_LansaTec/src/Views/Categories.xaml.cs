@@ -820,7 +820,7 @@ count=0;
         /// CategoryBtn is passed along so the ingredients page receives the current category with
         /// the item.
         /// </summary>
-        private async System.Threading.Tasks.Task Nav(string title, ImageSource source, string desc, string price, string code, string category, string vat, string vatper, string note2, string note3, string note1, bool fromcat, string CategoryIfAttributes, Ingredient[] ingredient)
+        private async Task Nav(string title, ImageSource source, string desc, string price, string code, string category, string vat, string vatper, string note2, string note3, string note1, bool fromcat, string CategoryIfAttributes, Ingredient[] ingredient)
         {
             await Navigation.PushAsync(new Ingrediants(title, source, desc, price, code, category, vat, vatper, note2, note3, note1, fromcat, CategoryBtn,CategoryIfAttributes, ingredient));
         }
