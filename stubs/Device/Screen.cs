@@ -237,6 +237,8 @@ namespace StandinPhone
                 s.Append($" (native {(native.Checked ? "on" : "off")}, thumb {native.ThumbDrawable.ColorFilter?.ToString() ?? "default"})");
             if (e.GetType().GetProperty("IsChecked")?.GetValue(e) is bool isChecked) s.Append(isChecked ? " [x]" : " [ ]");
             if (e is Image img && img.Source != null) s.Append(" source=").Append(img.Source is FileImageSource f ? f.File : img.Source is UriImageSource u ? u.Uri.ToString() : img.Source.GetType().Name);
+            if (e.GetType().GetProperty("DataSource")?.GetValue(e) is IEnumerable choices)   // a combo box's choices, as shown
+                s.Append(" choices: ").Append(string.Join(", ", choices.Cast<object>().Select(c => $"\"{c}\"")));
             var items = Items(e);
             if (items != null) s.Append($" ({items.Count} items)");
             if (Tappable(e)) s.Append(" [tappable]");
@@ -309,7 +311,7 @@ namespace StandinPhone
         {
             var e = Usable(Find(target));
             var hash = target.IndexOf('#');
-            if (hash > 0 && !target.Contains('/')) { TapItem(e); return; }
+            if (hash > 0 && !target.Contains('/')) { TapItem(e, true); return; }
             switch (e)
             {
                 case ToolbarItem t: ((IMenuItemController)t).Activate(); return;
@@ -327,18 +329,31 @@ namespace StandinPhone
             for (var a = e; a != null && !(a is Page); a = a.Parent)
             {
                 if ((a as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer g) { g.SendTapped((View)a); return; }
-                if (a.Parent is ListView || a.Parent != null && IsList(a.Parent)) { TapItem(a); return; }
+                if (a.Parent is ListView || a.Parent != null && IsList(a.Parent)) { TapItem(a, false); return; }
             }
             throw new CommandException($"'{target}' ({e.GetType().Name}) takes no tap");
         }
 
-        /// <summary>A tap on a list's item view: ListView rows raise ItemSelected/ItemTapped; list stand-ins take TapItem(index).</summary>
-        static void TapItem(Element item)
+        /// <summary>A tap on a list's item view. On a whole ListView row (row) a finger hits the row's first tap gesture, else the
+        /// list's own ItemSelected/ItemTapped; list stand-ins take TapItem(index), which does the same. A tap nothing takes is refused.</summary>
+        void TapItem(Element item, bool row)
         {
             var list = item.Parent;
             var index = Items(list).IndexOf(item);
-            if (list is ListView lv) lv.NotifyRowTapped(index, item as Cell);
-            else list.GetType().GetMethod("TapItem", new[] { typeof(int) }).Invoke(list, new object[] { index });
+            var gesture = row || !(list is ListView) ? Nodes(item).Select(n => n.Element).FirstOrDefault(x => Tappable(x) && ((View)x).IsVisible) as View : null;
+            if (gesture == null && !Listened(list, "ItemTapped") && !Listened(list, "ItemSelected"))
+                throw new CommandException($"item {index} of '{NameOf(list) ?? list.GetType().Name}' takes no tap");
+            if (!(list is ListView lv)) list.GetType().GetMethod("TapItem", new[] { typeof(int) }).Invoke(list, new object[] { index });
+            else if (gesture != null) gesture.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(gesture);
+            else lv.NotifyRowTapped(index, item as Cell);
+        }
+
+        /// <summary>Whether anything handles the list's event (its backing field, in the list's type or a base type).</summary>
+        static bool Listened(Element list, string name)
+        {
+            for (var t = list.GetType(); t != null; t = t.BaseType)
+                if (t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)?.GetValue(list) != null) return true;
+            return false;
         }
 
         static void Focus(VisualElement e, bool focused) => ((IElementController)e).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, focused);

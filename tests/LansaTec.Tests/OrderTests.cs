@@ -142,6 +142,7 @@ namespace LansaTec.Tests
             var failed = app.Do(Approved.Replace("result=Approved", "result=Declined").Replace("successful", "declined"), "screen");
             Assert.Contains("MyLabel \"PAYMENT FAILED\"", failed);
             Assert.Contains("\"batch_invoice_number_365\":\"BI000001\"", app.OpenBatchOf(101));
+            Assert.Contains("clientTransactionId=BI000001&amount=250&", app.Do("tap Try again", "tap Payment"));
         }
     }
 }

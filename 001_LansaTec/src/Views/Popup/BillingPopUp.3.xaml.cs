@@ -196,6 +196,7 @@ namespace LansaTec.Views.Popup
             if (Type.Equals("VIVA"))
             {
                 this.GridPay.IsVisible = true;
+                this.payment.IsEnabled = true;
                 this.GridFinish.IsVisible = false;
             }
             else if (Type.Equals("365"))
