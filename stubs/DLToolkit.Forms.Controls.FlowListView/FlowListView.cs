@@ -3,8 +3,8 @@
 // with BindingContext = the item, rebuilt whenever the items (or their collection), the template or the column
 // count change. Children[i] is the view of item i, at row i / FlowColumnCount, column i % FlowColumnCount.
 // The pages handle a tap on an item with a TapGestureRecognizer inside FlowColumnTemplate.
-// Phone entry point: TapItem(index) (0-based) is a tap on item index: it fires the first TapGestureRecognizer
-// found in the item's view (the item itself first, then its children depth-first), sent by the view that holds it.
+// Phone entry point: TapItem(index) (0-based) is a tap on item index. The list has no item event of its own: the
+// phone then fires the first TapGestureRecognizer found in the item's view, as a finger on it would.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -50,20 +50,6 @@ namespace DLToolkit.Forms.Controls
         {
             if (index < 0 || index >= Children.Count)
                 throw new ArgumentOutOfRangeException(nameof(index), $"{StyleId ?? "FlowListView"} has {Children.Count} items");
-            var view = FirstTapped(Children[index]);
-            view?.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        }
-
-        static View FirstTapped(Element element)
-        {
-            if (element is View view && !view.IsVisible)
-                return null;
-            if ((element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().Any() == true)
-                return (View)element;
-            foreach (var child in ((IElementController)element).LogicalChildren)
-                if (FirstTapped(child) is View tapped)
-                    return tapped;
-            return null;
         }
 
         void SourceChanged(object oldValue, object newValue)

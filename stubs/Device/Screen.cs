@@ -334,8 +334,8 @@ namespace StandinPhone
             throw new CommandException($"'{target}' ({e.GetType().Name}) takes no tap");
         }
 
-        /// <summary>A tap on a list's item view. On a whole ListView row (row) a finger hits the row's first tap gesture, else the
-        /// list's own ItemSelected/ItemTapped; list stand-ins take TapItem(index), which does the same. A tap nothing takes is refused.</summary>
+        /// <summary>A tap on a list's item view: list stand-ins take TapItem(index), then the item's first tap gesture fires, as a finger
+        /// on it would. A whole ListView row (row) takes its first tap gesture, else the list's ItemSelected/ItemTapped. A tap nothing takes is refused.</summary>
         void TapItem(Element item, bool row)
         {
             var list = item.Parent;
@@ -344,8 +344,8 @@ namespace StandinPhone
             if (gesture == null && !Listened(list, "ItemTapped") && !Listened(list, "ItemSelected"))
                 throw new CommandException($"item {index} of '{NameOf(list) ?? list.GetType().Name}' takes no tap");
             if (!(list is ListView lv)) list.GetType().GetMethod("TapItem", new[] { typeof(int) }).Invoke(list, new object[] { index });
-            else if (gesture != null) gesture.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(gesture);
-            else lv.NotifyRowTapped(index, item as Cell);
+            else if (gesture == null) lv.NotifyRowTapped(index, item as Cell);
+            gesture?.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(gesture);
         }
 
         /// <summary>Whether anything handles the list's event (its backing field, in the list's type or a base type).</summary>

@@ -2,8 +2,8 @@
 // A Grid holding one view per item, made from ItemTemplate with BindingContext = the item, rebuilt whenever
 // ItemsSource (or its collection), or ItemTemplate changes. Children[i] is the view of item i (a row each, or a
 // column each when Orientation is Horizontal).
-// Phone entry point: TapItem(index) (0-based) is a tap on item index: it raises ItemTapped and the first
-// TapGestureRecognizer found in the item's view (the item itself first, then its children depth-first).
+// Phone entry point: TapItem(index) (0-based) is a tap on item index: it raises ItemTapped; the phone then fires
+// the first TapGestureRecognizer found in the item's view, as a finger on it would.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -52,20 +52,6 @@ namespace Syncfusion.ListView.XForms
             if (items == null || index < 0 || index >= items.Count)
                 throw new ArgumentOutOfRangeException(nameof(index), $"{StyleId ?? "SfListView"} has {items?.Count ?? 0} items");
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(items[index]));
-            var view = index < Children.Count ? FirstTapped(Children[index]) : null;
-            view?.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        }
-
-        static View FirstTapped(Element element)
-        {
-            if (element is View view && !view.IsVisible)
-                return null;
-            if ((element as View)?.GestureRecognizers.OfType<TapGestureRecognizer>().Any() == true)
-                return (View)element;
-            foreach (var child in ((IElementController)element).LogicalChildren)
-                if (FirstTapped(child) is View tapped)
-                    return tapped;
-            return null;
         }
 
         void SourceChanged(object oldValue, object newValue)
