@@ -68,7 +68,7 @@ namespace Syncfusion.Pdf.Graphics
                 double w = Measure(line, font), left = x;
                 if (format?.Alignment == PdfTextAlignment.Right) left = x + width - w;
                 else if (format?.Alignment == PdfTextAlignment.Center) left = x + (width - w) / 2;
-                if (line.Length > 0) G.DrawString(line, font.X, brush, left, top, XStringFormats.TopLeft);
+                if (line.Length > 0 && brush != null) G.DrawString(line, font.X, brush, left, top, XStringFormats.TopLeft);
                 top += lineHeight;
             }
         }
@@ -114,13 +114,13 @@ namespace Syncfusion.Pdf.Graphics
         internal readonly XColor Color;
         internal PdfBrush(XColor color) { Color = color; }
 
-        // A text element's brush: a fully transparent one would hide the receipt's heading and footer,
-        // which the app draws to be read, so such text is drawn in black, as with no brush.
-        internal XBrush ForText => new XSolidBrush(Color.A == 0 ? XColors.Black : Color);
+        // A text element's brush: text in a fully transparent one is not drawn, as no reader would see it.
+        internal XBrush ForText => Color.A == 0 ? null : new XSolidBrush(Color);
     }
 
     public static class PdfBrushes
     {
+        public static PdfBrush Black => new PdfBrush(XColors.Black);
         public static PdfBrush Transparent => new PdfBrush(XColor.FromArgb(0, 255, 255, 255));
     }
 

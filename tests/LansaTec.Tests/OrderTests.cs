@@ -1,4 +1,7 @@
 using System.Diagnostics;
+using LansaTec.Helpers;
+using LansaTec.ViewModels;
+using Xamarin.Forms;
 using Xunit;
 
 namespace LansaTec.Tests
@@ -111,8 +114,32 @@ namespace LansaTec.Tests
 
             var text = Process.Start(new ProcessStartInfo("pdftotext", $"-layout \"{file}\" -") { RedirectStandardOutput = true }).StandardOutput.ReadToEnd();
             Assert.Contains("Inovice : BI000001", text);
+            Assert.Contains("Date :" + DateTime.Now.ToString("dd/MM/yyyy"), text);
+            Assert.Contains("Software by", text);
             Assert.Matches(@"Espresso\s+€ 2\.50\s+1\s+2\.50", text);
             Assert.Matches(@"Total Amount :\s+€ 2\.50", text);
+        }
+
+        [Fact]
+        public void ReceiptOfAnOrderWhoseLinesWereAllRejectedOpens()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            app.Do("tap framepending");
+
+            // The kitchen rejected the espresso (the replacement server never rejects a line).
+            PendingOrdersViewModel.LastordersStatic[0].Details.ForEach(line => line.rejected = true);
+            Assert.Contains("[chooser \"Choose App\"]", app.Do("tap Request Bill"));
+        }
+
+        [Fact]
+        public void LogoThatCannotBeDownloadedIsTheAppsOwn()
+        {
+            using var app = new AppSession();
+            Settings.ImagesUrl = app.Api + "missing?";
+
+            Assert.Equal("logo", ((FileImageSource)HelperFuction.ImgLogo().Source).File);
         }
 
         [Fact]
@@ -125,6 +152,7 @@ namespace LansaTec.Tests
             var sent = app.Do("tap framepending", "tap Request Bill", "tap Card Payment", "tap € 2.00 Tips", "tap Payment");
             Assert.Contains("vivapayclient://pay/v1?", sent);
             Assert.Contains("clientTransactionId=BI000001&amount=250&tipAmount=200&", sent);
+            Assert.DoesNotContain("tipAmount=True", sent);
 
             var paid = app.Do(Approved, "screen");
             Assert.Contains("Payment was Succeful", paid);

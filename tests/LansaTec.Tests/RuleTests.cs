@@ -1,10 +1,14 @@
+using System.ComponentModel;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Text;
 using LansaTec.Classes.ApiClasses;
 using LansaTec.Classes.Static;
 using LansaTec.Helpers;
+using LansaTec.Json.Classes;
 using LansaTec.Json.Creators;
+using LansaTec.Resources;
 using LansaTec.ViewModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -37,6 +41,44 @@ namespace LansaTec.Tests
             Assert.Equal("100", (string)json["database_code_365"]);
             Assert.Equal("anna", (string)json["user_name_365"]);
             Assert.Null(json["api_credentials"]);
+        }
+
+        [Fact]
+        public void NewShopUserCarriesThePhoneEvaluationFlagItIsGiven()
+        {
+            var json = JObject.Parse(JsonConvert.SerializeObject(new JsonCreateB2BUser("W001", "anna", "pw", false, "N")));
+
+            Assert.Equal("N", (string)json["b2b_user"]["boolean_field_01_value"]);
+        }
+
+        [Fact]
+        public void PosSettingsPagingSetOnTheBaseIsSent()
+        {
+            var json = JObject.Parse(JsonConvert.SerializeObject(new PosSeetingsField() { PageNumber = 2, PageSize = 5, OnlyCounted = "N" }));
+
+            Assert.Equal(2, (int)json["page_number"]);
+            Assert.Equal(5, (int)json["page_size"]);
+            Assert.Equal("N", (string)json["only_counted"]);
+        }
+
+        [Fact]
+        public void RowThatIsNoAddressGetsNoTemplate()
+        {
+            var selector = new DataTemplateSelectorViewModel();
+
+            Assert.Null(selector.SelectTemplate("Espresso", null));
+        }
+
+        [Fact]
+        public void ProfileTellsItsPageWhenTheLoginFillsIt()
+        {
+            // Made without its constructor, which starts a login.
+            var profile = (ProfileViewModel)RuntimeHelpers.GetUninitializedObject(typeof(ProfileViewModel));
+            var changed = new List<string>();
+            Assert.IsAssignableFrom<INotifyPropertyChanged>(profile).PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            profile.Fullname = "Anna";
+            Assert.Contains("Fullname", changed);
         }
 
         [Fact]
@@ -98,6 +140,97 @@ namespace LansaTec.Tests
             Assert.Null(failed.Settings);
             Assert.Equal("HTTP Error", failed.ErrorTitle);
             Assert.Equal("boom", failed.ErrorContext);
+        }
+
+        [Fact]
+        public async Task AReplyThatIsNoJsonIsTitledAsAnError()
+        {
+            var request = AnswerOnce("boom");
+
+            var failed = await UserTools.GetSettings();
+            await request;
+
+            Assert.Equal(AppStrings.Ooops, failed.ErrorTitle);
+        }
+
+        [Fact]
+        public async Task AServerThatIsNotThereMeansNoInternet()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Settings.Api = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+            listener.Stop();
+
+            Assert.Equal(AppStrings.NoInternet, (await UserTools.GetSettings()).ErrorTitle);
+        }
+
+        [Fact]
+        public async Task AnEmailIsSentEncodedInTheQuery()
+        {
+            var request = AnswerOnce("{\"api_response\":{\"response_code\":\"1\"}}");
+
+            await UserTools.CheckCustomerByEmail("anna+bar@example.test");
+
+            Assert.Contains("customerEmail=anna%2Bbar%40example.test ", await request);
+        }
+
+        [Fact]
+        public async Task AWrongFormatOnMovingTheTokenShowsTheServersMessage()
+        {
+            var request = AnswerOnce("{\"api_response\":{\"response_code\":\"302\",\"response_msg\":\"No device id\"}}");
+
+            var moved = await UserTools.RelocateTokenToThisDevice("", "Pixel", "GARLALIO", "100", "anna", "anna1234", "");
+            await request;
+
+            Assert.Equal(string.Format(AppStrings.WrongAPIFormat, "No device id"), moved.ResponseMsg);
+            Assert.False(moved.DontShownToUser);
+        }
+
+        [Fact]
+        public async Task RefusedOrderListKeepsTheServersMessage()
+        {
+            var request = AnswerOnce("{\"api_response\":{\"response_code\":\"310\",\"response_msg\":\"No such table\"}}");
+
+            var orders = await UserTools.GetLastOrders("", "pending", "101", "S1", "100");
+            await request;
+
+            Assert.Null(orders._lastOrders);
+            Assert.StartsWith(string.Format(AppStrings.WrongAPIFormat, ""), orders.ErrorContext);
+            Assert.EndsWith("No such table", orders.ErrorContext);
+        }
+
+        /// <summary>
+        /// Points the app at a loopback port that answers its next request with 200 and the given
+        /// body; gives the request line.
+        /// </summary>
+        static Task<string> AnswerOnce(string body)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Settings.Api = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+            return Task.Run(async () =>
+            {
+                using var client = await listener.AcceptTcpClientAsync();
+                listener.Stop();
+                var stream = client.GetStream();
+                var received = "";
+                var buffer = new byte[8192];
+                int read;
+                // The whole request (headers, then a body as long as Content-Length says) before the answer.
+                while ((!received.Contains("\r\n\r\n") || received.Length < received.IndexOf("\r\n\r\n") + 4 + Length(received))
+                    && (read = await stream.ReadAsync(buffer)) > 0)
+                    received += Encoding.UTF8.GetString(buffer, 0, read);
+                var reply = Encoding.UTF8.GetBytes(body);
+                await stream.WriteAsync(Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: {reply.Length}\r\nConnection: close\r\n\r\n"));
+                await stream.WriteAsync(reply);
+                return received.Split("\r\n")[0];
+            });
+        }
+
+        static int Length(string headers)
+        {
+            var line = headers.Split("\r\n").FirstOrDefault(l => l.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase));
+            return line == null ? 0 : int.Parse(line.Substring(15).Trim());
         }
     }
 }

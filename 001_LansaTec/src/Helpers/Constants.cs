@@ -23,13 +23,13 @@ namespace LansaTec.Helpers
         public const string VivaWebUrl_real = @"https://www.vivapayments.com/web/checkout?ref=";
 
         // API URL
-        public const string TestApiUrl = @"http://test.api.garsalin365.example/";
+        public const string TestApiUrl = @"https://test.api.garsalin365.example/";
 
         // API URL
         public const string RealApiUrl = @"https://api.garsalin365.example/";
 
 
-        public const string ApiUrl = @"http://test.api.garsalin365.example/";
+        public const string ApiUrl = @"https://test.api.garsalin365.example/";
 
         internal const string CurencyIndicator = @"€";
         public const string ImageLogo = "logo";

@@ -106,7 +106,7 @@ namespace LansaTec.Helpers
                 }
             }
             PdfFont font1 = new PdfStandardFont(PdfFontFamily.TimesRoman, 42, PdfFontStyle.Bold);
-            PdfBrush solidBrush = PdfBrushes.Transparent;
+            PdfBrush solidBrush = PdfBrushes.Black;
 
 
             PdfTextElement element = new PdfTextElement("Inovice : " + PendingOrdersViewModel.LastordersStatic[0].batch_invoice_number_365, font1);
@@ -173,7 +173,7 @@ namespace LansaTec.Helpers
                 }
 
             }
-            grid.Rows[grid.Rows.Count - 2].Style.Font = new PdfStandardFont(PdfFontFamily.TimesRoman, 38, PdfFontStyle.Bold);
+            grid.Rows[grid.Rows.Count - 1].Style.Font = new PdfStandardFont(PdfFontFamily.TimesRoman, 38, PdfFontStyle.Bold);
             header.ApplyStyle(cstyle);
 
             PdfFont fon = new PdfStandardFont(PdfFontFamily.TimesRoman, 30, PdfFontStyle.Bold);
@@ -222,10 +222,10 @@ namespace LansaTec.Helpers
 
                 }
             }
-            Stream imageStream1 = DependencyService.Get<ISave>().LoadFromFile("Waiter.jpg");
+            // No logo file and no download: the app's own logo stands in.
             return new Customviews.MyImage()
             {
-                Source = ImageSource.FromStream(() => DependencyService.Get<IRaiseImage>().RaiseImage(imageStream1))
+                Source = Constants.ImageLogo
             };
         }
 

@@ -14,7 +14,7 @@ namespace LansaTec.ViewModels
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
             var node = item as AddressDetail;
-            bool isvailable = node.IsAvailableInStock;
+            bool isvailable = node != null && node.IsAvailableInStock;
             if (item is AddressDetail)
             {
                 var addressitem = item as AddressDetail;

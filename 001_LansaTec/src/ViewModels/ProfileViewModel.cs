@@ -1,9 +1,10 @@
 using System;
+using System.ComponentModel;
 using Xamarin.Forms;
 
 namespace LansaTec.ViewModels
 {
-    class ProfileViewModel
+    class ProfileViewModel : INotifyPropertyChanged
     {
         public String DateofBirth { get; set; }
         public String customer_code_365 { get; set; }
@@ -14,7 +15,8 @@ namespace LansaTec.ViewModels
         public ProfileViewModel()
         {
             // The constructor cannot await, so Try runs fire-and-forget and the properties stay
-            // null until login completes; no change notification is raised when they are set.
+            // null until login completes; setting them then raises PropertyChanged (woven by
+            // PropertyChanged.Fody), so a bound page shows them.
             Try(); 
         }
         public async void Try()
@@ -28,5 +30,7 @@ namespace LansaTec.ViewModels
                 Address = Classes.Static.LogInManager.Customer.AddressLine1;
             }
         }
+
+        public event PropertyChangedEventHandler PropertyChanged;
     }
 }

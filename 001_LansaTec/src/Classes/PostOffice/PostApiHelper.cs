@@ -121,8 +121,8 @@ namespace LansaTec.Classes.PostOffice
         }
 
         /// <summary>
-        /// Maps an exception to a T with a user-facing status. The inner-exception checks run in
-        /// order, and a later match overwrites an earlier one. The connectivity probe runs only
+        /// Maps an exception to a T with a user-facing status. The exception checks run in order,
+        /// and a later match overwrites an earlier one. The connectivity probe runs only
         /// when none of them matched.
         /// </summary>
         private async Task<T> HandleException<T>(Exception exception) where T : ApiPostResponse, new()
@@ -131,7 +131,7 @@ namespace LansaTec.Classes.PostOffice
 
             // A cancelled task is what HttpClient raises when a request times out, so the status
             // gets the generic AppStrings.Oh text rather than the no-internet text.
-            if (exception.InnerException is TaskCanceledException)
+            if (exception is TaskCanceledException)
             {
                 var Resp = new T();
                 Resp.status = AppStrings.Oh;
@@ -145,15 +145,15 @@ namespace LansaTec.Classes.PostOffice
                 Resp.message = "";
                 data = Resp;
             }
-            if (exception.InnerException is HttpRequestException)
+            if (exception is HttpRequestException)
             {
                 var Resp = new T();
                 Resp.status = AppStrings.NoInternet;
                 Resp.message = "";
                 data = Resp;
             }
-            // Runs only for exceptions whose inner exception matched none of the checks above. The
-            // device is online here, so the status is built from the exception itself.
+            // Runs only for exceptions that matched none of the checks above. The device is online
+            // here, so the status is the exception's own message.
             if (data == null) await Task.Run(() =>
             {
 
@@ -176,7 +176,7 @@ namespace LansaTec.Classes.PostOffice
                     else
                     {
                         var Resp = new T();
-                        Resp.status = exception.Data.ToString();
+                        Resp.status = exception.Message;
                         Resp.message = exception.Source;
                         data = Resp;
                     }

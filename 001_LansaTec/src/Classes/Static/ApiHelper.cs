@@ -104,7 +104,7 @@ namespace LansaTec.Classes.Static
 
         public async Task<NewApiResponse> GetDbCodeFromIdentification(string identification)
         {
-            string methodWithParameters = string.Format(_apiGetDbCodeFromIdentification, identification);
+            string methodWithParameters = string.Format(_apiGetDbCodeFromIdentification, Uri.EscapeDataString(identification));
             return await GetFromApiNew<NewApiResponse>(methodWithParameters);
         }
 
@@ -128,12 +128,12 @@ namespace LansaTec.Classes.Static
 
         public async Task<LansaTec.Classes.ApiResponses.UserRoleActions365> GetListOfAllUserRoleActions(string username)
         {
-            string methodWithParameters = string.Format(_apiGetuserroleaction365, LogInManager.GetToken(), username);
+            string methodWithParameters = string.Format(_apiGetuserroleaction365, LogInManager.GetToken(), Uri.EscapeDataString(username));
             return await GetFromApiNew<LansaTec.Classes.ApiResponses.UserRoleActions365>(methodWithParameters);
         }
         public async Task<B2BCustomerClass> GetCustomerByEmail(string email)
         {
-            string methodWithParameters = string.Format(_apiGetCustomerByEmail, LogInManager.GetToken(), email);
+            string methodWithParameters = string.Format(_apiGetCustomerByEmail, LogInManager.GetToken(), Uri.EscapeDataString(email));
             return await GetFromApiNew<B2BCustomerClass>(methodWithParameters);
         }
 
@@ -191,7 +191,7 @@ namespace LansaTec.Classes.Static
         }
         public async Task<B2BCustomerClass> GetCustomerByPhone(string phoneNumber, string phoneRegion, string customerType)
         {
-            string methodWithParameters = string.Format(_apiGetCustomerByPhone, LogInManager.GetToken(), phoneNumber, phoneRegion, customerType);
+            string methodWithParameters = string.Format(_apiGetCustomerByPhone, LogInManager.GetToken(), Uri.EscapeDataString(phoneNumber), phoneRegion, customerType);
             return await GetFromApiNew<B2BCustomerClass>(methodWithParameters);
         }
 
@@ -242,7 +242,7 @@ namespace LansaTec.Classes.Static
 
         public async Task<B2BClass> GetB2BUser(string code)
         {
-            string methodWithParameters = string.Format(_apiGetB2BUser, LogInManager.GetToken(), code, "user_name");
+            string methodWithParameters = string.Format(_apiGetB2BUser, LogInManager.GetToken(), Uri.EscapeDataString(code), "user_name");
             return await GetFromApiNew<B2BClass>(methodWithParameters);
         }
 
@@ -360,7 +360,7 @@ namespace LansaTec.Classes.Static
         {
             ApiResponse data = null;
 
-            if (exception.InnerException is System.Threading.Tasks.TaskCanceledException)
+            if (exception is System.Threading.Tasks.TaskCanceledException)
             {
                 data = new ApiResponse
                 {
@@ -381,7 +381,7 @@ namespace LansaTec.Classes.Static
                 };
             }
 
-            if (exception.InnerException is HttpRequestException)
+            if (exception is HttpRequestException)
             {
                 data = new ApiResponse
                 {
@@ -421,7 +421,7 @@ namespace LansaTec.Classes.Static
 
                     data = new ApiResponse
                     {
-                        ResponseCode = exception.Data.ToString(),
+                        ResponseCode = AppStrings.Ooops,
                         ResponseMsg = exception.Message,
                         ResponseId = exception.Source
                     };

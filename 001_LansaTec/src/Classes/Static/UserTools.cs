@@ -432,10 +432,10 @@ namespace LansaTec.Classes.Static
 				var responseDelete = await Helper.PostDeleteToken(Newtonsoft.Json.JsonConvert.SerializeObject(deleteJson));
 				if (responseDelete.ApiResponse.ResponseCode != "1" && responseDelete.ApiResponse.ResponseCode != "307")
 				{
-					int.TryParse(resToReturn.ResponseCode, out int resultCode);
+					int.TryParse(responseDelete.ApiResponse.ResponseCode, out int resultCode);
 					if (resultCode >= 300 && resultCode <= 306)
 					{
-						resToReturn.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, resToReturn.ResponseMsg);
+						resToReturn.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, responseDelete.ApiResponse.ResponseMsg);
 					}
 					else
                     {
@@ -1013,6 +1013,7 @@ namespace LansaTec.Classes.Static
 				{
 					response.ApiResponse.ResponseCode = "";
 					response.ApiResponse.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, (response.ApiResponse.ResponseCode + " - " + response.ApiResponse.ResponseMsg));
+					lastorders = response;
 					return;
 				}
 
@@ -1021,7 +1022,7 @@ namespace LansaTec.Classes.Static
 
 			return new LastOrdersResponse()
             {
-    			_lastOrders = lastorders.list_invoices.ToArray(),
+    			_lastOrders = lastorders.list_invoices?.ToArray(),
     			ErrorTitle = lastorders.ApiResponse.ResponseCode,
     			ErrorContext = lastorders.ApiResponse.ResponseMsg
 			};

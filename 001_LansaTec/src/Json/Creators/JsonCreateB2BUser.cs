@@ -31,8 +31,8 @@ namespace LansaTec.Json.Creators
            
             // Only the encoded password is sent.
             var encodedPassword = password.EncodeString();
-            // The order limits, the flag and the five date fields are fixed values; only the code,
-            // name, password and Facebook flag come from the caller.
+            // The order limits and the five date fields are fixed values; only the code, name,
+            // password, phone evaluation flag and Facebook flag come from the caller.
             b2BUser = new B2BUserFields()
             {
                 CustomerCode365 = customerCode,
@@ -40,7 +40,7 @@ namespace LansaTec.Json.Creators
                 UserPassword = encodedPassword,
                 MaxItemsToOrder = "100",
                 MaxTimeToOrder = "23:59",
-                BooleanField01Value = "Y",
+                BooleanField01Value = requiresPhoneEvaluation ? "Y" : "N",
                 ConnectedWithFacebook = withFacebook,
                 DateField01Value = "2021-01-01",
                 DateField02Value = "2021-01-01",

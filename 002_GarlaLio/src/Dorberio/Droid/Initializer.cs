@@ -160,6 +160,8 @@ namespace Dorberio.Droid
                 WebClient client = new WebClient();
                 client.DownloadDataCompleted += (s, e) =>
                 {
+                    // A failed download has no result to read (no network, for example).
+                    if (e.Error != null) return;
                     var bytes = e.Result; 
 
                     var localpath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
@@ -220,7 +222,7 @@ namespace Dorberio.Droid
                 // Amount, tip and id are inserted verbatim with no URL encoding, so callers must
                 // pass them already formatted for the terminal app. Booleans render as "True".
                 string url = "vivapayclient://pay/v1?merchantKey=YOUR_MERCHANT_KEY&appId=YOUR_APP_ID&action=sale&clientTransactionId="+id+"&amount="+total+"&tipAmount="+tips+"&show_receipt=" + true.ToString() + "&show_transaction_result=" + true.ToString() + "&show_rating=" + true.ToString()
-                    +"&tipAmount="+true.ToString()+ "&callback=" + "mycallbackscheme://result"; ;
+                    + "&callback=" + "mycallbackscheme://result"; ;
 
                 // The payment result does not come back through this method. The terminal app
                 // answers through the callback scheme, so the return value is always null.
