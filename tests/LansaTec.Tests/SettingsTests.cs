@@ -45,5 +45,18 @@ namespace LansaTec.Tests
             Assert.DoesNotContain("[alert]", saved);
             Assert.Contains("#FrameSave [hidden]", saved);
         }
+
+        [Fact]
+        public void NumberFieldsLeftEmptyOrWithLettersKeepTheirValue()
+        {
+            using var app = new AppSession();
+            OpenSettings(app);
+
+            var page = app.Do("type Position abc", "type Width", "type Height x", "type delay y", "screen");
+
+            Assert.DoesNotContain("[crash]", page);
+            foreach (var kept in new[] { "#Position \"197\"", "#Width \"200\"", "#Height \"100\"", "#delay \"0\"" })
+                Assert.Contains(kept, page);
+        }
     }
 }

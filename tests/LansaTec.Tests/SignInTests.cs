@@ -1,4 +1,9 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using LansaTec.Helpers;
 using LansaTec.Resources;
+using LansaTec.ViewModels;
 using Xunit;
 
 namespace LansaTec.Tests
@@ -132,6 +137,128 @@ namespace LansaTec.Tests
             var shown = app.SignInAtStation();
 
             Assert.Single(shown.Split("[screen] StaffMainPage").Skip(1));
+        }
+
+        [Fact]
+        public void SignInWithoutRememberMeKeepsTheUserName()
+        {
+            using var app = new AppSession();
+            app.SignIn();
+
+            Assert.Equal("anna", SaveDepData.username);
+        }
+
+        [Fact]
+        public void DemoSignInSurvivesAnEmptySettingsReply()
+        {
+            using var app = new AppSession();
+            using var relay = new Relay(app, "settings", "");
+
+            var shown = app.Do("tap button", "tap demobtn");
+            Assert.Contains("Internet connection lost", shown);
+            Assert.DoesNotContain("[crash]", shown);
+        }
+
+        [Theory]
+        [InlineData("list_item_categories", "Bar")]
+        [InlineData("list_attributes", "Take away")]
+        [InlineData("list_items", "Take away")]
+        public void FailedMenuDownloadLeavesTheLoginButtonUsable(string endpoint, string station)
+        {
+            using var app = new AppSession();
+            using var relay = new Relay(app, endpoint, Relay.Failure);
+
+            Assert.Contains("[alert]", app.SignIn() + app.Do("tap " + station, "tap mButton"));
+            Assert.Contains("[screen] popup StationPopup", app.Do("answer OK", "tap Loginbutton"));
+        }
+
+        [Fact]
+        public void MergedSubItemsAddToTheItemCount()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["EnableIFiSSue"] = "True" });
+            app.SignInAtStation();
+            Assert.Equal(CountItemsSqlite.allitems.Count, CountItemsSqlite.allitemsCount);
+
+            app.Do("tap menu", "tap Stations", "tap Bar", "tap Restaurant", "tap mButton");
+            Assert.Equal(CountItemsSqlite.allitems.Count, CountItemsSqlite.allitemsCount);
+        }
+
+        [Fact]
+        public void FailedGroupModifiersOnAStationChangeKeepTheLoadedOnes()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation();
+            var loaded = ModifiersClass.modifiersGroupsList;
+            using var relay = new Relay(app, "list_modifiers_groups", Relay.Failure);
+
+            Assert.Contains("Successful change of POS", app.Do("tap menu", "tap Stations", "tap Bar", "tap Take away", "tap mButton", "screen"));
+            Assert.Same(loaded, ModifiersClass.modifiersGroupsList);
+            Assert.Contains("Successful change of POS", app.Do("tap Take away", "tap Restaurant", "tap mButton", "screen"));
+            Assert.Same(loaded, ModifiersClass.modifiersGroupsList);
+        }
+
+        [Fact]
+        public void FailedItemDownloadForAnAttributeStationIsShownAsFailed()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation();
+            using var relay = new Relay(app, "list_items", Relay.Failure);
+
+            Assert.Contains("✗  GetItems Attributes:", app.Do("tap menu", "tap Stations", "tap Bar", "tap Take away", "tap mButton", "screen"));
+        }
+    }
+
+    /// <summary>
+    /// Stands between the app and the replacement server as the app's Api address: passes every
+    /// call on, but answers the calls to one endpoint itself, as a server or network in trouble would.
+    /// </summary>
+    sealed class Relay : IDisposable
+    {
+        public const string Failure = "{\"api_response\":{\"response_code\":\"500\",\"response_msg\":\"Server busy\",\"response_id\":\"\"}}";
+        readonly HttpListener listener = new HttpListener();
+        readonly HttpClient client = new HttpClient();
+        readonly AppSession app;
+
+        public Relay(AppSession app, string endpoint, string answer)
+        {
+            this.app = app;
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var address = $"http://127.0.0.1:{((IPEndPoint)free.LocalEndpoint).Port}/";
+            free.Stop();
+            listener.Prefixes.Add(address);
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var context = await listener.GetContextAsync();
+                        var reply = Encoding.UTF8.GetBytes(answer);
+                        if (context.Request.Url.AbsolutePath.Trim('/') != endpoint)
+                        {
+                            var request = new HttpRequestMessage(new HttpMethod(context.Request.HttpMethod), app.Api + context.Request.Url.PathAndQuery.TrimStart('/'));
+                            if (context.Request.HasEntityBody)
+                                request.Content = new StreamContent(context.Request.InputStream) { Headers = { { "Content-Type", context.Request.ContentType } } };
+                            reply = await (await client.SendAsync(request)).Content.ReadAsByteArrayAsync();
+                        }
+                        context.Response.ContentType = "application/json; charset=utf-8";
+                        await context.Response.OutputStream.WriteAsync(reply);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception) when (!listener.IsListening)
+                {
+                }
+            });
+            Settings.Api = address;
+        }
+
+        public void Dispose()
+        {
+            Settings.Api = app.Api;
+            listener.Close();
         }
     }
 }

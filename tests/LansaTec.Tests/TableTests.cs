@@ -1,5 +1,9 @@
+using System.Diagnostics;
 using LansaTec.Resources;
 using LansaTec.ViewModels;
+using LansaTec.Views.Popup;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Essentials;
 using Xunit;
 
 namespace LansaTec.Tests
@@ -150,6 +154,59 @@ namespace LansaTec.Tests
 
             Assert.Contains("page StaffMainPage", hub);
             Assert.Contains("#NumberofTable \"\"", hub);
+        }
+
+        [Fact]
+        public void ConfirmingTheSameStationAgainKeepsEachTableOnce()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+
+            app.Do("tap menu", "tap Stations", "tap mButton", "tap mButton");
+            var bar = CountItemsSqlite.stores.SelectMany(s => s.Station).Single(s => s.Stationname == "Bar");
+            Assert.Equal(4, bar.Compartment.Single().List_Tables.Count);
+        }
+
+        [Fact]
+        public void StockOnOrderLeavesTheMenuItemsAsLoaded()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["ShowStock"] = "True" });
+            app.SignInAtStation("Bar");
+            var loaded = CountItemsSqlite.allitems.Count;
+            app.OpenTable(1);
+
+            app.Do("tap Orderbtn", "tap backbutton", "tap Orderbtn");
+            Assert.Equal(loaded, CountItemsSqlite.allitems.Count);
+        }
+
+        [Fact]
+        public void OfflineTablesOfTheSecondWayKeepTheStores()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["TAbleSecondway"] = "True" });
+            app.SignInAtStation("Bar");
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            try
+            {
+                Assert.Contains(AppStrings.NoInternet, app.Do("tap Framescan", "screen"));
+                var popup = PopupNavigation.Instance.PopupStack.OfType<TableSelectionPopUp>().Single();
+                Assert.Same(CountItemsSqlite.stores, ((TablesViewModel)popup.BindingContext).Tables);
+            }
+            finally
+            {
+                Connectivity.NetworkAccess = NetworkAccess.Internet;
+            }
+        }
+
+        [Fact]
+        public void TableDelayOfTheSecondWayLeavesThePhoneResponsive()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["TAbleSecondway"] = "True", ["Delay"] = "10" });
+            app.SignInAtStation("Bar");
+
+            var watch = Stopwatch.StartNew();
+            app.Do("tap Framescan");
+            Assert.InRange(watch.ElapsedMilliseconds, 0, 6000);
+            Assert.Contains("No' 1", app.Do("wait 10000", "screen"));
         }
     }
 }

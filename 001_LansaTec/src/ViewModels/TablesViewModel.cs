@@ -9,7 +9,7 @@ using LansaTec.Views;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
+using System.Threading.Tasks;
 
 namespace LansaTec.ViewModels
 {
@@ -67,10 +67,10 @@ namespace LansaTec.ViewModels
             // Tables are loaded only when this setting is on; otherwise Tables stays null.
             if (Settings.TAbleSecondway)
             {
-                myfunction();
-                // Runs after myfunction has yielded at its first await, so the empty list is shown
-                // while loading and replaced when loading ends.
+                // Set before myfunction, so the empty list is shown while loading and replaced
+                // when loading ends, also when myfunction ends without awaiting anything.
                 Tables = new List<tStoreCode>(); 
+                myfunction();
             }
             
         }
@@ -224,9 +224,8 @@ namespace LansaTec.ViewModels
                     station.Compartment = ordered.ToList();
                 }
             }
-            // Blocks the calling thread for the configured number of seconds before publishing the
-            // tables.
-            Thread.Sleep(Settings.Delay * 1000);
+            // Waits the configured number of seconds before publishing the tables.
+            await Task.Delay(Settings.Delay * 1000);
 
             // Assigns the same shared store list; the Equals check in the setter compares
             // references, so this raises no change when Tables already holds that list.

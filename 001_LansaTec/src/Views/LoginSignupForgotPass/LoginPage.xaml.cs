@@ -178,6 +178,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     {
                         this.ShowProgressBar(false);
                         demobtn.IsEnabled = true;
+                        Loginbutton.IsEnabled = true;
                         DisplayAlert(AppStrings.CheckInternet, AppStrings.ConnectWithInternet, AppStrings.OK);
                         return;
                     }
@@ -278,7 +279,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     if (Settings.EnableIFiSSue)
                     {
                         CountItemsSqlite.allitems.AddRange(CountItemsSqlite.Subitems);
-                        CountItemsSqlite.allitemsCount = CountItemsSqlite.SubitemsCount;
+                        CountItemsSqlite.allitemsCount += CountItemsSqlite.SubitemsCount;
 
                     }
 
@@ -307,6 +308,14 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     this.ShowProgressBar(true, true, "Retrieving Attributes");
 
                     var resAttr = await UserTools.GetListAttributes(SettingsViewModel.ItemAttr);
+                    if (!resAttr.ErrorContext.Equals(""))
+                    {
+                        this.ShowProgressBar(false);
+                        demobtn.IsEnabled = true;
+                        Loginbutton.IsEnabled = true;
+                        DisplayAlert(AppStrings.CheckInternet, AppStrings.ConnectWithInternet, AppStrings.OK);
+                        return;
+                    }
 
                     CountItemsSqlite.categories = new List<List_Item_Categories>();
                     CountItemsSqlite.lastcategories = new List<List_Item_Categories>();
@@ -359,6 +368,8 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             else
                             {
                                 DisplayAlert(items.ErrorTitle, items.ErrorContext, "OK");
+                                demobtn.IsEnabled = true;
+                                Loginbutton.IsEnabled = true;
                                 this.ShowProgressBar(false);
                                 return;
                             }
@@ -390,6 +401,8 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             else
                             {
                                 DisplayAlert(items.ErrorTitle, items.ErrorContext, "OK");
+                                demobtn.IsEnabled = true;
+                                Loginbutton.IsEnabled = true;
                                 this.ShowProgressBar(false);
                                 return;
                             }
@@ -422,6 +435,8 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             else
                             {
                                 DisplayAlert(items.ErrorTitle, items.ErrorContext, "OK");
+                                demobtn.IsEnabled = true;
+                                Loginbutton.IsEnabled = true;
                                 this.ShowProgressBar(false);
                                 return;
                             }
@@ -454,6 +469,8 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             else
                             {
                                 DisplayAlert(items.ErrorTitle, items.ErrorContext, "OK");
+                                demobtn.IsEnabled = true;
+                                Loginbutton.IsEnabled = true;
                                 this.ShowProgressBar(false);
                                 return;
                             }
@@ -487,6 +504,8 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             else
                             {
                                 DisplayAlert(items.ErrorTitle, items.ErrorContext, "OK");
+                                demobtn.IsEnabled = true;
+                                Loginbutton.IsEnabled = true;
                                 this.ShowProgressBar(false);
                                 return;
                             }
@@ -519,6 +538,8 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             else
                             {
                                 DisplayAlert(items.ErrorTitle, items.ErrorContext, "OK");
+                                demobtn.IsEnabled = true;
+                                Loginbutton.IsEnabled = true;
                                 this.ShowProgressBar(false);
                                 return;
                             }
@@ -748,10 +769,10 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     SaveDepData.CompanyName = company;
 
                     SaveDepData.HasUsername = true;
-                    SaveDepData.username = Settings.Email;
+                    SaveDepData.username = email;
 
                     SaveDepData.HasUsername = true;
-                    SaveDepData.username = Settings.Email;
+                    SaveDepData.username = email;
 
                     if (string.IsNullOrEmpty(LogInManager.Customer.Email))
                     {
@@ -1006,7 +1027,16 @@ namespace LansaTec.Views.LoginSignupForgotPass
 
             if (Connectivity.NetworkAccess == NetworkAccess.Internet)
             {
-                await ImageHelper.GetSettingsFromApi();
+                try
+                {
+                    await ImageHelper.GetSettingsFromApi();
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert("Try again", "Internet connection lost", "Ok");
+                    demobtn.IsEnabled = true;
+                    return;
+                }
             }
 
             if (Settings.ShowCompanyLogo)
@@ -1042,7 +1072,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     }
 
                     SaveDepData.HasUsername = true;
-                    SaveDepData.username = Settings.Email;
+                    SaveDepData.username = email;
 
                     if (string.IsNullOrEmpty(LogInManager.Customer.Email))
                     {

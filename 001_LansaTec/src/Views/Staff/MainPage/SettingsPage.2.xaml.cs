@@ -303,18 +303,22 @@ namespace LansaTec.Views.Staff.MainPage {
 
         /// <summary>
         /// Keeps only the whole part of the delay, for example "2.9" gives 2 and ".5" gives 0;
-        /// non-numeric text is not caught here and throws from Convert.
+        /// empty or non-numeric text puts the stored value back in the entry.
         /// </summary>
         private void Delay_OnUnfocused_Unfocused(object sender, FocusEventArgs e) {
-            if (delay.Text.Contains(".")) {
-                var str = delay.Text.Split('.')[0];
-                if (string.IsNullOrEmpty(str)) {
-                    str = "0";
-                }
+            try {
+                if (delay.Text.Contains(".")) {
+                    var str = delay.Text.Split('.')[0];
+                    if (string.IsNullOrEmpty(str)) {
+                        str = "0";
+                    }
 
-                Settings.Delay = Convert.ToInt32(str);
-            } else {
-                Settings.Delay =Convert.ToInt32(delay.Text);
+                    Settings.Delay = Convert.ToInt32(str);
+                } else {
+                    Settings.Delay =Convert.ToInt32(delay.Text);
+                }
+            } catch (Exception exception) {
+                delay.Text = Convert.ToString(Settings.Delay);
             }
         }
     }

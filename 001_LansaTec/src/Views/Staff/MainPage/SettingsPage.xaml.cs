@@ -255,19 +255,39 @@ namespace LansaTec.Views.Staff.MainPage
 
 		private void Position_Unfocused(object sender, FocusEventArgs e)
 		{
-			// Convert.ToInt32 throws FormatException on non-numeric text and OverflowException on
-			// values beyond the Int32 range. Empty text also throws.
-			Settings.position = Convert.ToInt32(Position.Text);
+			// Empty, non-numeric or out-of-range text puts the stored value back in the entry.
+			try
+			{
+				Settings.position = Convert.ToInt32(Position.Text);
+			}
+			catch (Exception exception)
+			{
+				Position.Text = Convert.ToString(Settings.position);
+			}
 		}
 
 		private void Width_Unfocused(object sender, FocusEventArgs e)
 		{
-			Settings.width = Convert.ToInt32(Width.Text);
+			try
+			{
+				Settings.width = Convert.ToInt32(Width.Text);
+			}
+			catch (Exception exception)
+			{
+				Width.Text = Convert.ToString(Settings.width);
+			}
 		}
 
 		private void Height_Unfocused(object sender, FocusEventArgs e)
 		{
-			Settings.height = Convert.ToInt32(Height.Text);
+			try
+			{
+				Settings.height = Convert.ToInt32(Height.Text);
+			}
+			catch (Exception exception)
+			{
+				Height.Text = Convert.ToString(Settings.height);
+			}
 		}
 
 		private void ScanTable(object sender, ToggledEventArgs e)

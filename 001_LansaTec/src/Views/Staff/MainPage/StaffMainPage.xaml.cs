@@ -569,7 +569,7 @@ namespace LansaTec.Views.Staff.MainPage
                 var task = Task.Run(async () => {
                     await RefreshingTables();
                 });
-                task.Wait();
+                await task;
                 if (task.IsCompleted)
                 {
                     SettingsViewModel.TempdefaultPriceCustomer = 0;
@@ -681,7 +681,7 @@ namespace LansaTec.Views.Staff.MainPage
                     }
                 }
             }
-            Task.Delay(100).Wait();
+            await Task.Delay(100);
             return ListStore != null;
         }
 

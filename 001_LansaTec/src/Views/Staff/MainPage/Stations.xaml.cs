@@ -400,6 +400,13 @@ namespace LansaTec.Views.Staff.MainPage
                                 return;
                             }
 
+                            foreach (tCompartment tCompartment in station.Compartment)
+                            {
+                                // Clearing before the fetch keeps tables from an earlier confirm
+                                // from being added twice to the same compartment.
+                                tCompartment.List_Tables = null;
+                            }
+
                             TablesResponse tables = await UserTools.ListTables(store.Storecode, station.Stationcode);
                             if (tables.list_floor_table != null && tables.list_floor_table.Length != 0)
                             {
@@ -646,10 +653,9 @@ namespace LansaTec.Views.Staff.MainPage
 
                     if (Helpers.Settings.EnableIFiSSue)
                     {
-                        // Subitems are appended to allitems, but the count is replaced by the
-                        // subitem count, not added to it.
+                        // Subitems are appended to allitems, and their count is added to it.
                         CountItemsSqlite.allitems.AddRange(CountItemsSqlite.Subitems);
-                        CountItemsSqlite.allitemsCount = CountItemsSqlite.SubitemsCount;
+                        CountItemsSqlite.allitemsCount += CountItemsSqlite.SubitemsCount;
                     }
 
                     this.ShowProgressBar(true, true, "Retrieving modifiers");
@@ -661,10 +667,8 @@ namespace LansaTec.Views.Staff.MainPage
                         ViewModels.ModifiersClass.Tryagain = false;
                     }
                     GroupModifiersResponse gp = await UserTools.GetGroupModifiers();
-                    // The group result is judged by the categories response, not by gp. The
-                    // categories response already passed its check above, so this always takes the
-                    // first branch.
-                    if (categoriesResponse.ErrorContext.Equals(""))
+                    // A failed group modifiers call keeps whatever list was loaded before.
+                    if (gp.ErrorContext.Equals(""))
                     {
                         ViewModels.ModifiersClass.modifiersGroupsList = gp.groupmodifiers;
                         ViewModels.ModifiersClass.Tryagain = false;
@@ -739,11 +743,9 @@ namespace LansaTec.Views.Staff.MainPage
                                 itemsResponse = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
 
-                            // Items are counted only when ErrorTitle is not empty, and an empty
-                            // ErrorTitle takes the error branch. The customer lookup uses the same
-                            // test, so a change here must agree with how GetAllOffers fills
-                            // ErrorTitle.
-                            if (!string.IsNullOrEmpty(itemsResponse.ErrorTitle))
+                            // Items are counted only when ErrorContext is empty; GetAllOffers
+                            // fills it on every failure.
+                            if (string.IsNullOrEmpty(itemsResponse.ErrorContext))
                             {
                                 foreach (List_Item_Categories category in CountItemsSqlite.categories)
                                 {
@@ -784,7 +786,7 @@ namespace LansaTec.Views.Staff.MainPage
                             {
                                 itemsResponse = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
-                            if (!string.IsNullOrEmpty(itemsResponse.ErrorTitle))
+                            if (string.IsNullOrEmpty(itemsResponse.ErrorContext))
                             {
                                 foreach (List_Item_Categories category in CountItemsSqlite.categories)
                                 {
@@ -822,7 +824,7 @@ namespace LansaTec.Views.Staff.MainPage
                             {
                                 itemsResponse = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
-                            if (!string.IsNullOrEmpty(itemsResponse.ErrorTitle))
+                            if (string.IsNullOrEmpty(itemsResponse.ErrorContext))
                             {
                                 foreach (List_Item_Categories category in CountItemsSqlite.categories)
                                 {
@@ -861,7 +863,7 @@ namespace LansaTec.Views.Staff.MainPage
                             {
                                 itemsResponse = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
-                            if (!string.IsNullOrEmpty(itemsResponse.ErrorTitle))
+                            if (string.IsNullOrEmpty(itemsResponse.ErrorContext))
                             {
                                 foreach (List_Item_Categories category in CountItemsSqlite.categories)
                                 {
@@ -899,7 +901,7 @@ namespace LansaTec.Views.Staff.MainPage
                             {
                                 itemsResponse = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
-                            if (!string.IsNullOrEmpty(itemsResponse.ErrorTitle))
+                            if (string.IsNullOrEmpty(itemsResponse.ErrorContext))
                             {
                                 foreach (List_Item_Categories category in CountItemsSqlite.categories)
                                 {
@@ -937,7 +939,7 @@ namespace LansaTec.Views.Staff.MainPage
                             {
                                 itemsResponse = await UserTools.GetAllOffers("", "", "", "", "", "", "", "");
                             }
-                            if (!string.IsNullOrEmpty(itemsResponse.ErrorTitle))
+                            if (string.IsNullOrEmpty(itemsResponse.ErrorContext))
                             {
                                 foreach (List_Item_Categories category in CountItemsSqlite.categories)
                                 {
@@ -980,9 +982,7 @@ namespace LansaTec.Views.Staff.MainPage
                         ViewModels.ModifiersClass.Tryagain = false;
                     }
                     GroupModifiersResponse gp = await UserTools.GetGroupModifiers();
-                    // As in the category path, the group result is judged by the attributes
-                    // response, which already passed its check.
-                    if (attributesResponse.ErrorContext.Equals(""))
+                    if (gp.ErrorContext.Equals(""))
                     {
                         ViewModels.ModifiersClass.modifiersGroupsList = gp.groupmodifiers;
                         ViewModels.ModifiersClass.Tryagain = false;
