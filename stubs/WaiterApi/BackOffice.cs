@@ -826,7 +826,7 @@ class BackOffice
                 stock.Reserved -= line.Quantity;
             }
         }
-        // The app's cash retry path reads success as response_id "1".
+        // The app's cash payment paths read success as response_code "1".
         return Ok("1");
     }
 

@@ -79,7 +79,7 @@ namespace LansaTec.Tests
             Assert.Contains("\"item_code_365\":\"XSHOT\",\"item_name\":\"Extra shot\",\"line_notes\":\"\",\"line_quantity\":2", batch);
             Assert.Contains("\"total_grand\":\"6.00\"", batch);
 
-            Assert.Contains("page StaffMainPage", app.Do("tap MyButton", "screen"));
+            Assert.Contains("page StaffMainPage", app.Do("back", "screen"));
             Assert.Contains("MyLabel \"No' 1\"\n                MyLabel \"occupied\"", app.Do("tap Framescan", "screen").Replace("\r", ""));
             Assert.Contains("\"Your cart is empty\"", app.Do("tap ListTwoinColumn#0/No' 1", "tap framemycart", "screen"));
         }

@@ -45,6 +45,16 @@ namespace LansaTec.Tests
         }
 
         [Fact]
+        public void RescannedTableOfTheSameLengthIsTheTableUsed()
+        {
+            using var app = new AppSession();
+            SignInAsCustomer(app);
+
+            Assert.Contains("#NumberofTable \"B7\"", app.Do("tap Scan", "scan A5", "tap Scan", "scan B7", "screen"));
+            Assert.Equal("B7", LansaTec.ViewModels.CountItemsSqlite.Barcode);
+        }
+
+        [Fact]
         public void CustomerOrdersFromTheMenuIntoTheCart()
         {
             using var app = new AppSession();

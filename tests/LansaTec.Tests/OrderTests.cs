@@ -160,6 +160,62 @@ namespace LansaTec.Tests
         }
 
         [Fact]
+        public void UnsuccessfulCardMessageIsNotReportedAsPaid()
+        {
+            using var app = Payments();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            app.Do("tap framepending", "tap Request Bill", "tap Card Payment", "tap Payment");
+
+            var failed = app.Do(Approved.Replace("Transaction_successful", "Transaction_unsuccessful"), "screen");
+            Assert.DoesNotContain("Payment was Succeful", failed);
+            Assert.Contains("\"batch_invoice_number_365\":\"BI000001\"", app.OpenBatchOf(101));
+        }
+
+        [Fact]
+        public void CardPaymentAsksForTheOrderTheBillWasOpenedFor()
+        {
+            using var app = Payments();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            var other = app.OpenBatch(102, "2");
+            app.Do("tap framepending");
+
+            Android.Standin.DeviceHost.Looper.Send(_ => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(
+                new LansaTec.Views.Popup.BillingPopUp("€ 5.00", other)), null);
+            Assert.Contains($"clientTransactionId={other}&amount=500&", app.Do("tap Card Payment", "tap Payment"));
+        }
+
+        [Fact]
+        public void CashPaymentThatFailsShowsPaymentFailed()
+        {
+            using var app = Payments();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            app.Do("tap framepending", "tap Request Bill", "tap Cash");
+
+            // The receipt cannot be printed: the pending list was emptied meanwhile.
+            Android.Standin.DeviceHost.Looper.Send(_ => LansaTec.ViewModels.PendingOrdersViewModel.LastordersStatic.Clear(), null);
+            Assert.Contains("MyLabel \"PAYMENT FAILED\"", app.Do("tap Payed", "answer Okay", "screen"));
+        }
+
+        [Fact]
+        public void QuantityPresetResetsTheColoursOnce()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["ShowPopUpOnAdditems"] = "True", ["UseDefautlQuantity"] = "True" });
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            app.Do("tap framepending", "tap Espresso");
+            var popup = app.Phone.CurrentPage;
+
+            app.Do("tap D3", "tap mButton", "wait 2000");
+            var d1 = (Xamarin.Forms.Button)popup.FindByName("D1");
+            Android.Standin.DeviceHost.Looper.Send(_ => d1.BackgroundColor = Xamarin.Forms.Color.Red, null);
+            app.Do("wait 1000");
+            Assert.Equal(Xamarin.Forms.Color.Red, d1.BackgroundColor);
+        }
+
+        [Fact]
         public void DeclinedCardReplyShowsPaymentFailedAndLeavesTheBatchOpen()
         {
             using var app = Payments();

@@ -105,6 +105,17 @@ namespace LansaTec.Tests
         }
 
         [Fact]
+        public void PeopleThatAreNotANumberSeatOne()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.Do("tap Framescan", "tap ListTwoinColumn#0/No' 1");
+
+            Assert.Contains("#NumberofTable \"No' 1\"", app.Do("type Peopleentry two", "tap Select", "screen"));
+            Assert.Equal(1, CountItemsSqlite.PeopleonTable);
+        }
+
+        [Fact]
         public void CompanyAndTelephoneSearchesFindTheirCustomer()
         {
             using var app = new AppSession();

@@ -99,6 +99,7 @@ namespace LansaTec.Views.MainPage
                 {
                     Navigation.PopAsync();
                     NumberofTable.Text = result.Text;
+                    CountItemsSqlite.Barcode = result.Text;
                     FrameofNumber.IsVisible = true;
                     Orderbtn.IsVisible = true;
                 });
@@ -135,9 +136,10 @@ namespace LansaTec.Views.MainPage
             
         }
         /// <summary>
-        /// The table number is saved to CountItemsSqlite.Barcode here, not in the scan callback.
-        /// This runs when the label changes size, such as when a scanned number is first shown, and
-        /// is what enables the three bottom buttons.
+        /// The table number is saved to CountItemsSqlite.Barcode here and in the scan callback, as
+        /// a number of the same size does not change the label's size. This runs when the label
+        /// changes size, such as when a scanned number is first shown, and is what enables the
+        /// three bottom buttons.
         /// </summary>
         private void NumberofTable_OnSizeChanged(object sender, EventArgs e)
         {

@@ -35,8 +35,9 @@ namespace LansaTec.Views.MainPage
         protected override bool OnBackButtonPressed()
         {
             back();
-            // back() is not awaited, so the default back handling runs as soon as the push starts.
-            return base.OnBackButtonPressed();
+            // The press is consumed, so the default back handling does not pop a page while back()
+            // pushes the home page.
+            return true;
         }
         public async void back()
         {

@@ -77,9 +77,9 @@ namespace LansaTec.Views.Popup
             message = Regex.Replace(message, @"[\d-]", string.Empty).Replace('(', ' ').Replace(')', ' ').Replace('_', ' ');
 
 
-            // The cleaned message decides success. Only a message containing lowercase
-            // "successful" leads to reporting the payment to 365.
-            if (message.Contains("successful"))
+            // The cleaned message decides success. Only a message containing the lowercase word
+            // "successful" (not "unsuccessful") leads to reporting the payment to 365.
+            if (Regex.IsMatch(message, @"\bsuccessful\b"))
             {
                 this.ShowProgressBar(true, true, "Sending result to 365");
 
@@ -168,8 +168,8 @@ namespace LansaTec.Views.Popup
 
             ApiResponse responsePayment = await UserTools.PostClosebatch(batch365, payments);
 
-            // This retry judges success by ResponseId, while the other paths check ResponseCode.
-            if (responsePayment.ResponseId.Equals("1"))
+            // Like the other paths, this retry judges success by ResponseCode.
+            if (responsePayment.ResponseCode.Equals("1"))
             {
                 this.ResponseFrameCash.IsVisible = true;
                 this.ResponseLabelCash.Text = $"✓  Payment was Succeful";

@@ -206,16 +206,11 @@ namespace LansaTec.Views.Popup
                     Tips.Text = "0";
                 }
 
-                // Uses the first entry of LastordersStatic, so that list must hold at least one
-                // order or this line throws.
-                var last365 = PendingOrdersViewModel.LastordersStatic[0];
+                // The cost and batch are the ones this popup was opened with. Dots are removed
+                // before parsing, so the amount is sent as a whole number of hundredths. For
+                // example, "€ 12.50" becomes 1250.
+                var cost = Convert.ToString(Math.Round(Convert.ToDecimal(Cost.Text.Replace(".", "").Replace("€", "").Replace(" ", "")),2));
 
-
-                // Dots are removed before parsing, so the amount is sent as a whole number of
-                // hundredths. For example, "€ 12.50" becomes 1250.
-                var cost = Convert.ToString(Math.Round(Convert.ToDecimal(last365.total_grand.Replace(".", "").Replace("€", "").Replace(" ", "")),2));
-
-                string batch365 = last365.batch_invoice_number_365;
                 string tips_ = string.Empty;
                 // The tip is also sent in hundredths. "2.5" becomes 250 after rounding to a whole
                 // number, and "3" becomes 300.
@@ -317,9 +312,9 @@ namespace LansaTec.Views.Popup
         }
 
         /// <summary>
-        /// Resends the card request for the first order from getLastListofOrders365batch. The cost
-        /// has its dots removed to give hundredths, and the tip becomes an integer in hundredths,
-        /// so "1.50" becomes 150.
+        /// Resends the card request for this popup's batch. The cost has its dots, "€" and spaces
+        /// removed to give hundredths, and the tip becomes an integer in hundredths, so "1.50"
+        /// becomes 150.
         /// </summary>
         private async void tryagain_Clicked(object sender, EventArgs e)
         {
@@ -327,7 +322,7 @@ namespace LansaTec.Views.Popup
             {
 
                 ApiHttpClient apiHttpClient = new ApiHttpClient();
-                string cost = Cost.Text.Replace(".", "");
+                string cost = Cost.Text.Replace(".", "").Replace("€", "").Replace(" ", "");
                 string tips = Tips.Text;
                 string number = "MERCHANT_NUMBER";
                 string type = Type + "/CARD";
@@ -338,13 +333,6 @@ namespace LansaTec.Views.Popup
                     // decimals loses the extra digits.
                     tipso = Convert.ToInt32(Convert.ToDecimal(Tips.Text) * 100);
                 }
-
-                var last365_l = HelperFuction.getLastListofOrders365batch();
-                var last365 = last365_l[0];
-                string batch365 = last365.batch_invoice_number_365;
-
-
-
 
                 // Both branches issue the same wallet request.
                 if (DeviceInfo.Platform == DevicePlatform.Android)
@@ -445,9 +433,10 @@ namespace LansaTec.Views.Popup
             {
 
                 GridFinishCash.IsVisible = true;
-                ResponseLabel.Text = "PAYMENT FAILED";
-                ResponseFrame.BackgroundColor = Color.FromHex("#FF6161");
-                GridPayment.IsVisible = false;
+                ResponseFrameCash.IsVisible = true;
+                ResponseLabelCash.Text = "PAYMENT FAILED";
+                ResponseFrameCash.BackgroundColor = Color.FromHex("#FF6161");
+                GridPay.IsVisible = false;
                 GridMethod.IsVisible = false;
                 Cancel.IsVisible = true;
                 payment.IsEnabled = false;

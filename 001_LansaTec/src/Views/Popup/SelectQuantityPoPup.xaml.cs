@@ -68,9 +68,9 @@ namespace LansaTec.Views.Popup
             D2.BackgroundColor = Constants.white;
             D3.BackgroundColor = Constants.white;
             D4.BackgroundColor = Constants.white;
-            // Returning true keeps the timer repeating, resetting all four buttons to white every
-            // 0.9 seconds.
-            return true;
+            // Returning false stops the timer, so each preset tap resets all four buttons to white
+            // once, 0.9 seconds later.
+            return false;
         }
         private void D1_Clicked(object sender, EventArgs e)
         {

@@ -251,7 +251,7 @@ namespace LansaTec.Views.Popup
                                         if (!string.IsNullOrEmpty(setting.parameter_value))
                                         {
                                             CustomerResponse customerdefault = await UserTools.GetCustomerByCode(setting.parameter_value);
-                                            if (string.IsNullOrEmpty(customerdefault.ErrorTitle))
+                                            if (!string.IsNullOrEmpty(customerdefault.ErrorContext))
                                             {
                                                 mButton.IsEnabled = true;
                                                 await DisplayAlert("We couldnt get the default customer info", customerdefault.ErrorContext, "OK");

@@ -146,15 +146,16 @@ namespace LansaTec.Views.Popup
                 SettingsViewModel.defaultPriceCustomer = 0;
             }
 
-            // An empty entry or a count of zero or less is stored as 1, so PeopleonTable is always
-            // at least 1. For example, "0" becomes 1 and "4" stays 4.
+            // An empty entry, one that is not a whole number or a count of zero or less is stored
+            // as 1, so PeopleonTable is always at least 1. For example, "0" and "two" become 1 and
+            // "4" stays 4.
             if (string.IsNullOrEmpty(Peopleentry.Text))
             {
                 CountItemsSqlite.PeopleonTable = 1;
             }
-            else if (Convert.ToInt32(Peopleentry.Text) > 0)
+            else if (int.TryParse(Peopleentry.Text, out int people) && people > 0)
             {
-                CountItemsSqlite.PeopleonTable = Convert.ToInt32(Peopleentry.Text);
+                CountItemsSqlite.PeopleonTable = people;
             }
             else
             {

@@ -310,11 +310,9 @@ namespace LansaTec.Views.Staff.MainPage
                                         {
                                             CustomerResponse response = await UserTools.GetCustomerByCode(setting.parameter_value);
 
-                                            // An empty ErrorTitle is treated as a failed lookup.
-                                            // This test reads the opposite way to the ErrorContext
-                                            // checks elsewhere, so it must match how
-                                            // GetCustomerByCode reports success.
-                                            if (string.IsNullOrEmpty(response.ErrorTitle))
+                                            // A failed lookup is told by ErrorContext, as
+                                            // GetCustomerByCode reports it.
+                                            if (!string.IsNullOrEmpty(response.ErrorContext))
                                             {
                                                 this.ResponseFrame.IsVisible = true;
                                                 this.ResponseLabel.Text = "✗  We couldnt get the default customer";
