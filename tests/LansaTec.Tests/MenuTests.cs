@@ -1,4 +1,7 @@
+using System.Reflection;
 using System.Text.RegularExpressions;
+using LansaTec.ViewModels;
+using Xamarin.Forms;
 using Xunit;
 
 namespace LansaTec.Tests
@@ -63,7 +66,109 @@ namespace LansaTec.Tests
             var desserts = app.Do("tap ListView#2", "screen");
             Assert.Contains("ListView #ListOneinColumn (2 items)", desserts);
             Assert.Contains("#selectedTitle \"Tiramisu\"", app.Do("tap ListOneinColumn#1/gridone", "screen"));
+            Assert.Contains("ListView #ListOneinColumn (2 items)", app.Do("tap Add to cart", "screen"));
         }
+
+        [Fact]
+        public void OneByOneSearchShowsAndOpensAnOutOfStockItem()
+        {
+            using var app = OpenMenu(new() { ["CategoriesLinear"] = "true", ["Items1By1"] = "true", ["ShowStock"] = "true" });
+
+            // The menu opens on Drinks, a category with subcategories.
+            var search = app.Do("type Barsearch vege", "screen");
+            Assert.Contains("\"Pizza Vegetariana\"", search);
+            Assert.Contains("\"Out of Stock\"", search);
+            // As in the grid, an out-of-stock item opens while DisableStock is off.
+            Assert.Contains("#selectedTitle \"Pizza Vegetariana\"", app.Do("tap ListOneinColumn#0/gridone", "screen"));
+        }
+
+        [Theory]
+        [InlineData("false")]
+        [InlineData("true")]
+        public void OneItemMenuShowsItsItemAfterAnAdd(string linear)
+        {
+            using var app = OpenMenu(new() { ["MainCategory"] = "Kids", ["CategoriesLinear"] = linear });
+
+            if (linear == "false")
+                app.Do("tap ListViewCategories#0");
+            var added = app.Do("tap ListTwoinColumn#0", "tap Add to cart", "screen");
+
+            Assert.Contains("Item was added to your Cart", added);
+            Assert.Contains("\"Kids pasta\"", added);
+        }
+
+        [Theory]
+        [InlineData("Delivery", "", "false")]
+        [InlineData("Delivery", "", "true")]
+        [InlineData("Bar", "Seasonal", "false")]
+        public void MenuWithNothingToListOpens(string station, string mainCategory, string linear)
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["MainCategory"] = mainCategory, ["CategoriesLinear"] = linear });
+            app.SignInAtStation(station);
+            app.OpenTable(1);
+
+            Assert.Contains("page Categories", app.Do("tap Orderbtn", "screen"));
+            Assert.Empty(app.Phone.Errors);
+        }
+
+        [Fact]
+        public void AddToCartTappedTwiceKeepsTheOptionsOnce()
+        {
+            using var app = OpenMenu();
+
+            app.Do("tap ListViewCategories#0", "tap ListViewCategories#0", "tap ListTwoinColumn#0", "type SUGAR Medium sugar", "type MILKTYPE Oat milk € 0.40");
+            // A quick double tap: both taps land before the page goes.
+            Android.Standin.DeviceHost.Looper.Send(_ =>
+            {
+                var add = (IButtonController)Find(app.Phone.CurrentPage, e => e is Button { Text: "Add to cart" });
+                add.SendClicked();
+                add.SendClicked();
+            }, null);
+            app.Phone.WaitIdle();
+            var cart = app.Do("tap Cardimage", "screen");
+
+            Assert.Single(Regex.Matches(cart, "\"Cappuccino\""));
+            Assert.Single(Regex.Matches(cart, "\"Oat milk\""));
+            Assert.Contains("\"2  Coffee\"", cart);
+        }
+
+        [Fact]
+        public void ItemCardsBuiltInCodeShowAndOpenTheirItem()
+        {
+            using var app = OpenMenu(new() { ["CategoriesLinear"] = "true" });
+            app.Do("tap ListView#2");
+            var page = app.Phone.CurrentPage;
+            var desserts = CountItemsSqlite.allitems.FindAll(i => i.CategoryCode == "DESSERTS");
+            void Call(string method, params object[] args) => Android.Standin.DeviceHost.Looper.Send(_ =>
+                page.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, args), null);
+
+            // No item loaded: nothing to build, and the page comes back.
+            var loaded = CountItemsSqlite.allitemsCount;
+            CountItemsSqlite.allitemsCount = 0;
+            Call("Updatecategories", desserts);
+            CountItemsSqlite.allitemsCount = loaded;
+            Assert.Contains("Grid #GridProgress [hidden]", app.Do("screen"));
+            Assert.True(page.IsEnabled);
+
+            Call("Updatecategories", desserts);
+            // Each card waits for its arrow's animation.
+            for (var i = 0; i < 100 && !page.IsEnabled; i++)
+                app.Do("wait 100");
+            var cards = app.Do("screen");
+            Assert.Contains("Grid #GridProgress [hidden]", cards);
+            Assert.DoesNotContain("Grid #GridList [hidden]", cards);
+            Assert.True(page.IsEnabled);
+
+            var card = Find(page, e => e is Frame { Content: Grid grid } && grid.Children.OfType<Label>().Any(l => l.Text == "Cheesecake"));
+            Call("OnTapGestureRecognizerTapped", card, EventArgs.Empty);
+            var item = app.Do("screen");
+            Assert.Contains("#selectedTitle \"Cheesecake\"", item);
+            Assert.Contains("#stringPrice \"€ 5.50\"", item);
+        }
+
+        static Element Find(Element element, Func<Element, bool> match) => match(element)
+            ? element
+            : ((IElementController)element).LogicalChildren.Select(child => Find(child, match)).FirstOrDefault(found => found != null);
 
         [Fact]
         public void ItemWithOptionsIsAddedToTheCart()

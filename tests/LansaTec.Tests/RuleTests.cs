@@ -117,6 +117,8 @@ namespace LansaTec.Tests
 
             SettingsViewModel.defaultPriceCustomer = 75;
             Assert.Equal(5, PriceInc.Price(1, 2, 3, 4, 5, 6, 7, 8, 9, 10));
+            SettingsViewModel.defaultPriceCustomer = 71;
+            Assert.Equal(1, PriceInc.Price(1, 2, 3, 4, 5, 6, 7, 8, 9, 10));
         }
 
         [Fact]

@@ -246,6 +246,8 @@ namespace LansaTec.Views
                 CAtegoryName = "Search";
                 HasSubcategories = false;
                 GridItems.IsVisible = true;
+                // A category with subcategories hid the one-per-row list.
+                Grid1List.IsVisible = Settings.Items1By1;
                 GridSubCategories.IsVisible = false;
 
 
@@ -298,11 +300,10 @@ namespace LansaTec.Views
                     CategoryBtn = thison.CategoryCode;
                     CAtegoryName = thison.CategoryName;
 
-                    // Unlike Item_OnTap, an out-of-stock item opens here only when DisableStock is
-                    // set.
+                    // As in Item_OnTap, an out-of-stock item opens only while DisableStock is off.
                     if (thison.OutOfStock)
                     {
-                        if (Settings.DisableStock)
+                        if (!Settings.DisableStock)
                         {
                             Nav(thison.Name, thison.ImageUrl, thison.description, Convert.ToString(thison.SelectedPriceInclude),
                                    thison.Code, thison.CategoryCode, thison.vat_code_365, thison.vat_percent, thison.Note2, thison.Note3, thison.Note1,

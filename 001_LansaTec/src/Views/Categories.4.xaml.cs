@@ -102,7 +102,7 @@ namespace LansaTec.Views
                     Grid4List.IsVisible = false;
                     var _items = new List<Item>();
                     // Only "Code", "Name" and "Description" lead to a sorted list in the
-                    // one-column layout.
+                    // one-column layout; any other value keeps the category's order.
                     if (Settings.ItemPositioning.Equals("Code"))
                     {
                         _items = Items.OrderBy(c => c.Code).ToList();
@@ -114,6 +114,10 @@ namespace LansaTec.Views
                     else if (Settings.ItemPositioning.Equals("Description"))
                     {
                         _items = Items.OrderBy(c => c.description).ToList();
+                    }
+                    else
+                    {
+                        _items = Items;
                     }
                     addby1List(_items);
                    
@@ -247,8 +251,11 @@ namespace LansaTec.Views
                     unitofmeasure = ((Label)_views).Text;
                 }
 
+                // On the cards Updatecategories builds, index 3 holds the description, 4 the price,
+                // 6 the code, 7 and 8 the VAT code and percent, 9 and 10 Note2 and Note3 and 11 the
+                // category, so Nav gets them in the order the card's own tap passes them.
                 // Nav is not awaited, so previousframe is set before navigation finishes.
-                Nav(NameButton, imageitem, Code, description, Discount, unitofmeasure, StringPrice, descriptionnoptions, box , ItemCategory, "", true, "", toppings.ToArray()).ConfigureAwait(continueOnCapturedContext: false);
+                Nav(NameButton, imageitem, Code, box, StringPrice, unitofmeasure, Discount, descriptionnoptions, description, ItemCategory, "", true, "", toppings.ToArray()).ConfigureAwait(continueOnCapturedContext: false);
                 // Remembered so onAppearing can re-enable this card when the page shows again.
                 previousframe = (Frame)sender;
 
@@ -344,9 +351,7 @@ namespace LansaTec.Views
                     unitofmeasure = ((Label)_views).Text;
                 }
 
-                // The string arguments go in a different order than in
-                // OnTapGestureRecognizerTapped, so each position of Nav gets a different value
-                // here.
+                // The same arguments in the same order as in OnTapGestureRecognizerTapped.
                 Nav(NameButton, imageitem, Code, box, StringPrice, unitofmeasure, Discount, descriptionnoptions, description, ItemCategory, "", true, "", toppings.ToArray());
                 previousframe = (Frame)sender;
 

@@ -15,8 +15,8 @@ namespace LansaTec.Views
     {
         private async void Updatecategories(List<Item> CAtegoryItems)
         {
-            // The page stays disabled while the cards are built and is re-enabled only at the end
-            // of the non-empty branch.
+            // The page stays disabled while the cards are built and is re-enabled at the end, with
+            // the card list shown again.
             IsEnabled = false;
 
             Categoryname.Text = CAtegoryName;
@@ -25,7 +25,7 @@ namespace LansaTec.Views
 
             GridProgress.IsVisible = true;
 
-            // Cards are built, and the page is re-enabled, only when allitemsCount is nonzero.
+            // Cards are built only when allitemsCount is nonzero.
             if (CountItemsSqlite.allitemsCount != 0)
             { 
                 // This is the row index in GridList for the next card. It is incremented once per
@@ -416,9 +416,10 @@ namespace LansaTec.Views
 
                 }
 
-                GridProgress.IsVisible = false;
-                IsEnabled = true;
             }
+            GridProgress.IsVisible = false;
+            GridList.IsVisible = true;
+            IsEnabled = true;
         }
     }
 }

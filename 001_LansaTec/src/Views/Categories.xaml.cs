@@ -181,11 +181,11 @@ count=0;
                         listcategories.Add(category);
                     }
                 }
-                // Ascending by cart count, and for an odd number of categories the first entry is
-                // swapped with the one just past the middle. With 5 categories, half is 2, so
-                // index 3 and index 0 trade places.
+                // Ascending by cart count, and for an odd number of categories greater than 1 the
+                // first entry is swapped with the one just past the middle. With 5 categories, half
+                // is 2, so index 3 and index 0 trade places.
                 List<List_Item_Categories> sortedcat = listcategories.OrderBy(c => c.Countitems).ToList();
-                if ((sortedcat.Count) % 2 == 1)
+                if ((sortedcat.Count) % 2 == 1 && sortedcat.Count > 1)
                 {
                     int half = (sortedcat.Count) / 2;
                     List_Item_Categories kapa = sortedcat[half + 1];
@@ -194,17 +194,21 @@ count=0;
                 }
 
                 ListView.ItemsSource = sortedcat;
+                // No category is listed, so there is none to choose.
+                if (listcategories.Count == 0)
+                {
+                    return;
+                }
 
                 // Descending by cart count, so se[0] is the category chosen most often.
                 List<List_Item_Categories> se = listcategories.OrderByDescending(c => c.Countitems).ToList();
                 if (string.IsNullOrEmpty(CategoryBtn))
                 {
-                    // This branch reads se[1], so it expects at least two listed categories when
-                    // no category is remembered yet.
+                    // With a single listed category, the "second" fields repeat the first.
                     CategoryBtn = se[0].item_category_code_365;
                     CAtegoryName = se[0].item_category_name;
-                    CategoryBtnsecond = se[1].item_category_code_365;
-                    CAtegoryNamesecond = se[1].item_category_name;
+                    CategoryBtnsecond = se[Math.Min(1, se.Count - 1)].item_category_code_365;
+                    CAtegoryNamesecond = se[Math.Min(1, se.Count - 1)].item_category_name;
                     HasSubcategoriessecond =false;
                     HasSubcategories = se[0].HasSubCategories;
                 }
@@ -541,7 +545,8 @@ count=0;
                                 // The last-chosen item moves to the front. If it is already first,
                                 // it goes second instead, so the order visibly changes. [A, B, C]
                                 // with C chosen gives [C, A, B]. With A chosen it gives [B, A, C].
-                                if (!(rate.Code.Equals(saveditems[0].Code)))
+                                // The only item of a category stays where it is.
+                                if (!(rate.Code.Equals(saveditems[0].Code)) || saveditems.Count == 1)
                                 {
 
                                     saveditems.Remove(rate);
@@ -551,8 +556,7 @@ count=0;
                                 else
                                 {
                                     saveditems.Remove(rate);
-                                    // Reading saveditems[0] after the removal expects the category
-                                    // to hold at least two items.
+                                    // The category holds at least two items here.
                                     Item secondrate = saveditems[0];
                                     saveditems.Remove(secondrate);
                                     recentItems.Add(secondrate);
@@ -844,7 +848,8 @@ count=0;
         private bool Changecolor()
         {
             newframe.BackgroundColor = Constants.white;
-            return true;
+            // Returning false stops the timer, so each tap resets the tile to white once.
+            return false;
         }
 
         private void userTrigger_Completed(object sender, EventArgs e)

@@ -98,12 +98,12 @@ namespace LansaTec.Views
                         // are read from CountItemsSqlite.categories. It is cleared afterwards so
                         // that deeper levels read Subcategories.
                         main = true;
-                        // This expects at least one category whose parent name matches the title,
-                        // compared case-insensitively. If none matches, Find returns null and the
-                        // next line dereferences it.
+                        // The synthetic category is the parent of the first category whose parent
+                        // name matches the title, compared case-insensitively. When none matches (a
+                        // menu with nothing in it), it is the title itself and shows no tiles.
                         cate = CountItemsSqlite.categories.Find(c => c.item_category_parent_name.ToUpper().Equals(mTitle.Text.ToUpper()));
                         List_Item_Categories co = new List_Item_Categories()
-                            {item_category_name = cate.item_category_parent_name, item_category_code_365 = cate.item_category_parent_code_365,HasSubCategories = true};
+                            {item_category_name = cate?.item_category_parent_name ?? mTitle.Text, item_category_code_365 = cate?.item_category_parent_code_365 ?? "",HasSubCategories = true};
                         ItemOrCategory(co);
                         main =  false;
                     }
@@ -174,7 +174,7 @@ namespace LansaTec.Views
                     main =  true;
                     cate = CountItemsSqlite.categories.Find(c => c.item_category_parent_name.ToUpper().Equals(mTitle.Text.ToUpper()));
                     List_Item_Categories co = new List_Item_Categories()
-                        {item_category_name = cate.item_category_parent_name, item_category_code_365 = cate.item_category_parent_code_365,HasSubCategories = true};
+                        {item_category_name = cate?.item_category_parent_name ?? mTitle.Text, item_category_code_365 = cate?.item_category_parent_code_365 ?? "",HasSubCategories = true};
                     ItemOrCategory(co);
                     main = false;
 
@@ -468,6 +468,11 @@ namespace LansaTec.Views
                 }
 
                 ListViewCategories.FlowItemsSource = listcategories;
+                // No tile passed the filter, so there is no category to choose.
+                if (listcategories.Count == 0)
+                {
+                    return;
+                }
 
                 // The tiles are sorted ascending by badge count. When the count is odd and greater
                 // than 1, tile 0 is swapped with tile count/2+1. For example, with 5 tiles, index
@@ -489,7 +494,6 @@ namespace LansaTec.Views
                 ListViewCategories.FlowItemsSource = listcategories2;
                 var checkifhasitems = false;
                 // listcate is sorted by badge count, highest first, and decides which tile leads.
-                // Its index 0 below expects at least one tile to have passed the filter.
                 var listcate = listcategories.OrderByDescending(c => c.Countitems).ToList();
                 // With no current category, the busiest one becomes current. With a single tile,
                 // the "second" fields repeat the first.
@@ -804,10 +808,10 @@ namespace LansaTec.Views
                                 else
                                 {
                                     // The last-selected item goes to the front. If it is already
-                                    // first, it ends up second instead. For example, both [B,A,C]
-                                    // with A and [A,B,C] with A yield [B,A,C]. The second branch
-                                    // expects at least two items.
-                                    if (!item.Code.Equals(newItems[0].Code))
+                                    // first, it ends up second instead. For example, [B,A,C] with
+                                    // A yields [A,B,C] and [A,B,C] with A yields [B,A,C]. The only
+                                    // item of a category stays where it is.
+                                    if (!item.Code.Equals(newItems[0].Code) || newItems.Count == 1)
                                     {
                                         newItems.Remove(item);
                                         final.Add(item);
@@ -1227,8 +1231,7 @@ namespace LansaTec.Views
         {
             var searchItems = new List<Item>();
             // Empty search text returns to the root. Without attributes, this goes through the
-            // same synthetic parent category as appearing, with the same requirement of a matching
-            // category.
+            // same synthetic parent category as appearing.
             if (string.IsNullOrEmpty(item))
             {
                 mTitle.Text = LogInManager.TokenType;
@@ -1244,7 +1247,7 @@ namespace LansaTec.Views
                     var cate = CountItemsSqlite.categories.Find(c =>
                         c.item_category_parent_name.ToUpper().Equals(mTitle.Text.ToUpper()));
                     List_Item_Categories co = new List_Item_Categories()
-                        {item_category_name = cate.item_category_parent_name, item_category_code_365 = cate.item_category_parent_code_365,HasSubCategories = true};
+                        {item_category_name = cate?.item_category_parent_name ?? mTitle.Text, item_category_code_365 = cate?.item_category_parent_code_365 ?? "",HasSubCategories = true};
                     ItemOrCategory(co);
                     main = false;
                 }

@@ -453,6 +453,7 @@ namespace LansaTec.Views
                 }
             }
             int SelectedModifiersCount = 0;
+            selectedModifiers = new List<DbModifiers>();
 
             // Display names may carry a price after '€' and may contain spaces. Both are stripped
             // before matching, so "Extra cheese € 1.00" matches the modifier named "Extracheese".

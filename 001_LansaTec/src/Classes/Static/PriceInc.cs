@@ -48,6 +48,7 @@ namespace LansaTec.Classes.Static
                     }
                     break;
                 case 1:
+                case 71:
                     price = p1;
                     break;
                 case 2:
