@@ -1,4 +1,7 @@
+using System.Reflection;
+using LansaTec.Customviews;
 using LansaTec.Helpers;
+using LansaTec.Views.MainPage.Buttons;
 using Xamarin.Forms;
 using Xunit;
 
@@ -89,6 +92,44 @@ namespace LansaTec.Tests
             Assert.Contains("page LastOrders", last);
             Assert.Contains("MyLabel \"INV: BI000001\"", last);
             Assert.Contains("MyLabel \"2\"\n      MyLabel \"Espresso\"\n      MyLabel \" € 2.50\"\n      MyLabel \"Total\"\n      MyLabel \"€ 5.00\"", last.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void CustomerPutsACompletedOrderBackIntoTheCart()
+        {
+            using var app = new AppSession();
+            SignInAsCustomer(app);
+            // The menu brings the modifiers the order's own are matched with.
+            app.Do("tap Scan", "scan A5", "tap Orderbtn", "back");
+
+            // Its modifiers came without an item code, one free and one charged.
+            var reply = "{\"api_response\":{\"response_code\":\"1\",\"response_msg\":\"OK\"},\"total_count_list_invoices\":1,\"list_invoices\":[{\"invoice_header\":"
+                + "{\"batch_invoice_number_365\":\"BI000001\",\"batch_invoice_date_utc0\":\"2025-03-05 14:20:00\",\"table_number\":\"1\",\"total_grand\":\"3.00\"},\"list_invoice_details\":["
+                + "{\"item_code_365\":\"ESP\",\"item_name\":\"Espresso\",\"line_quantity\":1,\"line_total_grand\":\"3.00\",\"line_comments\":\"\",\"list_modifiers\":["
+                + "{\"modifier_name\":\"Medium sugar\",\"charge_amount\":\"0.00\",\"item_code_365\":null},{\"modifier_name\":\"Extra shot\",\"charge_amount\":\"0.50\",\"item_code_365\":null}]}]}]}";
+            var last = OrderTests.WithReply(app, reply, () => app.Do("tap framelastorders", "screen")).Replace("\r", "");
+            Assert.Contains("MyLabel \"Espresso\"\n      MyLabel \" € 3.00\"\n      MyLabel \"Medium sugar\"\n      MyLabel \"Extra shot\"", last);
+
+            // The line's own add (declared hidden) and the whole order's (no button shows it), both refused by the server.
+            OrderTests.Reveal(app, e => e is MyFrame { IsVisible: false });
+            Assert.Contains("\"Not added to Cart\": Token is disconnected", OrderTests.WithReply(app, OrderTests.Disconnected, () => app.Do("tap add")));
+            Assert.StartsWith("page LastOrders", app.Do("answer OK", "screen"));
+            Assert.Contains("\"Not added to Cart\": Token is disconnected", OrderTests.WithReply(app, OrderTests.Disconnected, () => AddOrder(app)));
+            Assert.StartsWith("page LastOrders", app.Do("answer OK", "screen"));
+
+            // Added twice, the order keeps its modifiers: one cart line of 2.
+            AddOrder(app);
+            AddOrder(app);
+            var cart = app.Do("tap Cardimage", "screen").Replace("\r", "");
+            Assert.Contains("MyLabel \"Quantity:\"\n  MyLabel \"2\"", cart);
+            Assert.Contains("MyLabel \"Extra shot\"", cart);
+        }
+
+        static string AddOrder(AppSession app)
+        {
+            Android.Standin.DeviceHost.Looper.Send(_ => typeof(LastOrders).GetMethod("AddtoCart", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(app.Phone.CurrentPage, new object[] { OrderTests.Find(app.Phone.CurrentPage, e => e is Image { Source: FileImageSource { File: "arrow" } }), EventArgs.Empty }), null);
+            return app.Do("wait 0");
         }
 
         [Fact]

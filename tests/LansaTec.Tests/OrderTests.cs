@@ -1,4 +1,7 @@
 using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using LansaTec.Helpers;
 using LansaTec.ViewModels;
 using Xamarin.Forms;
@@ -24,6 +27,53 @@ namespace LansaTec.Tests
             Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Order Now", "screen"));
             app.Do("tap Go to Main Page", "tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
         }
+
+        /// <summary>The back office's refusal of a call whose token it no longer knows.</summary>
+        internal const string Disconnected = "{\"api_response\":{\"response_code\":\"317\",\"response_msg\":\"Token is disconnected\"}}";
+
+        /// <summary>
+        /// Runs the steps with the app pointed at a listener that answers every call with the back
+        /// office's reply as given (lines the stand-in server never holds), then points it back.
+        /// </summary>
+        internal static string WithReply(AppSession app, string reply, Func<string> steps)
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var url = $"http://127.0.0.1:{((IPEndPoint)free.LocalEndpoint).Port}/";
+            free.Stop();
+            using var listener = new HttpListener();
+            listener.Prefixes.Add(url);
+            listener.Start();
+            Task.Run(async () =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var context = await listener.GetContextAsync();
+                        await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(reply));
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            });
+            LansaTec.Helpers.Settings.Api = url;
+            try { return steps(); }
+            finally { LansaTec.Helpers.Settings.Api = app.Api; }
+        }
+
+        /// <summary>Shows the first element of the current page that matches, as a build that shows it would.</summary>
+        internal static void Reveal(AppSession app, Func<Element, bool> match) => Android.Standin.DeviceHost.Looper.Send(_ =>
+        {
+            var element = Find(app.Phone.CurrentPage, match);
+            while (element is not VisualElement)
+                element = element.Parent;
+            ((VisualElement)element).IsVisible = true;
+        }, null);
+
+        internal static Element Find(Element element, Func<Element, bool> match) => match(element)
+            ? element
+            : ((IElementController)element).LogicalChildren.Select(child => Find(child, match)).FirstOrDefault(found => found != null);
 
         static AppSession Payments() => new AppSession(new Dictionary<string, string> { ["AllowPayment"] = "True", ["AllowTips"] = "True" });
 
@@ -60,11 +110,70 @@ namespace LansaTec.Tests
             app.SignInAtStation("Bar");
             OrderEspresso(app, 1);
 
-            Assert.Contains("popup SelectQuantityPoPup", app.Do("tap framepending", "tap Espresso", "screen"));
+            // Opened a second time: only the page on screen takes the popup's answer.
+            Assert.Contains("popup SelectQuantityPoPup", app.Do("tap framepending", "back", "tap framepending", "tap Espresso", "screen"));
             Assert.Contains("[toast Long] Item was added to your Cart", app.Do("tap D3", "tap mButton"));
+            Assert.Contains("Image source=countitem\n    MyLabel \"3\"", app.Do("screen").Replace("\r", ""));
             var cart = app.Do("tap cart", "screen");
             Assert.Contains("MyLabel \"Espresso\"\n  MyLabel \"€ 2.50\"\n  MyLabel \"Quantity:\"\n  MyLabel \"3\"", cart.Replace("\r", ""));
             Assert.Contains("MyLabel \"Medium sugar\"", cart);
+        }
+
+        [Fact]
+        public void RejectedLinesAreTakenOffTheTotalOnce()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.OpenBatch(101, "1");
+            app.OpenTable(1);
+
+            // Two rejected espressos (merged), a third one still pending; no comments, and modifiers without an item code.
+            static string Line(string item, string name, int quantity, string price, string total, string status, string modifier, string charge) =>
+                "{\"item_code_365\":\"" + item + "\",\"item_name\":\"" + name + "\",\"line_quantity\":" + quantity + ",\"price_including_vat\":\"" + price
+                + "\",\"line_total_grand\":\"" + total + "\",\"is_modifier\":false,\"is_subitem\":false,\"line_comments\":null,\"status_code_365\":\"" + status
+                + "\",\"rejected\":" + (status == "REJECTED" ? "true" : "false") + ",\"list_modifiers\":[{\"modifier_name\":\"" + modifier + "\",\"charge_amount\":\"" + charge + "\",\"item_code_365\":null}]}";
+            var reply = "{\"api_response\":{\"response_code\":\"1\",\"response_msg\":\"OK\"},\"total_count_list_invoices\":1,\"list_invoices\":[{\"invoice_header\":"
+                + "{\"batch_invoice_number_365\":\"BI000001\",\"batch_invoice_date_utc0\":\"2025-03-05 14:20:00\",\"table_number\":\"1\",\"total_grand\":\"13.60\"},\"list_invoice_details\":["
+                + Line("ESP", "Espresso", 2, "2.50", "5.00", "REJECTED", "Medium sugar", "0.00") + "," + Line("ESP", "Espresso", 1, "2.50", "2.50", "REJECTED", "Medium sugar", "0.00") + ","
+                + Line("ESP", "Espresso", 1, "2.50", "2.50", "PENDING", "Medium sugar", "0.00") + "," + Line("CAP", "Cappuccino", 1, "3.60", "3.60", "PENDING", "Oat milk", "0.40") + "]}]}";
+
+            var pending = WithReply(app, reply, () => app.Do("tap framepending", "screen")).Replace("\r", "");
+            Assert.Contains("MyLabel \"3\"\n    MyLabel \"Espresso\"\n    MyLabel \" € 2.50\"", pending);
+            Assert.Contains("MyLabel \"1\"\n    MyLabel \"Espresso\"\n    MyLabel \" € 2.50\"", pending);
+            Assert.Contains("MyLabel \"Total\"\n  MyLabel \"€ 6.10\"", pending);
+
+            // The lines have no comments: the second tap adds to the cart row of the first.
+            Assert.Contains("Image source=countitem\n    MyLabel \"6\"", app.Do("tap Espresso", "tap Espresso", "screen").Replace("\r", ""));
+        }
+
+        [Fact]
+        public void WholePendingOrderGoesToTheCartAgainAndAgain()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            OrderEspresso(app, 1);
+            app.Do("tap framepending");
+            // The order's Add button is declared hidden.
+            Reveal(app, e => e is Button { Text: "Add" });
+
+            Assert.Contains("[toast Long] Item was added to your Cart", app.Do("tap Add"));
+            Assert.Contains("[toast Long] Item was added to your Cart", app.Do("tap Add"));
+
+            var refused = WithReply(app, Disconnected, () => app.Do("tap Add"));
+            Assert.Contains("\"Not added to Cart\": Token is disconnected", refused);
+            Assert.StartsWith("page PendingOrders", app.Do("answer OK", "screen"));
+        }
+
+        [Fact]
+        public void LineOfAnItemNoLongerSoldCanBeTappedAgain()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.OpenBatch(101, "1", item: "XMASLOG", quantity: 1, price: 7.00m);
+            app.OpenTable(1);
+
+            Assert.Contains("[toast Long] Item not found", app.Do("tap framepending", "tap Christmas log"));
+            Assert.Contains("[toast Long] Item not found", app.Do("tap Christmas log"));
         }
 
         [Fact]

@@ -117,10 +117,10 @@ namespace LansaTec.ViewModels
                         {
                             if (detail.rejected)
                             {
-                                // This multiplies line_total_grand by the quantity, while the
-                                // display below divides it. For example, a total of 10 with a
-                                // quantity of 2 deducts 20.
-                                MoneyofRejecteditems = MoneyofRejecteditems + Convert.ToDecimal(detail.line_total_grand) * Convert.ToInt32(detail.line_quantity);
+                                // line_total_grand is already the whole line's amount, while the
+                                // display below divides it by the quantity. For example, a total of
+                                // 10 with a quantity of 2 deducts 10.
+                                MoneyofRejecteditems = MoneyofRejecteditems + Convert.ToDecimal(detail.line_total_grand);
                             }
 
                             // The displayed unit price is the total divided by the quantity; a
@@ -146,14 +146,14 @@ namespace LansaTec.ViewModels
                                     // Zero-charge modifiers with a real item code are dropped from
                                     // the list. Zero-charge modifiers with no code or "N/A" are
                                     // kept, with their price hidden.
-                                    if (!modifier.item_code_365.Equals("N/A") && !String.IsNullOrEmpty(modifier.item_code_365))
+                                    if (!String.IsNullOrEmpty(modifier.item_code_365) && !modifier.item_code_365.Equals("N/A"))
                                     {
                                         removelist.Add(modifier);
                                     }
 
                                     modifier.RemoveZeroModifier = false;
                                 }
-                                else if (modifier.item_code_365.Equals("N/A") || String.IsNullOrEmpty(modifier.item_code_365))
+                                else if (String.IsNullOrEmpty(modifier.item_code_365) || modifier.item_code_365.Equals("N/A"))
                                 {
                                     modifier.RemoveZeroModifier = false;
                                 }
@@ -211,7 +211,7 @@ namespace LansaTec.ViewModels
 
         /// <summary>
         /// Within each order, merges lines with the same item, comments and modifier names when
-        /// check_calculation also agrees. Two rejected lines merge by quantity only. Two
+        /// check_calculation also agrees. Two rejected lines merge their quantities and totals. Two
         /// non-rejected lines merge only when their status codes match, and the added amount is i's
         /// unit price times j's quantity. When only one of the pair is rejected, the lines are
         /// flagged and kept apart.
@@ -232,7 +232,7 @@ namespace LansaTec.ViewModels
                         bool bhma = false;
 
                         if (together[i].item_code_365.Equals(together[j].item_code_365) && check_calculation(together[i], together[j])
-                            && together[i].line_comments.Equals(together[j].line_comments) && together[i].list_modifiers.Count == together[j].list_modifiers.Count)
+                            && String.Equals(together[i].line_comments, together[j].line_comments) && together[i].list_modifiers.Count == together[j].list_modifiers.Count)
                         {
                             bhma = true;
                             foreach (var modif in together[i].list_modifiers)
@@ -267,13 +267,13 @@ namespace LansaTec.ViewModels
                                 together[i].rejected = true;
 
 
-                                // Rejected merges add nothing to the total, since value stays 0;
-                                // only the quantity grows.
+                                // A rejected merge adds j's own line total, so the merged line
+                                // still carries the amount of both rejected lines.
                                 value = 0;
 
                                 if (together[j].status_code_365.Equals("REJECTED"))
                                 {
-                                    total = value * Convert.ToInt32(together[j].line_quantity);
+                                    total = Convert.ToDecimal(together[j].line_total_grand);
 
                                     together[i].line_total_grand = Convert.ToString(Convert.ToDecimal(together[i].line_total_grand) + total);
                                     together[i].line_quantity += together[j].line_quantity;
@@ -283,7 +283,7 @@ namespace LansaTec.ViewModels
                                 }
                                 else
                                 {
-                                    together[j].rejected = true;
+                                    together[j].rejected = false;
                                 }
 
                             }

@@ -132,7 +132,7 @@ namespace LansaTec.ViewModels
                                 // not read afterwards.
                                 if (Convert.ToDecimal(mod.charge_amount) == 0)
                                 {
-                                    if (!mod.item_code_365.Equals("N/A") && !string.IsNullOrEmpty(mod.item_code_365))
+                                    if (!string.IsNullOrEmpty(mod.item_code_365) && !mod.item_code_365.Equals("N/A"))
                                     {
                                         MyList.Add(mod);
                                     }
@@ -140,7 +140,7 @@ namespace LansaTec.ViewModels
                                 }
                                 else
                                 {
-                                    if (mod.item_code_365.Equals("N/A"))
+                                    if ("N/A".Equals(mod.item_code_365))
                                     {
                                         MyList.Add(mod);
                                     }

@@ -204,6 +204,30 @@ namespace LansaTec.Views.MainPage.Buttons
                 {
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(() => DependencyService.Get<Toast>().Show("Item not found"));
                     this.ShowProgressBar(false);
+                    buttonIsEnable = true;
+                    if (Settings.ManyColorsThanGhost == false)
+                    {
+                        newframe.BackgroundColor = Constants.white;
+                    }
+                    else
+                    {
+                        if (newframe.BackgroundColor == Constants.Blue)
+                        {
+                            newframe.BackgroundColor = Color.White;
+                        }
+                        else if (newframe.BackgroundColor == Color.DarkBlue)
+                        {
+                            newframe.BackgroundColor = Constants.Blue;
+                        }
+                        else if (newframe.BackgroundColor == Color.Purple)
+                        {
+                            newframe.BackgroundColor = Color.DarkBlue;
+                        }
+                        else if (newframe.BackgroundColor == Color.DarkOrange)
+                        {
+                            newframe.BackgroundColor = Color.Purple;
+                        }
+                    }
                     return;
                 }
 

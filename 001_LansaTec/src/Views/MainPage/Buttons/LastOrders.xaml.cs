@@ -164,9 +164,9 @@ namespace LansaTec.Views.MainPage.Buttons
                 int i = 0;
                 foreach (List_Invoice_Details items in ((Invoice_Header) ((View) sender).BindingContext).Details)
                 {
-                    // modifiersList refers to the same list as the line's list_modifiers, so
-                    // removals below change that list directly.
-                    modifiersList = items.list_modifiers;
+                    // modifiersList is a copy of the line's list_modifiers, so the removals below
+                    // leave the order's own line untouched for a later add.
+                    modifiersList = items.list_modifiers.ToList();
                     var dbModifiersList = new List<DbModifiers>();
                     // This builds a comma-separated code list for a single server request. For
                     // example, lines A1, B2 and C3 give "A1,B2,C3".
@@ -187,7 +187,7 @@ namespace LansaTec.Views.MainPage.Buttons
                         
                         // At most one modifier of the line is taken per catalogue entry, because
                         // of the break after the first match.
-                        foreach (List_Modifiers mod in items.list_modifiers)
+                        foreach (List_Modifiers mod in modifiersList)
                         {
                             // Names are compared loosely. Whitespace is stripped first, then
                             // everything except letters, digits, '.' and '_'. For example, "Extra
@@ -240,8 +240,8 @@ namespace LansaTec.Views.MainPage.Buttons
                         }
 
                         // Exists is never reset inside the loops. Once any match has happened, the
-                        // most recently matched modifier is removed from the line's list and
-                        // recorded again for each later catalogue entry.
+                        // most recently matched modifier is removed from the copy and recorded
+                        // again for each later catalogue entry.
                         if (Exists)
                         {
                             modifiersList.Remove(currentmodifier);
@@ -271,6 +271,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 if (!itemslist.ErrorContext.Equals(""))
                 {
                     buttonIsEnable = true;
+                    this.ShowProgressBar(false);
                     await DisplayAlert("Not added to Cart", itemslist.ErrorContext, "OK");
                     return;
                 }
@@ -450,6 +451,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 if (!itemslist.ErrorContext.Equals(""))
                 {
                     buttonIsEnable = true;
+                    this.ShowProgressBar(false);
                     await DisplayAlert("Not added to Cart", itemslist.ErrorContext, "OK");
                     return;
                 }
@@ -531,7 +533,7 @@ namespace LansaTec.Views.MainPage.Buttons
                     // Cart rows merge only when the name and the comment are equal. With
                     // modifiers, the counts must also match and every stored modifier name must
                     // appear on the new item. Without modifiers, both sides must have none.
-                    if (A.ItemName.Equals(item.ItemName) && A.Comments.Equals(item.Comments))
+                    if (A.ItemName.Equals(item.ItemName) && string.Equals(A.Comments, item.Comments))
                     {
                         excist = false;
                         if (A.HasModifiers == true)

@@ -58,59 +58,6 @@ namespace LansaTec.Views.MainPage.Buttons
             }
 
             NavBack.Margin = new Thickness(DeviceHelper.TopSpace / 2, DeviceHelper.TopSpace, DeviceHelper.TopSpace / 2, DeviceHelper.TopSpace / 2);
-
-            // Runs when the quantity popup posts "Quantity". A completed popup saves the pending
-            // item with the chosen quantity. Otherwise, with the multi-colour setting on, the
-            // tapped frame's colour steps back one stage: DarkOrange to Purple, Purple to
-            // DarkBlue, DarkBlue to Blue, Blue to White.
-            MessagingCenter.Subscribe<App>(Application.Current, "Quantity", (sender) =>
-            {
-                if(SettingsViewModel.CompletedOnPopup)
-                {
-                    CountItemsSqlite.SelecteditemPending.Quantity = SettingsViewModel.QuantityOfPopUp;
-               
-                    Savetophone(CountItemsSqlite.SelecteditemPending);
-                    Device.BeginInvokeOnMainThread(() => {
-                        DependencyService.Get<Interface.ToastMessage.Toast>().Show("Item was added to your Cart");
-                    });
-
-                    SettingsViewModel.CompletedOnPopup = false;
-                }
-                else if (Settings.ManyColorsThanGhost)
-                {
-                    if (newframe.BackgroundColor == Constants.Blue)
-                    {
-                        newframe.BackgroundColor = Color.White;
-                    }
-
-                    else if (newframe.BackgroundColor == Color.DarkBlue)
-                    {
-                        newframe.BackgroundColor = Constants.Blue;
-                    }
-
-                    else if (newframe.BackgroundColor == Color.Purple)
-                    {
-                        newframe.BackgroundColor = Color.DarkBlue;
-                    }
-
-                    else if (newframe.BackgroundColor == Color.DarkOrange)
-                    {
-                        newframe.BackgroundColor = Color.Purple;
-                    }
-                }
-
-                // Both branches end here, so the progress bar is always hidden and taps are
-                // accepted again.
-                this.ShowProgressBar(false);
-                if (!Settings.ManyColorsThanGhost)
-                {
-                    newframe.BackgroundColor = Constants.white;
-                }
-
-                buttonIsEnable = true;
-
-            }, null);
-
         }
 
         /// <summary>
@@ -146,8 +93,17 @@ namespace LansaTec.Views.MainPage.Buttons
                 info.IsVisible = false;
             }
 
+            // Only the page on screen finishes an add when the quantity popup posts "Quantity";
+            // OnDisappearing stops listening again.
+            MessagingCenter.Subscribe<App>(this, "Quantity", QuantityPopupClosed);
 
             base.OnAppearing();
+        }
+
+        protected override void OnDisappearing()
+        {
+            MessagingCenter.Unsubscribe<App>(this, "Quantity");
+            base.OnDisappearing();
         }
         #endregion Constructors
 
@@ -348,6 +304,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 if (!id.ErrorContext.Equals(""))
                 {
                     buttonIsEnable = true;
+                    this.ShowProgressBar(false);
                     DisplayAlert("Not added to Cart", id.ErrorContext, "OK");
 
                     return;
@@ -423,6 +380,7 @@ namespace LansaTec.Views.MainPage.Buttons
                     DependencyService.Get<Interface.ToastMessage.Toast>().Show("Item was added to your Cart");
                 });
                 this.ShowProgressBar(false);
+                buttonIsEnable = true;
             }
         }
 
@@ -465,7 +423,7 @@ namespace LansaTec.Views.MainPage.Buttons
                     var dbItem = await PostGetListCarts(items);
                     // A cart row can only merge with the item when both the item name and the
                     // comment text are equal.
-                    if (dbItem.ItemName.Equals(item.ItemName) && dbItem.Comments.Equals(item.Comments))
+                    if (dbItem.ItemName.Equals(item.ItemName) && String.Equals(dbItem.Comments, item.Comments))
                     {
                         excist = false;
                         if (dbItem.HasModifiers == true)
