@@ -1,8 +1,10 @@
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using LansaTec.Classes.Static;
+using LansaTec.Helpers;
 using StandinPhone;
 using Xunit;
 
@@ -171,6 +173,74 @@ namespace LansaTec.Tests
             while (!File.Exists(Path.Combine(dir.FullName, "LansaTec.sln")))
                 dir = dir.Parent;
             return dir.FullName;
+        }
+    }
+
+    /// <summary>
+    /// Stands between the app and the replacement server as the app's Api address: answers the
+    /// calls to one endpoint itself (every call when it names none or has no server behind it),
+    /// with the status and body given, as a server or network in trouble would, and passes the
+    /// others on. Disposing points the app back at the server.
+    /// </summary>
+    sealed class Relay : IDisposable
+    {
+        public const string Failure = "{\"api_response\":{\"response_code\":\"500\",\"response_msg\":\"Server busy\",\"response_id\":\"\"}}";
+
+        /// <summary>The back office's refusal of a call whose token it no longer knows.</summary>
+        public const string Disconnected = "{\"api_response\":{\"response_code\":\"317\",\"response_msg\":\"Token is disconnected\"}}";
+
+        readonly HttpListener listener = new HttpListener();
+        readonly HttpClient client = new HttpClient();
+        readonly AppSession app;
+
+        public Relay(AppSession app, string endpoint, string answer, int status = 200)
+        {
+            this.app = app;
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var address = $"http://127.0.0.1:{((IPEndPoint)free.LocalEndpoint).Port}/";
+            free.Stop();
+            listener.Prefixes.Add(address);
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var context = await listener.GetContextAsync();
+                        Received.Enqueue(context.Request.RawUrl);
+                        var reply = Encoding.UTF8.GetBytes(answer);
+                        if (app != null && endpoint != null && context.Request.Url.AbsolutePath.Trim('/') != endpoint)
+                        {
+                            var request = new HttpRequestMessage(new HttpMethod(context.Request.HttpMethod), app.Api + context.Request.Url.PathAndQuery.TrimStart('/'));
+                            if (context.Request.HasEntityBody)
+                                request.Content = new StreamContent(context.Request.InputStream) { Headers = { { "Content-Type", context.Request.ContentType } } };
+                            reply = await (await client.SendAsync(request)).Content.ReadAsByteArrayAsync();
+                        }
+                        else
+                        {
+                            context.Response.StatusCode = status;
+                        }
+                        context.Response.ContentType = "application/json; charset=utf-8";
+                        await context.Response.OutputStream.WriteAsync(reply);
+                        context.Response.Close();
+                    }
+                }
+                catch (Exception) when (!listener.IsListening)
+                {
+                }
+            });
+            Settings.Api = address;
+        }
+
+        /// <summary>The path and query of each call, as sent.</summary>
+        public ConcurrentQueue<string> Received { get; } = new ConcurrentQueue<string>();
+
+        public void Dispose()
+        {
+            Settings.Api = app?.Api;
+            listener.Close();
         }
     }
 }

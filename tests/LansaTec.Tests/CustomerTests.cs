@@ -112,9 +112,9 @@ namespace LansaTec.Tests
 
             // The line's own add (declared hidden) and the whole order's (no button shows it), both refused by the server.
             OrderTests.Reveal(app, e => e is MyFrame { IsVisible: false });
-            Assert.Contains("\"Not added to Cart\": Token is disconnected", OrderTests.WithReply(app, OrderTests.Disconnected, () => app.Do("tap add")));
+            Assert.Contains("\"Not added to Cart\": Token is disconnected", OrderTests.WithReply(app, Relay.Disconnected, () => app.Do("tap add")));
             Assert.StartsWith("page LastOrders", app.Do("answer OK", "screen"));
-            Assert.Contains("\"Not added to Cart\": Token is disconnected", OrderTests.WithReply(app, OrderTests.Disconnected, () => AddOrder(app)));
+            Assert.Contains("\"Not added to Cart\": Token is disconnected", OrderTests.WithReply(app, Relay.Disconnected, () => AddOrder(app)));
             Assert.StartsWith("page LastOrders", app.Do("answer OK", "screen"));
 
             // Added twice, the order keeps its modifiers: one cart line of 2.

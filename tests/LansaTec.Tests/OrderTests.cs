@@ -28,38 +28,14 @@ namespace LansaTec.Tests
             app.Do("tap Go to Main Page", "tap Framescan", $"tap ListTwoinColumn#{table - 1}/No' {table}");
         }
 
-        /// <summary>The back office's refusal of a call whose token it no longer knows.</summary>
-        internal const string Disconnected = "{\"api_response\":{\"response_code\":\"317\",\"response_msg\":\"Token is disconnected\"}}";
-
         /// <summary>
-        /// Runs the steps with the app pointed at a listener that answers every call with the back
+        /// Runs the steps with the app pointed at a relay that answers every call with the back
         /// office's reply as given (lines the stand-in server never holds), then points it back.
         /// </summary>
         internal static string WithReply(AppSession app, string reply, Func<string> steps)
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            var url = $"http://127.0.0.1:{((IPEndPoint)free.LocalEndpoint).Port}/";
-            free.Stop();
-            using var listener = new HttpListener();
-            listener.Prefixes.Add(url);
-            listener.Start();
-            Task.Run(async () =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        var context = await listener.GetContextAsync();
-                        await context.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes(reply));
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception) { }
-            });
-            LansaTec.Helpers.Settings.Api = url;
-            try { return steps(); }
-            finally { LansaTec.Helpers.Settings.Api = app.Api; }
+            using (new Relay(app, null, reply))
+                return steps();
         }
 
         /// <summary>Shows the first element of the current page that matches, as a build that shows it would.</summary>
@@ -159,7 +135,7 @@ namespace LansaTec.Tests
             Assert.Contains("[toast Long] Item was added to your Cart", app.Do("tap Add"));
             Assert.Contains("[toast Long] Item was added to your Cart", app.Do("tap Add"));
 
-            var refused = WithReply(app, Disconnected, () => app.Do("tap Add"));
+            var refused = WithReply(app, Relay.Disconnected, () => app.Do("tap Add"));
             Assert.Contains("\"Not added to Cart\": Token is disconnected", refused);
             Assert.StartsWith("page PendingOrders", app.Do("answer OK", "screen"));
         }

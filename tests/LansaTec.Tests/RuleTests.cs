@@ -124,18 +124,7 @@ namespace LansaTec.Tests
         [Fact]
         public async Task AFailedReplyBecomesTheServersMessage()
         {
-            using var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            _ = Task.Run(async () =>
-            {
-                using var client = await listener.AcceptTcpClientAsync();
-                var stream = client.GetStream();
-                await stream.ReadAsync(new byte[4096]);
-                var reply = Encoding.ASCII.GetBytes("HTTP/1.1 500 Internal Server Error\r\nContent-Length: 4\r\nConnection: close\r\n\r\nboom");
-                await stream.WriteAsync(reply);
-            });
-            Settings.Api = $"http://127.0.0.1:{port}/";
+            using var relay = new Relay(null, null, "boom", 500);
 
             var failed = await UserTools.GetSettings();
 
@@ -147,10 +136,9 @@ namespace LansaTec.Tests
         [Fact]
         public async Task AReplyThatIsNoJsonIsTitledAsAnError()
         {
-            var request = AnswerOnce("boom");
+            using var relay = new Relay(null, null, "boom");
 
             var failed = await UserTools.GetSettings();
-            await request;
 
             Assert.Equal(AppStrings.Ooops, failed.ErrorTitle);
         }
@@ -169,20 +157,19 @@ namespace LansaTec.Tests
         [Fact]
         public async Task AnEmailIsSentEncodedInTheQuery()
         {
-            var request = AnswerOnce("{\"api_response\":{\"response_code\":\"1\"}}");
+            using var relay = new Relay(null, null, "{\"api_response\":{\"response_code\":\"1\"}}");
 
             await UserTools.CheckCustomerByEmail("anna+bar@example.test");
 
-            Assert.Contains("customerEmail=anna%2Bbar%40example.test ", await request);
+            Assert.Contains("customerEmail=anna%2Bbar%40example.test", Assert.Single(relay.Received));
         }
 
         [Fact]
         public async Task AWrongFormatOnMovingTheTokenShowsTheServersMessage()
         {
-            var request = AnswerOnce("{\"api_response\":{\"response_code\":\"302\",\"response_msg\":\"No device id\"}}");
+            using var relay = new Relay(null, null, "{\"api_response\":{\"response_code\":\"302\",\"response_msg\":\"No device id\"}}");
 
             var moved = await UserTools.RelocateTokenToThisDevice("", "Pixel", "GARLALIO", "100", "anna", "anna1234", "");
-            await request;
 
             Assert.Equal(string.Format(AppStrings.WrongAPIFormat, "No device id"), moved.ResponseMsg);
             Assert.False(moved.DontShownToUser);
@@ -191,48 +178,13 @@ namespace LansaTec.Tests
         [Fact]
         public async Task RefusedOrderListKeepsTheServersMessage()
         {
-            var request = AnswerOnce("{\"api_response\":{\"response_code\":\"310\",\"response_msg\":\"No such table\"}}");
+            using var relay = new Relay(null, null, "{\"api_response\":{\"response_code\":\"310\",\"response_msg\":\"No such table\"}}");
 
             var orders = await UserTools.GetLastOrders("", "pending", "101", "S1", "100");
-            await request;
 
             Assert.Null(orders._lastOrders);
             Assert.StartsWith(string.Format(AppStrings.WrongAPIFormat, ""), orders.ErrorContext);
             Assert.EndsWith("No such table", orders.ErrorContext);
-        }
-
-        /// <summary>
-        /// Points the app at a loopback port that answers its next request with 200 and the given
-        /// body; gives the request line.
-        /// </summary>
-        static Task<string> AnswerOnce(string body)
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Settings.Api = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
-            return Task.Run(async () =>
-            {
-                using var client = await listener.AcceptTcpClientAsync();
-                listener.Stop();
-                var stream = client.GetStream();
-                var received = "";
-                var buffer = new byte[8192];
-                int read;
-                // The whole request (headers, then a body as long as Content-Length says) before the answer.
-                while ((!received.Contains("\r\n\r\n") || received.Length < received.IndexOf("\r\n\r\n") + 4 + Length(received))
-                    && (read = await stream.ReadAsync(buffer)) > 0)
-                    received += Encoding.UTF8.GetString(buffer, 0, read);
-                var reply = Encoding.UTF8.GetBytes(body);
-                await stream.WriteAsync(Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: {reply.Length}\r\nConnection: close\r\n\r\n"));
-                await stream.WriteAsync(reply);
-                return received.Split("\r\n")[0];
-            });
-        }
-
-        static int Length(string headers)
-        {
-            var line = headers.Split("\r\n").FirstOrDefault(l => l.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase));
-            return line == null ? 0 : int.Parse(line.Substring(15).Trim());
         }
     }
 }
