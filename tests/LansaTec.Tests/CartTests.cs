@@ -1,4 +1,6 @@
+using LansaTec.SQLite;
 using LansaTec.ViewModels;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace LansaTec.Tests
@@ -9,6 +11,13 @@ namespace LansaTec.Tests
         /// <summary>From the menu's top level: two espressos with medium sugar, an extra shot and a comment.</summary>
         static string AddEspressos(AppSession app) => app.Do("tap ListViewCategories#0/Drinks", "tap ListViewCategories#0/Coffee",
             "tap ListTwoinColumn#1/Espresso", "type SUGAR Medium sugar", "tap XSHOT", "tap plus", "type comments no foam", "tap Add to cart");
+
+        /// <summary>The Cost the cart's only line keeps in the phone's database.</summary>
+        static string CostOfTheLine()
+        {
+            using var conn = new global::SQLite.SQLiteConnection(App.FilePath);
+            return JsonConvert.DeserializeObject<Db_Items>(conn.Table<Db_Cart>().First().Saved_Items_and_Toppings).Cost;
+        }
 
         [Fact]
         public void CartShowsTheLinesAndChangesThem()
@@ -33,9 +42,11 @@ namespace LansaTec.Tests
             var more = app.Do("tap plus", "screen");
             Assert.Contains("MyLabel \"€ 9.00\"", more);
             Assert.Contains("MyLabel \"3  Coffee\"", more);
+            Assert.Equal(9.00m, decimal.Parse(CostOfTheLine()));
             var one = app.Do("tap minus", "tap minus", "tap minus", "screen");
             Assert.Contains("Quantity:\"\n  MyLabel \"1\"", one.Replace("\r", ""));
             Assert.Contains("MyLabel \"€ 3.00\"", one);
+            Assert.Equal(3.00m, decimal.Parse(CostOfTheLine()));
 
             var none = app.Do("tap bin", "screen");
             Assert.Contains("\"Your cart is empty\"", none);
@@ -82,6 +93,72 @@ namespace LansaTec.Tests
             Assert.Contains("page StaffMainPage", app.Do("back", "screen"));
             Assert.Contains("MyLabel \"No' 1\"\n                MyLabel \"occupied\"", app.Do("tap Framescan", "screen").Replace("\r", ""));
             Assert.Contains("\"Your cart is empty\"", app.Do("tap ListTwoinColumn#0/No' 1", "tap framemycart", "screen"));
+        }
+
+        [Fact]
+        public void CartTotalCountsChargedIngredients()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["UseIngredients"] = "True" });
+            app.SignInAtStation("Bar");
+            app.OpenTable(1);
+            app.Do("tap Orderbtn", "tap ListViewCategories#1/Food", "tap ListViewCategories#0/Pizza", "tap ListTwoinColumn#1/Pizza Pepperoni", "tap Add to cart");
+
+            Assert.Contains("MyLabel \"€ 12.50\"", app.Do("tap Cardimage", "screen"));
+            app.Do("tap Order Now");
+            Assert.Contains("\"total_grand\":\"12.50\"", app.OpenBatchOf(101));
+        }
+
+        [Fact]
+        public void CartOpenedTwiceSendsTheOrderOnceAfterTheTableInfo()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["TAbleInfoAfter"] = "True" });
+            app.SignInAtStation("Bar");
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
+            AddEspressos(app);
+
+            Assert.Contains("popup TableInfoPopUp", app.Do("tap Cardimage", "back", "tap Cardimage", "tap Order Now"));
+            var sent = app.Do("tap Select", "screen");
+            Assert.Contains("\"Your Order Was Successfull\"", sent);
+            Assert.DoesNotContain("[alert]", sent);
+            Assert.Contains("\"total_grand\":\"6.00\"", app.OpenBatchOf(101));
+        }
+
+        [Fact]
+        public void OrderAtOneStationKeepsTheCartOfAnother()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
+            AddEspressos(app);
+            app.Do("tap backbutton", "tap backbutton", "tap backbutton", "tap menu", "tap Log out");
+
+            app.SignInAtStation("Restaurant");
+            app.OpenTable(1);
+            app.Do("tap Orderbtn", "tap ListViewCategories#0/Drinks", "tap ListViewCategories#0/Coffee", "tap ListTwoinColumn#0/Espresso",
+                "type SUGAR Sweet", "tap Add to cart");
+            Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
+
+            app.Do("tap MyButton", "tap menu", "tap Log out");
+            app.SignInAtStation("Bar");
+            app.OpenTable(1);
+            Assert.Contains("MyLabel \"no foam\"", app.Do("tap framemycart", "screen"));
+        }
+
+        [Fact]
+        public void StaticVatTakesItsPercentageNotItsCode()
+        {
+            using var app = new AppSession(new Dictionary<string, string> { ["staticVAT"] = "True", ["vatcode"] = "S", ["vatperc"] = "19" });
+            app.SignInAtStation("Bar");
+            app.OpenTable(1);
+            app.Do("tap Orderbtn", "tap ListViewCategories#1/Food", "tap ListViewCategories#0/Pizza", "tap ListTwoinColumn#1/Pizza Pepperoni", "tap XBACON", "tap Add to cart");
+            Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
+
+            app.Do("tap MyButton", "tap Framescan", "tap ListTwoinColumn#0/No' 1", "tap Orderbtn", "tap ListViewCategories#1/Food", "tap ListViewCategories#0/Pizza",
+                "tap ListTwoinColumn#0/Pizza Margherita", "tap XCHEESE", "tap Add to cart");
+            Assert.Contains("\"Your Order Was Successfull\"", app.Do("tap Cardimage", "tap Order Now", "screen"));
+            Assert.Contains("\"total_grand\":\"23.00\"", app.OpenBatchOf(101));
         }
 
         [Fact]
@@ -151,6 +228,22 @@ namespace LansaTec.Tests
 
             var cart = app.Do("tap Cardimage", "tap Order Now");
             Assert.Contains("\"Table required\": Please go back and select table  [OK]", cart);
+            Assert.Contains("MyLabel \"Espresso\"", app.Do("answer OK", "screen"));
+        }
+
+        [Fact]
+        public void CartOpenWhenAnOrderResetTheTableAbortsWithAnAlert()
+        {
+            using var app = new AppSession();
+            app.SignInAtStation("Bar");
+            app.OpenTable(1);
+            app.Do("tap Orderbtn");
+            AddEspressos(app);
+            app.Do("tap Cardimage");
+            CountItemsSqlite.Barcode = "";   // a successful order elsewhere reset the table
+            CountItemsSqlite.ID = "";
+
+            Assert.Contains("table id empty", app.Do("tap Order Now"));
             Assert.Contains("MyLabel \"Espresso\"", app.Do("answer OK", "screen"));
         }
     }

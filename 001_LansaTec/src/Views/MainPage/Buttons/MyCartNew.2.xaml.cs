@@ -209,10 +209,9 @@ namespace LansaTec.Views.MainPage.Buttons
                                     {
                                         if (m1.modifier_code_365.Equals(m2.modifier_code_365))
                                         {
-                                            // Matched modifier charges are added up here, but the
-                                            // line after the mismatch check overwrites amount with
-                                            // the base price. Only the base price reaches Cost and
-                                            // the total.
+                                            // Matched modifier charges are added up here, and the
+                                            // base price is added after the mismatch check, so one
+                                            // unit with its charges reaches Cost and the total.
                                             amount += System.Convert.ToDecimal(m1.charge_amount.Replace("€", "").Replace(" ", ""));
                                             foundmodifier = true;
                                             break;
@@ -230,12 +229,12 @@ namespace LansaTec.Views.MainPage.Buttons
                         }
                         if (!breaked)
                             continue;
-                        amount = System.Convert.ToDecimal(Cart_Data.ItemPrice.Replace("€", "").Replace(" ", ""));
+                        amount += System.Convert.ToDecimal(Cart_Data.ItemPrice.Replace("€", "").Replace(" ", ""));
                         Cart_Data.Quantity = Cart_Data.Quantity - 1;
                         ItemInfo.Quantity = ItemInfo.Quantity - 1;
-                        // Cost is stored as the unit price times the new quantity. For example,
-                        // 4.00 at a new quantity of 2 gives "8". The value is written without
-                        // fixed decimal formatting.
+                        // Cost is stored as the unit price with its modifier charges times the
+                        // new quantity. For example, 4.00 at a new quantity of 2 gives "8". The
+                        // value is written without fixed decimal formatting.
                         Cart_Data.Cost = Convert.ToString(amount * Cart_Data.Quantity);
                         Db_Cart Cart_Upload = new Db_Cart()
                         {
@@ -358,9 +357,9 @@ namespace LansaTec.Views.MainPage.Buttons
                         }
                         if (!breaked)
                             continue;
-                        // As in Minus, the added modifier charges are replaced by the base price.
-                        // Only the base price is added to the total.
-                        amount = System.Convert.ToDecimal(Cart_Data.ItemPrice.Replace("€", "").Replace(" ", ""));
+                        // As in Minus, the base price is added to the modifier charges, so one unit
+                        // with its charges is added to the total.
+                        amount += System.Convert.ToDecimal(Cart_Data.ItemPrice.Replace("€", "").Replace(" ", ""));
                         Cart_Data.Quantity = Cart_Data.Quantity + 1;
                         ItemInfo.Quantity = ItemInfo.Quantity + 1;
                         Cart_Data.Cost = Convert.ToString(amount * Cart_Data.Quantity);

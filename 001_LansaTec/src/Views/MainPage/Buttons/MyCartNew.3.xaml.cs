@@ -21,6 +21,7 @@ namespace LansaTec.Views.MainPage.Buttons
         private async void CreateOrder(string orderCode)
         {
             var orderdaDetails = new List<List_Invoice_Details>();
+            var sentcart = new List<Db_Cart>();
             decimal etotalSub = 0;
             // Running line number shared by dishes, priced extras and ingredients. A dish takes
             // the current value, each priced extra and ingredient takes the next one, and the
@@ -43,9 +44,10 @@ namespace LansaTec.Views.MainPage.Buttons
 
                     // Only cart rows whose UserCode equals company name + customer code + selected
                     // station are sent. Other rows are skipped, add nothing to the totals and take
-                    // no line number, but a successful post still deletes every cart row.
+                    // no line number, and a successful post deletes only the rows sent.
                     if (item.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                     {
+                        sentcart.Add(x);
                         var x1 = new List_Invoice_Details
                         {
                             line_comments = item.Comments,
@@ -75,10 +77,10 @@ namespace LansaTec.Views.MainPage.Buttons
 
                         if (Settings.staticVAT)
                         {
-                            // In static VAT mode the divisor is built from Settings.vatcode, while
-                            // the percentage stored on the line comes from Settings.vatperc. Both
-                            // settings must parse as decimals or Convert.ToDecimal throws.
-                            var linetotalsubtemp = MyRounder.Round(x1.line_price_incl_vat * item.Quantity) / (1 + Convert.ToDecimal(Settings.vatcode) / 100);
+                            // In static VAT mode the divisor is built from Settings.vatperc, the
+                            // same percentage stored on the line. It must parse as a decimal or
+                            // Convert.ToDecimal throws.
+                            var linetotalsubtemp = MyRounder.Round(x1.line_price_incl_vat * item.Quantity) / (1 + Convert.ToDecimal(Settings.vatperc) / 100);
                             x1.line_total_sub = MyRounder.Round(linetotalsubtemp);
                         }
                         else
@@ -184,7 +186,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                 {
                                     var linetotalsubtemp =
                                         MyRounder.Round(modifierDetails.line_price_incl_vat * item.Quantity) /
-                                        (1 + Convert.ToDecimal(Settings.vatcode) / 100);
+                                        (1 + Convert.ToDecimal(Settings.vatperc) / 100);
                                     modifierDetails.line_total_sub = MyRounder.Round(linetotalsubtemp);
                                 }
                                 else
@@ -320,7 +322,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                     {
                                         var linetotalsubtemp =
                                             MyRounder.Round(subitemDetails.line_price_incl_vat * item.Quantity) /
-                                            (1 + Convert.ToDecimal(Settings.vatcode) / 100);
+                                            (1 + Convert.ToDecimal(Settings.vatperc) / 100);
                                         subitemDetails.line_total_sub = MyRounder.Round(linetotalsubtemp);
                                     }
                                     else
@@ -395,7 +397,7 @@ namespace LansaTec.Views.MainPage.Buttons
             var table = new Table_info
             {
                 compartment_name = CountItemsSqlite.selectedcompartment,
-                table_number = CountItemsSqlite.Barcode.Remove(0, 4),
+                table_number = new string(CountItemsSqlite.Barcode.Skip(4).ToArray()),
                 table_name = CountItemsSqlite.Tablename,
                 table_no_person = CountItemsSqlite.PeopleonTable
             };
@@ -472,9 +474,12 @@ namespace LansaTec.Views.MainPage.Buttons
 
                 using (var conn = new global::SQLite.SQLiteConnection(App.FilePath, true))
                 {
-                    conn.DeleteAll<Db_Cart>();
-                    // Category rows are cleared along with the cart.
-                    conn.DeleteAll<Db_Categories>();
+                    foreach (var x in sentcart)
+                        conn.Delete(x);
+                    // The category rows of the same key are cleared along with the cart.
+                    foreach (var c in conn.Table<Db_Categories>().ToList())
+                        if (c.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
+                            conn.Delete(c);
                     // Resets table and customer selection to the defaults, so the next order
                     // starts with no table, one person and the default customer.
                     CountItemsSqlite.count = 0;

@@ -25,6 +25,7 @@ namespace LansaTec.Views.MainPage.Buttons
             // Collects every line for the single AddToOrder call. Nothing is sent until the whole
             // cart has been processed.
             var orderdaDetails = new List<List_Invoice_Details>();
+            var sentcart = new List<Db_Cart>();
             var etotalSub = 0.0000M;
             // Running line number shared by main items, paid modifiers and ingredients, so every
             // line sent gets a distinct number. For example, item A with two paid modifiers
@@ -48,10 +49,11 @@ namespace LansaTec.Views.MainPage.Buttons
                 {
                     var item = await CArtViewModel.PostGetListCarts(it);
                     // Only cart rows whose UserCode equals company name + customer code + selected
-                    // station are turned into order lines. Other rows are skipped here, but the
-                    // whole cart table is still emptied after a successful send.
+                    // station are turned into order lines. Other rows are skipped here, and only
+                    // the rows sent are deleted after a successful send.
                     if (item.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                     {
+                        sentcart.Add(it);
                         var add = new List_Invoice_Details
                         {
                             line_comments = item.Comments,
@@ -77,7 +79,7 @@ namespace LansaTec.Views.MainPage.Buttons
                         if (Settings.staticVAT)
                         {
                             var TotalSub = MyRounder.Round(add.line_price_incl_vat * item.Quantity) /
-                                           (1.0M + Convert.ToDecimal(Settings.vatcode) / 100);
+                                           (1.0M + Convert.ToDecimal(Settings.vatperc) / 100);
                             add.line_total_sub = MyRounder.Round(TotalSub);
                         }
                         else
@@ -179,7 +181,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                 if (Settings.staticVAT)
                                 {
                                     var TotalSub = MyRounder.Round(addpaid.line_price_incl_vat * item.Quantity) /
-                                                   (1.0M + Convert.ToDecimal(Settings.vatcode) / 100);
+                                                   (1.0M + Convert.ToDecimal(Settings.vatperc) / 100);
                                     addpaid.line_total_sub = MyRounder.Round(TotalSub);
                                 }
                                 else
@@ -295,7 +297,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                     if (Settings.staticVAT)
                                     {
                                         var TotalSub = MyRounder.Round(subs.line_price_incl_vat * item.Quantity) /
-                                                       (1.0M + Convert.ToDecimal(Settings.vatcode) / 100);
+                                                       (1.0M + Convert.ToDecimal(Settings.vatperc) / 100);
                                         subs.line_total_sub = MyRounder.Round(TotalSub);
                                     }
                                     else
@@ -312,7 +314,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                     var qq = 0;
                                     try
                                     {
-                                        Convert.ToInt32(subs.line_quantity);
+                                        qq = Convert.ToInt32(subs.line_quantity);
                                     }
                                     catch (Exception e)
                                     {
@@ -327,9 +329,8 @@ namespace LansaTec.Views.MainPage.Buttons
                                         qq = Convert.ToInt32(onlydigits);
                                     }
 
-                                    // The gross is computed from the quantity text parsed again
-                                    // directly.
-                                    subs.line_total_grand = MyRounder.Round(MyRounder.Round(subs.line_price_incl_vat * Convert.ToInt32(subs.line_quantity)) / (1.0M - subs.line_total_discount_percentage / 100));
+                                    // The gross uses the parsed quantity, as for paid modifiers.
+                                    subs.line_total_grand = MyRounder.Round(MyRounder.Round(subs.line_price_incl_vat * qq) / (1.0M - subs.line_total_discount_percentage / 100));
 
                                     subs.line_total_vat = MyRounder.Round(subs.line_total_grand - (subs.line_total_sub - subs.line_total_discount));
                                     subss.Add(subs);
@@ -361,15 +362,18 @@ namespace LansaTec.Views.MainPage.Buttons
             // success, 313 = start a new order, 362 about VAT = retry, anything else = show the
             // error.
             ApiResponse apiresponse =  await UserTools.AddToOrder(CountItemsSqlite.InvoiceCode,CountItemsSqlite.ID, orderdaDetails.ToArray());
-            // On success both the cart and the categories tables are wiped, and the shared order
-            // state is reset to the logged-in customer's defaults before going to the suggestion
-            // page.
+            // On success the cart rows sent and the category rows of the same key are deleted, and
+            // the shared order state is reset to the logged-in customer's defaults before going to
+            // the suggestion page.
             if (apiresponse.ResponseCode.Equals("1"))
             {
                 using (var conn = new SQLiteConnection(App.FilePath))
                 {
-                    conn.DeleteAll<Db_Cart>();
-                    conn.DeleteAll<Db_Categories>();
+                    foreach (var it in sentcart)
+                        conn.Delete(it);
+                    foreach (var c in conn.Table<Db_Categories>().ToList())
+                        if (c.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
+                            conn.Delete(c);
                     CountItemsSqlite.count = 0;
                     CountItemsSqlite.InvoiceCode = "";
                     CountItemsSqlite.PeopleonTable = 1;
@@ -414,8 +418,11 @@ namespace LansaTec.Views.MainPage.Buttons
                 {
                     using (var conn = new SQLiteConnection(App.FilePath))
                     {
-                        conn.DeleteAll<Db_Cart>();
-                        conn.DeleteAll<Db_Categories>();
+                        foreach (var it in sentcart)
+                            conn.Delete(it);
+                        foreach (var c in conn.Table<Db_Categories>().ToList())
+                            if (c.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
+                                conn.Delete(c);
                         CountItemsSqlite.count = 0;
                         CountItemsSqlite.InvoiceCode = "";
                         CountItemsSqlite.PeopleonTable = 1;

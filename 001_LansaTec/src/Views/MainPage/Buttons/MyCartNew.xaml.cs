@@ -67,41 +67,8 @@ namespace LansaTec.Views.MainPage.Buttons
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
             BuildPage();
-            MessagingCenter.Subscribe<App>(Application.Current as App, "Comment", sender =>
-            {
-
-
-                if (string.IsNullOrEmpty(CountItemsSqlite.TableComments))
-                {
-                    CountItemsSqlite.hascomments = false;
-                    CountItemsSqlite.hascomments = false;
-                }
-                else
-                {
-                    tablecomments.Text = CountItemsSqlite.TableComments;
-                }
-
-
-                tablecomments.IsVisible = CountItemsSqlite.hascomments;
-                Labelcomments.IsVisible = CountItemsSqlite.hascomments;
-            }, null);
-
             MessagingCenter.Subscribe<App>(Application.Current as App, "Tableinfo", sender =>
             {   
-            }, null);
-            MessagingCenter.Subscribe<App>(Application.Current as App, "Tableinfocart", sender =>
-            {
-               this.ShowProgressBar(true, true, "Sending Order now");
-                // Strips slashes, spaces, colons and the letters P, M and A from the current date
-                // text to form a numeric suffix. The result depends on the device's culture
-                // format.
-                var result2 = System.Text.RegularExpressions.Regex.Replace(System.Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
-                // The order code is the table barcode, then the customer code, then that time
-                // suffix.
-                var ordercode = tablenumber.Text + LogInManager.Customer.CustomerCode365 + result2;
-
-                CreateOrder(ordercode);
-
             }, null);
 
 
@@ -152,16 +119,6 @@ namespace LansaTec.Views.MainPage.Buttons
 
 
 
-            // A second handler is registered for "Comment" on the same subscriber. Both run when
-            // the message is sent.
-            MessagingCenter.Subscribe<App>(Application.Current as App, "Comment", sender =>
-            {
-
-                {
-                    GetComment();
-                }
-
-            }, null);
 
 
             foreach (Db_Items item in CArtViewModel.Scart)
@@ -254,6 +211,50 @@ namespace LansaTec.Views.MainPage.Buttons
 
         protected async override void OnAppearing()
         {
+            // These handlers are registered while the page shows and removed in OnDisappearing,
+            // so only the cart on screen answers the popups' messages.
+            MessagingCenter.Subscribe<App>(this, "Comment", sender =>
+            {
+
+
+                if (string.IsNullOrEmpty(CountItemsSqlite.TableComments))
+                {
+                    CountItemsSqlite.hascomments = false;
+                    CountItemsSqlite.hascomments = false;
+                }
+                else
+                {
+                    tablecomments.Text = CountItemsSqlite.TableComments;
+                }
+
+
+                tablecomments.IsVisible = CountItemsSqlite.hascomments;
+                Labelcomments.IsVisible = CountItemsSqlite.hascomments;
+            }, null);
+            MessagingCenter.Subscribe<App>(this, "Tableinfocart", sender =>
+            {
+               this.ShowProgressBar(true, true, "Sending Order now");
+                // Strips slashes, spaces, colons and the letters P, M and A from the current date
+                // text to form a numeric suffix. The result depends on the device's culture
+                // format.
+                var result2 = System.Text.RegularExpressions.Regex.Replace(System.Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
+                // The order code is the table barcode, then the customer code, then that time
+                // suffix.
+                var ordercode = tablenumber.Text + LogInManager.Customer.CustomerCode365 + result2;
+
+                CreateOrder(ordercode);
+
+            }, null);
+            // A second handler is registered for "Comment" on the same subscriber. Both run when
+            // the message is sent.
+            MessagingCenter.Subscribe<App>(this, "Comment", sender =>
+            {
+
+                {
+                    GetComment();
+                }
+
+            }, null);
 
             CountItemsSqlite.lastselected = new List<string>();
             CountItemsSqlite.fromcart = true;
@@ -285,6 +286,13 @@ namespace LansaTec.Views.MainPage.Buttons
             base.OnAppearing();
         }
         bool SuggIsEnable = true;
+
+        protected override void OnDisappearing()
+        {
+            MessagingCenter.Unsubscribe<App>(this, "Comment");
+            MessagingCenter.Unsubscribe<App>(this, "Tableinfocart");
+            base.OnDisappearing();
+        }
         /// <summary>
         /// StringCategories lists the categories with no selected entry, each followed by a comma.
         /// allcategoriesstring lists every category, separated by commas.
@@ -429,6 +437,15 @@ namespace LansaTec.Views.MainPage.Buttons
                                     // Each modifier charge is multiplied by the item quantity, the
                                     // same as the base price.
                                     Total.Text = string.Format("{0:0.00}", Convert.ToDecimal(Total.Text) + (Convert.ToDecimal(modifier.charge_amount.Replace("€", "").Replace(" ", "")) * temp.Quantity));
+                                }
+                            }
+                            // Ingredients are sent with their price at the item quantity when
+                            // UseIngredients is on, so their charges count here the same way.
+                            if (Settings.UseIngredients && temp.DbselectedIngredients != null)
+                            {
+                                foreach (DbIngredients ingredient in temp.DbselectedIngredients)
+                                {
+                                    Total.Text = string.Format("{0:0.00}", Convert.ToDecimal(Total.Text) + (Convert.ToDecimal(ingredient.price.Replace("€", "").Replace(" ", "")) * temp.Quantity));
                                 }
                             }
                             Cart.Add(temp);
