@@ -40,12 +40,12 @@ namespace GarlaLio.Droid
             IInitialize initializer = new Initializer();
             initializer.InitDevice();
             DependencyService.Register<LansaTec.Interface.ToastMessage.Toast, Initializer.Toast_Android>();
-            DependencyService.Register<IButtons, Initializer.button>();
+            DependencyService.Register<IButtons, Initializer.AndroidButtons>();
             DependencyService.Register<IRaiseImage, Initializer.AndroidRaiseImage>();
             DependencyService.Register<ISave, Initializer.SaveAndroid>();
             DependencyService.Register<IDownloadService, Initializer.DownloadService>();
             DependencyService.Register<IMediaService, Initializer.MediaService>();
-            DependencyService.Register<ICAllingWalletApp, Initializer.MyLibraryClass>();
+            DependencyService.Register<ICAllingWalletApp, Initializer.AndroidWalletApp>();
 
             // Device-independent units, read by the pages as they are built.
             var metrics = Resources.DisplayMetrics;

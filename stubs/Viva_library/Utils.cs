@@ -1,5 +1,5 @@
 // Stand-in for Com.Example.Viva_library.Utils, the bridge to the card-terminal app, as the head's
-// MyLibraryClass.onRequest calls it: StartAnotherActivity(context, deep link, activity) opens the
+// AndroidWalletApp.onRequest calls it: StartAnotherActivity(context, deep link, activity) opens the
 // terminal's vivapayclient:// link with a VIEW intent; the phone prints it. The terminal answers
 // later through the link's callback URI (the phone's `open` command).
 using Android.App;

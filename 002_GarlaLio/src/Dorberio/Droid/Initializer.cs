@@ -49,7 +49,7 @@ namespace Dorberio.Droid
             }
         }
 
-        public class button : IButtons
+        public class AndroidButtons : IButtons
         {
             public bool Remove()
             {
@@ -63,13 +63,11 @@ namespace Dorberio.Droid
             public Stream RaiseImage(Stream stream)
             {
                 Bitmap originalImage = BitmapFactory.DecodeStream(stream);
-                Bitmap resizedImage = originalImage;
-
                 var newStream = new MemoryStream();
                 // No resizing happens. The image is only re-encoded as PNG, where the quality
                 // value has no effect. The returned stream is positioned at its end, so readers
                 // must rewind it.
-                resizedImage.Compress(Bitmap.CompressFormat.Png, 100, newStream);
+                originalImage.Compress(Bitmap.CompressFormat.Png, 100, newStream);
                 return newStream;
             }
         }
@@ -188,9 +186,8 @@ namespace Dorberio.Droid
 
 
                     Java.IO.File dir = Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures);
-                    Java.IO.File documentsPath = dir;
                     string localFilename = "Waiter.jpg";
-                    string localPath = System.IO.Path.Combine(documentsPath.ToString(), localFilename);
+                    string localPath = System.IO.Path.Combine(dir.ToString(), localFilename);
                     System.IO.File.WriteAllBytes(localPath, imageBytes);
 
                     // The media scan broadcast makes the saved picture appear in the gallery. The
@@ -209,9 +206,9 @@ namespace Dorberio.Droid
             }
         }
 
-        public class MyLibraryClass : ICAllingWalletApp
+        public class AndroidWalletApp : ICAllingWalletApp
         {
-            public MyLibraryClass()
+            public AndroidWalletApp()
             {
 
             }
@@ -222,7 +219,7 @@ namespace Dorberio.Droid
                 // Amount, tip and id are inserted verbatim with no URL encoding, so callers must
                 // pass them already formatted for the terminal app. Booleans render as "True".
                 string url = "vivapayclient://pay/v1?merchantKey=YOUR_MERCHANT_KEY&appId=YOUR_APP_ID&action=sale&clientTransactionId="+id+"&amount="+total+"&tipAmount="+tips+"&show_receipt=" + true.ToString() + "&show_transaction_result=" + true.ToString() + "&show_rating=" + true.ToString()
-                    + "&callback=" + "mycallbackscheme://result"; ;
+                    + "&callback=" + "mycallbackscheme://result";
 
                 // The payment result does not come back through this method. The terminal app
                 // answers through the callback scheme, so the return value is always null.
