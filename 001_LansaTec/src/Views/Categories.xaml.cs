@@ -54,10 +54,11 @@ namespace LansaTec.Views
             // The two-column list takes its column count from the ItemByLine setting.
             ListTwoinColumn.FlowColumnCount = Settings.ItemByLine;
             // The category strip, the subcategory grid and the one-per-row list show the tiles
-            // built in code (Categories.7, .8 and .10), whose taps reach this page.
+            // built in code (LoadDataTemplate, CategoryItemTemplate and OneColumnItemTemplate),
+            // whose taps reach this page.
             ListView.ItemTemplate = new DataTemplate(LoadDataTemplate);
             ListSubcategories.FlowColumnTemplate = new DataTemplate(new CategoryItemTemplate { root = this }.LoadDataTemplate);
-            ListOneinColumn.ItemTemplate = new DataTemplate(new ay { root = this }.LoadDataTemplate);
+            ListOneinColumn.ItemTemplate = new DataTemplate(new OneColumnItemTemplate { root = this }.LoadDataTemplate);
         }
         protected override async void OnAppearing()
         {
@@ -72,7 +73,7 @@ namespace LansaTec.Views
         /// <summary>
         /// A customer picks no station, so nothing has loaded the menu: this page gets it on every
         /// appearance (the top categories under TokenType, their subcategories, the items of both
-        /// and the item options). onAppearing (Categories.4) then resets the tap lock and the cart
+        /// and the item options). onAppearing (Categories.AppearingAndCardTaps) then resets the tap lock and the cart
         /// badge, rebuilds the category strip through addCategories and shows the chosen category's
         /// subcategories or items. The addCategories call that follows it in OnAppearing then finds
         /// the strip built.
@@ -144,8 +145,8 @@ namespace LansaTec.Views
                     }
                 }
 
-                int[] ss = positions.ToArray();
-                Array.Sort(ss);
+                int[] sortedpositions = positions.ToArray();
+                Array.Sort(sortedpositions);
 
 
                 using (var conn = new SQLiteConnection(App.FilePath))
@@ -188,9 +189,9 @@ count=0;
                 if ((sortedcat.Count) % 2 == 1 && sortedcat.Count > 1)
                 {
                     int half = (sortedcat.Count) / 2;
-                    List_Item_Categories kapa = sortedcat[half + 1];
+                    List_Item_Categories other = sortedcat[half + 1];
                     sortedcat[half + 1] = sortedcat[0];
-                    sortedcat[0] = kapa;
+                    sortedcat[0] = other;
                 }
 
                 ListView.ItemsSource = sortedcat;
@@ -220,7 +221,7 @@ count=0;
                     // last. Any other match moves to the front. If the code is not found, no swap
                     // happens and se[0] becomes the selection.
                     int save = 0;
-                    string whatevernow = string.Empty;
+                    string swapWith = string.Empty;
                     for (int m = 0; m < se.Count; m++)
                     {
                         if (CategoryBtn.Equals(se[m].item_category_code_365))
@@ -229,24 +230,24 @@ count=0;
                             {
                                 if (m < se.Count - 1)
                                 {
-                                    whatevernow = "after";
+                                    swapWith = "after";
                                     save = m;
                                 }
                                 else
                                 {
-                                    whatevernow = "before";
+                                    swapWith = "before";
                                     save = m;
                                 }
                             }
                             else
                             {
-                                whatevernow = "first";
+                                swapWith = "first";
                                 save = m;
                             }
                             break;
                         }
                     }
-                    switch (whatevernow)
+                    switch (swapWith)
                     {
                         case "after":
                             List_Item_Categories other = se[save + 1];
@@ -498,10 +499,10 @@ count=0;
             }
             else
             {
-                foreach (Item cat in CAtegoryItems)
+                foreach (Item item in CAtegoryItems)
                 {
-                    cat.OutOfStockbox = false;
-                    cat.Disablestock = true;
+                    item.OutOfStockbox = false;
+                    item.Disablestock = true;
                 }
             }
             #endregion
@@ -534,10 +535,10 @@ count=0;
                                 // Remove below edits this list in place, which may be the
                                 // category's cached list or the list passed in.
                                 if (replacedlazy != null) { saveditems = replacedlazy; } else { saveditems = CAtegoryItems; }
-                                Item rate = saveditems.Find(c => c.Code.Equals(CountItemsSqlite.lastselected[0]));
+                                Item chosen = saveditems.Find(c => c.Code.Equals(CountItemsSqlite.lastselected[0]));
                                 // The chosen code is not in this category: the plain list is shown
                                 // and nothing is cached.
-                                if(rate==null)
+                                if(chosen==null)
                                 {
                                     ListTwoinColumn.FlowItemsSource = CAtegoryItems;
                                     return;
@@ -546,21 +547,21 @@ count=0;
                                 // it goes second instead, so the order visibly changes. [A, B, C]
                                 // with C chosen gives [C, A, B]. With A chosen it gives [B, A, C].
                                 // The only item of a category stays where it is.
-                                if (!(rate.Code.Equals(saveditems[0].Code)) || saveditems.Count == 1)
+                                if (!(chosen.Code.Equals(saveditems[0].Code)) || saveditems.Count == 1)
                                 {
 
-                                    saveditems.Remove(rate);
-                                    recentItems.Add(rate );
+                                    saveditems.Remove(chosen);
+                                    recentItems.Add(chosen );
                                     recentItems.AddRange(saveditems);
                                 }
                                 else
                                 {
-                                    saveditems.Remove(rate);
+                                    saveditems.Remove(chosen);
                                     // The category holds at least two items here.
-                                    Item secondrate = saveditems[0];
-                                    saveditems.Remove(secondrate);
-                                    recentItems.Add(secondrate);
-                                    recentItems.Add(rate);
+                                    Item second = saveditems[0];
+                                    saveditems.Remove(second);
+                                    recentItems.Add(second);
+                                    recentItems.Add(chosen);
                                     recentItems.AddRange(saveditems);
                                 }
                                 ListTwoinColumn.FlowItemsSource = recentItems;
@@ -710,10 +711,10 @@ count=0;
             }
             else
             {
-                foreach (Item cat in CAtegoryItems)
+                foreach (Item item in CAtegoryItems)
                 {
-                    cat.OutOfStockbox = false;
-                    cat.Disablestock = true;
+                    item.OutOfStockbox = false;
+                    item.Disablestock = true;
                 }
             }
             #endregion
@@ -808,10 +809,10 @@ count=0;
             }
             else
             {
-                foreach (Item cat in CAtegoryItems)
+                foreach (Item item in CAtegoryItems)
                 {
-                    cat.OutOfStockbox = false;
-                    cat.Disablestock = true;
+                    item.OutOfStockbox = false;
+                    item.Disablestock = true;
                 }
             }
             #endregion

@@ -102,9 +102,9 @@ namespace LansaTec.Views
                         // name matches the title, compared case-insensitively. When none matches (a
                         // menu with nothing in it), it is the title itself and shows no tiles.
                         cate = CountItemsSqlite.categories.Find(c => c.item_category_parent_name.ToUpper().Equals(mTitle.Text.ToUpper()));
-                        List_Item_Categories co = new List_Item_Categories()
+                        List_Item_Categories rootCategory = new List_Item_Categories()
                             {item_category_name = cate?.item_category_parent_name ?? mTitle.Text, item_category_code_365 = cate?.item_category_parent_code_365 ?? "",HasSubCategories = true};
-                        ItemOrCategory(co);
+                        ItemOrCategory(rootCategory);
                         main =  false;
                     }
                     else
@@ -173,9 +173,9 @@ namespace LansaTec.Views
                 {
                     main =  true;
                     cate = CountItemsSqlite.categories.Find(c => c.item_category_parent_name.ToUpper().Equals(mTitle.Text.ToUpper()));
-                    List_Item_Categories co = new List_Item_Categories()
+                    List_Item_Categories rootCategory = new List_Item_Categories()
                         {item_category_name = cate?.item_category_parent_name ?? mTitle.Text, item_category_code_365 = cate?.item_category_parent_code_365 ?? "",HasSubCategories = true};
-                    ItemOrCategory(co);
+                    ItemOrCategory(rootCategory);
                     main = false;
 
                 }
@@ -347,8 +347,7 @@ namespace LansaTec.Views
         /// </summary>
         private List_Item_Categories GetCategory(object o)
         {
-            var k = (List_Item_Categories) ((Element) o).BindingContext;
-            return k;
+            return (List_Item_Categories) ((Element) o).BindingContext;
         }
 
         /// <summary>
@@ -367,13 +366,13 @@ namespace LansaTec.Views
             {
                 if (SettingsViewModel.UsesCategories)
                 {
-                    foreach (var VARIABLE in CountItemsSqlite.categories)
+                    foreach (var category in CountItemsSqlite.categories)
                     {
                         if (SettingsViewModel.UsesCategories)
                         {
-                            if (VARIABLE.item_category_parent_name.Equals(parent))
+                            if (category.item_category_parent_name.Equals(parent))
                             {
-                                search.Add(VARIABLE);
+                                search.Add(category);
                             }
                         }
                     }
@@ -382,12 +381,12 @@ namespace LansaTec.Views
             else
             {
                 countcategories = 0;
-                foreach (var VARIABLE in CountItemsSqlite.Subcategories)
+                foreach (var category in CountItemsSqlite.Subcategories)
                 {
-                    if (VARIABLE.item_category_parent_name.Equals(parent))
+                    if (category.item_category_parent_name.Equals(parent))
                     {
                         countcategories++;
-                        search.Add(VARIABLE);
+                        search.Add(category);
                     }
                 }
             }
@@ -409,18 +408,18 @@ namespace LansaTec.Views
                     return;
                 }
 
-                foreach (var VARIABLE in search)
+                foreach (var category in search)
                 {
                     if (SettingsViewModel.UsesCategories)
                     {
-                        if (VARIABLE.item_category_parent_name.Equals(parent))
+                        if (category.item_category_parent_name.Equals(parent))
                         {
-                            posList.Add(VARIABLE.pos_position);
+                            posList.Add(category.pos_position);
                         }
                     }
                     else
                     {
-                        posList.Add(VARIABLE.pos_position);
+                        posList.Add(category.pos_position);
                     }
                 }
 
@@ -519,7 +518,7 @@ namespace LansaTec.Views
                 else
                 {
                     var poss = 0;
-                    var list = "";
+                    var swapWith = "";
                     // This finds the current category in the descending list. It also records
                     // whether any tile has a badge, which is used later for the attribute
                     // ordering.
@@ -539,20 +538,20 @@ namespace LansaTec.Views
                             {
                                 if (i < listcate.Count - 1)
                                 {
-                                    list = "after";
+                                    swapWith = "after";
                                     poss = i;
                                     break;
                                 }
                                 else
                                 {
-                                    list = "before";
+                                    swapWith = "before";
                                     poss = i;
                                     break;
                                 }
                             }
                             else
                             {
-                                list = "first";
+                                swapWith = "first";
                                 poss = i;
                                 break;
                             }
@@ -561,7 +560,7 @@ namespace LansaTec.Views
 
                     if (listcate.Count > 1)
                     {
-                        switch (list)
+                        switch (swapWith)
                         {
                             // "first" moves the current category to index 0. If it is already at
                             // index 0, it swaps with index 1 instead. For example, poss 3 swaps
@@ -1024,8 +1023,7 @@ namespace LansaTec.Views
         private static async Task<Db_Items> orderResponse<T>(string response, Db_Cart forId)
             where T : Db_Items, new()
         {
-            var obj = JsonConvert.DeserializeObject<Db_Items>(response);
-            return obj;
+            return JsonConvert.DeserializeObject<Db_Items>(response);
         }
 
         /// <summary>
@@ -1137,8 +1135,7 @@ namespace LansaTec.Views
 
         private Item GetItem(object o)
         {
-            var k = (Item) ((Element) o).BindingContext;
-            return k;
+            return (Item) ((Element) o).BindingContext;
         }
 
         /// <summary>
@@ -1171,14 +1168,14 @@ namespace LansaTec.Views
             }
             else
             {
-                List_Item_Categories categoryname = new List_Item_Categories();
+                List_Item_Categories category = new List_Item_Categories();
                 // Unlike the other lookups, this name match is case-sensitive.
-                categoryname = CountItemsSqlite.categories.Find(c => c.item_category_name.Equals(mTitle.Text));
-                if (categoryname == null)
+                category = CountItemsSqlite.categories.Find(c => c.item_category_name.Equals(mTitle.Text));
+                if (category == null)
                 {
-                    categoryname = CountItemsSqlite.Subcategories.Find(c => c.item_category_name.Equals(mTitle.Text));
+                    category = CountItemsSqlite.Subcategories.Find(c => c.item_category_name.Equals(mTitle.Text));
                 }
-                if (categoryname != null)
+                if (category != null)
                 {
                     // Attribute categories are flat, so back always returns to the root list.
                     if (SettingsViewModel.UsesAttributes)
@@ -1189,12 +1186,12 @@ namespace LansaTec.Views
                     }
                     // main is true only while the parent is the root, so addCategories reads
                     // top-level categories.
-                    if (categoryname.item_category_parent_name.ToUpper().Equals(LogInManager.TokenType.ToUpper()))
+                    if (category.item_category_parent_name.ToUpper().Equals(LogInManager.TokenType.ToUpper()))
                     {
                         main = true;
                     }
-                    mTitle.Text = categoryname.item_category_parent_name;
-                    addCategories(categoryname.item_category_parent_name);
+                    mTitle.Text = category.item_category_parent_name;
+                    addCategories(category.item_category_parent_name);
                     main = false;
                     // When the parent has more than one subcategory, a refresh reruns the
                     // title-based rebuild after a one-millisecond yield.
@@ -1246,9 +1243,9 @@ namespace LansaTec.Views
                     main = true;
                     var cate = CountItemsSqlite.categories.Find(c =>
                         c.item_category_parent_name.ToUpper().Equals(mTitle.Text.ToUpper()));
-                    List_Item_Categories co = new List_Item_Categories()
+                    List_Item_Categories rootCategory = new List_Item_Categories()
                         {item_category_name = cate?.item_category_parent_name ?? mTitle.Text, item_category_code_365 = cate?.item_category_parent_code_365 ?? "",HasSubCategories = true};
-                    ItemOrCategory(co);
+                    ItemOrCategory(rootCategory);
                     main = false;
                 }
             }

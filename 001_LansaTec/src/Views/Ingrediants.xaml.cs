@@ -258,7 +258,7 @@ namespace LansaTec.Views
 
             if (!string.IsNullOrEmpty(Note3))
                 ListNote3 = Note3.Split(',').ToList();
-            myfunction();
+            BuildOptions();
         }
 
         MyLabel Amount = new MyLabel { HorizontalOptions = LayoutOptions.End, TextColor = Color.Black, FontSize = 20 };
@@ -272,7 +272,7 @@ namespace LansaTec.Views
         /// -/+ and the comment editor. Amount starts at the displayed price, so an item added
         /// untouched costs its base price.
         /// </summary>
-        void myfunction()
+        void BuildOptions()
         {
             listmod = new List<List_Modifiers_Groups>();
             if (ModifiersClass.modifiersGroupsList != null)
@@ -408,44 +408,44 @@ namespace LansaTec.Views
             // text_field_02_value holds the suggested item codes as a comma-terminated list, for
             // example "A10,B20,". Before each comma the characters read so far form one code, and
             // that code is compared exactly with selectedItemCode.
-            string comx = LogInManager.B2BUser.text_field_02_value;
+            string suggestions = LogInManager.B2BUser.text_field_02_value;
             int i = 0;
-            bool commentfound = false;
+            bool alreadySuggested = false;
 
-            string e1 = string.Empty;
-            if (!string.IsNullOrEmpty(comx))
+            string code = string.Empty;
+            if (!string.IsNullOrEmpty(suggestions))
             {
                 // A code only counts once its closing comma is reached. In "A10,B20" the trailing
                 // "B20" is never compared because no comma follows it.
-                while (i < comx.Length)
+                while (i < suggestions.Length)
                 {
-                    if (Convert.ToChar(comx[i]) != ',')
+                    if (suggestions[i] != ',')
                     {
-                        e1 = e1 + comx.Substring(i, 1);
+                        code = code + suggestions.Substring(i, 1);
                         i++;
                     }
                     else
                     {
-                        if (e1.Equals(selectedItemCode))
+                        if (code.Equals(selectedItemCode))
                         {
-                            commentfound = true;
+                            alreadySuggested = true;
                             break;
                         }
                         else
                         {
-                            e1 = string.Empty;
+                            code = string.Empty;
                             i++;
                         }
                     }
                 }
             }
 
-            if (!commentfound)
+            if (!alreadySuggested)
             {
                 // The remote update is sent only when the code is not already in the list. The
                 // local copy is extended only after the call succeeds, and the code is stored with
                 // a trailing comma so the scan above keeps working.
-                var rt = await UserTools.UpdateB2BUser(LogInManager.B2BUser.CustomerCode365, LogInManager.B2BUser.UserName365, comx + selectedItemCode, "", ",", "", "suggestion"); 
+                var rt = await UserTools.UpdateB2BUser(LogInManager.B2BUser.CustomerCode365, LogInManager.B2BUser.UserName365, suggestions + selectedItemCode, "", ",", "", "suggestion"); 
 
                 if (rt.IsSuccess)
                 {
@@ -581,7 +581,7 @@ namespace LansaTec.Views
 
                 // The row height grows with the modifier count. With 3 modifiers on an 800-unit
                 // screen it is 3 * 64 = 192.
-                saved_Items.Height = (SelectedModifiersCount * (double)(App.ScreenHeight * 0.08));
+                saved_Items.Height = (SelectedModifiersCount * (App.ScreenHeight * 0.08));
                 saved_Items.DbselectedModifiers = selectedModifiers;
 
 

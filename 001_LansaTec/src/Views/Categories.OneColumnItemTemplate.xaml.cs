@@ -5,10 +5,10 @@ using Xamarin.Forms.Internals;
 
 namespace LansaTec.Views {
 	public partial class Categories : ContentPage {
-		private sealed partial class ay {
+		private sealed partial class OneColumnItemTemplate {
 			internal Categories root;
 			/// <summary>
-			/// Builds one category tile per call, so every cell gets its own views, name scope and
+			/// Builds one item tile per call, so every cell gets its own views, name scope and
 			/// tap handler rather than sharing them between rows.
 			/// </summary>
 			internal object LoadDataTemplate() {

@@ -189,12 +189,12 @@ namespace LansaTec.Views
             // code, 4 the box text, 6 the price, 7 the discount, 8 the options description, 9 the
             // description, 10 the category and 11 the unit of measure. Reordering children in the
             // card template changes which value lands in which variable.
-            var viewIngredients = views[0];
+            var viewImage = views[0];
                 // GetType() compares exact types, so a subclass of the expected view does not
                 // match and the value stays empty.
-                if (viewIngredients.GetType() == typeof(MyImage))
+                if (viewImage.GetType() == typeof(MyImage))
                 {
-                    imageitem = ((MyImage)viewIngredients).Source;
+                    imageitem = ((MyImage)viewImage).Source;
                 }
 
                 var _views = views[2];
@@ -291,10 +291,10 @@ namespace LansaTec.Views
             if (content.GetType() == typeof(Grid))
             {
                 var views = ((Grid)content).Children;
-                var viewIngredients = views[0];
-                if (viewIngredients.GetType() == typeof(MyImage))
+                var viewImage = views[0];
+                if (viewImage.GetType() == typeof(MyImage))
                 {
-                    imageitem = ((MyImage)viewIngredients).Source;
+                    imageitem = ((MyImage)viewImage).Source;
                 }
 
                 var _views = views[2];

@@ -30,8 +30,8 @@ namespace LansaTec.Views
             { 
                 // This is the row index in GridList for the next card. It is incremented once per
                 // item, in step with the row definitions added.
-                var gestureindex = 0;
-                foreach (var itemList in CAtegoryItems)
+                var rowindex = 0;
+                foreach (var item in CAtegoryItems)
                 {
                     // Each item gets its own auto-height row, which the frame is placed into at
                     // column 0.
@@ -57,7 +57,7 @@ namespace LansaTec.Views
                         Content = grid
                     };
 
-                    GridList.Children.Add(frame, 0, gestureindex);
+                    GridList.Children.Add(frame, 0, rowindex);
 
                     // The card layout has a 3:1 star split between the picture area and the
                     // description row, with the name row sized to content between them. Columns
@@ -76,7 +76,7 @@ namespace LansaTec.Views
                         Aspect = Aspect.AspectFit,
                         LoadingPlaceholder = "logo",
                         ErrorPlaceholder = "logo",
-                        Source = itemList.ImageUrl
+                        Source = item.ImageUrl
                     };
 
                     var myLabel = new MyLabel
@@ -84,14 +84,14 @@ namespace LansaTec.Views
                         TextColor = Color.White,
                         FontSize = 15,
                         Bold = true,
-                        Text = itemList.Name,
+                        Text = item.Name,
                         Margin = new Thickness(5, 2, 5, 5),
                         HorizontalOptions = LayoutOptions.StartAndExpand
                     };
 
                     var label = new Label
                     {
-                        Text = itemList.description,
+                        Text = item.description,
                         Margin = new Thickness(5, 0, 5, 0),
                         FontSize = 12,
                         TextColor = Color.White,
@@ -106,7 +106,7 @@ namespace LansaTec.Views
                         TextColor = Color.White,
                         FontSize = 15,
                         Bold = true,
-                        Text = Convert.ToString(itemList.SelectedPriceInclude),
+                        Text = Convert.ToString(item.SelectedPriceInclude),
                         Margin = new Thickness(5, 0, 5, 5),
                         HorizontalOptions = LayoutOptions.End,
                         VerticalOptions = LayoutOptions.End
@@ -122,37 +122,37 @@ namespace LansaTec.Views
                     var itembarcode = new Label
                     {
                         IsVisible = false,
-                        Text = itemList.Code
+                        Text = item.Code
                     };
 
                     var itemvatcode = new Label
                     {
                         IsVisible = false,
-                        Text = itemList.vat_code_365
+                        Text = item.vat_code_365
                     };
 
                     var itemvatpercent = new Label
                     {
                         IsVisible = false,
-                        Text = itemList.vat_percent
+                        Text = item.vat_percent
                     };
 
                     var itemnote2 = new Label
                     {
                         IsVisible = false,
-                        Text = itemList.Note2
+                        Text = item.Note2
                     };
 
                     var itemnote3 = new Label
                     {
                         IsVisible = false,
-                        Text = itemList.Note3
+                        Text = item.Note3
                     };
 
                     var itemcategorycode = new Label
                     {
                         IsVisible = false,
-                        Text = itemList.CategoryCode
+                        Text = item.CategoryCode
                     };
 
 
@@ -170,7 +170,7 @@ namespace LansaTec.Views
                     {
                         BackgroundColor = Color.Black,
                         Opacity = 0.4,
-                        IsVisible = itemList.OutOfStock,
+                        IsVisible = item.OutOfStock,
                         VerticalOptions = LayoutOptions.FillAndExpand,
                         HorizontalOptions = LayoutOptions.FillAndExpand
                     };
@@ -179,7 +179,7 @@ namespace LansaTec.Views
                     {
                         Text = "Out Of Stock",
                         TextColor = Color.Red,
-                        IsVisible = itemList.OutOfStock,
+                        IsVisible = item.OutOfStock,
                         HorizontalOptions = LayoutOptions.End,
                         Bold = true,
                         Margin = new Thickness(0, 0, 6, 0),
@@ -190,9 +190,9 @@ namespace LansaTec.Views
                     // stock is 5 or more.
                     var lowstock = new MyLabel
                     {
-                        Text = "Only " + Convert.ToString(itemList.Stock) + " left",
+                        Text = "Only " + Convert.ToString(item.Stock) + " left",
                         TextColor = Color.Red,
-                        IsVisible = !itemList.OutOfStock,
+                        IsVisible = !item.OutOfStock,
                         HorizontalOptions = LayoutOptions.End,
                         Bold = true,
                         Margin = new Thickness(0, 0, 6, 0),
@@ -201,9 +201,9 @@ namespace LansaTec.Views
 
                     // The low-stock note is shown only for in-stock items with fewer than 5 left.
                     // For example, Stock 3 shows "Only 3 left", and Stock 5 hides it.
-                    if (itemList.OutOfStock == false)
+                    if (item.OutOfStock == false)
                     {
-                        if (itemList.Stock >= 5)
+                        if (item.Stock >= 5)
                         {
                             lowstock.IsVisible = false;
                         }
@@ -412,7 +412,7 @@ namespace LansaTec.Views
                     // count.
                     await image.TranslateTo(0, 12);
                    
-                    gestureindex++;
+                    rowindex++;
 
                 }
 
