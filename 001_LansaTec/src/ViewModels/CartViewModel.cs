@@ -23,9 +23,9 @@ namespace LansaTec.ViewModels
         public double sizecategorieslist = Helpers.DeviceHelper.SizeofListCategor;
         public CArtViewModel()
         {
-            myfuction();
+            LoadCart();
         }
-      public async void myfuction()
+      public async void LoadCart()
         {
             using (var conn = new global::SQLite.SQLiteConnection(App.FilePath))
             {

@@ -10,7 +10,7 @@ namespace LansaTec.ViewModels
     {
         public static string _title;
         public static bool _hasBack;
-        public static int test2 { get; set; }
+        public static int TestMode { get; set; }
 
         public string Title
         {
@@ -24,9 +24,9 @@ namespace LansaTec.ViewModels
 
         public PageChanging()
         {
-            // Constructing any instance overwrites the shared title for all instances. When test2
+            // Constructing any instance overwrites the shared title for all instances. When TestMode
             // is 0, the title is "Orders".
-            if (test2==0)
+            if (TestMode==0)
             {
                 _title = "Orders";
             }

@@ -17,39 +17,39 @@ namespace LansaTec.ViewModels
     {
         public PendingOrders()
         {
-            // myfunction is async void, so the constructor continues without waiting; the
+            // LoadOrders is async void, so the constructor continues without waiting; the
             // collection below is assigned before the first await completes only if the API call
             // does not finish synchronously.
-            myfunction();
+            LoadOrders();
             Lastorders = new ObservableCollection<Invoice_Header>();
         }
 
         public ObservableCollection<Invoice_Header> Lastorders { get; set; }
 
       
-        public async void myfunction()
+        public async void LoadOrders()
         {
             
-            LastOrdersResponse test = new LastOrdersResponse();
+            LastOrdersResponse response = new LastOrdersResponse();
             // The customer path asks for both "pending" and "Partialcompleted" orders; the station
             // path asks for "pending" only, filtered by ID, station and store.
             if (CountItemsSqlite.UserCode.Equals("USERNAMENOTVALID"))
             {
-                 test = await UserTools.GetLastOrders(LogInManager.B2BUser.CustomerCode365, "pending,Partialcompleted", "", "", "");
+                 response = await UserTools.GetLastOrders(LogInManager.B2BUser.CustomerCode365, "pending,Partialcompleted", "", "", "");
             }
             else
             {
-                test = await UserTools.GetLastOrders("", "pending", CountItemsSqlite.ID, CountItemsSqlite.selectedstation, CountItemsSqlite.selectedstore);
+                response = await UserTools.GetLastOrders("", "pending", CountItemsSqlite.ID, CountItemsSqlite.selectedstation, CountItemsSqlite.selectedstore);
             }
             
 
-            if (test.ErrorContext.Equals("OK"))
+            if (response.ErrorContext.Equals("OK"))
             {
                 int i = 0;
 
                 // Batches are merged before formatting, because the merge adds totals as numbers
                 // and would fail on the "€ " strings produced below.
-                foreach (List_Invoices invoice in marchbatch(test._lastOrders.ToList()))
+                foreach (List_Invoices invoice in marchbatch(response._lastOrders.ToList()))
                 {
                     ObservableCollection < List_Invoice_Details > details = new ObservableCollection<List_Invoice_Details>();
 
@@ -162,16 +162,16 @@ namespace LansaTec.ViewModels
                                         foreach (var modd in detail.list_modifiers)
                                         {
 
-                                            bool bhma1 = false;
+                                            bool modifierFound = false;
                                             foreach (var modd2 in detail1.list_modifiers)
                                             {
                                                 if (modd.modifier_name.Equals(modd2.modifier_name))
                                                 {
-                                                    bhma1 = true;
+                                                    modifierFound = true;
                                                     break;
                                                 }
                                             }
-                                            if (!bhma1)
+                                            if (!modifierFound)
                                             {
                                                 fromsame = false;
                                                 break;

@@ -13,12 +13,12 @@ namespace LansaTec.ViewModels
     {
 
         /// <summary>
-        /// myfunction runs unawaited (async void); Lastorders is assigned right after the call,
+        /// LoadOrders runs unawaited (async void); Lastorders is assigned right after the call,
         /// before any results are added.
         /// </summary>
         public PendingOrdersViewModel() : base("Pending Orders")
         {
-            myfunction();
+            LoadOrders();
             Lastorders = new ObservableCollection<Invoice_Header>();
         }
 
@@ -51,28 +51,28 @@ namespace LansaTec.ViewModels
             set;
         }
 
-        public async void myfunction()
+        public async void LoadOrders()
         {
             
-            LastOrdersResponse test = new LastOrdersResponse();
+            LastOrdersResponse response = new LastOrdersResponse();
             // A TypeofUser of "USERNAMENOTVALID" selects the customer query; any other value
             // queries by the station and store in CountItemsSqlite.
             if (CountItemsSqlite.TypeofUser.Equals("USERNAMENOTVALID"))
             {
-                 test = await UserTools.GetLastOrders(LogInManager.B2BUser.CustomerCode365, "pending", "", "", "");
+                 response = await UserTools.GetLastOrders(LogInManager.B2BUser.CustomerCode365, "pending", "", "", "");
             }
             else
             {
-                   test = await UserTools.GetLastOrders("", "pending", CountItemsSqlite.ID, CountItemsSqlite.selectedstation,CountItemsSqlite.selectedstore);
+                   response = await UserTools.GetLastOrders("", "pending", CountItemsSqlite.ID, CountItemsSqlite.selectedstation,CountItemsSqlite.selectedstore);
             }
 
-            if (test.ErrorContext.Equals("OK"))
+            if (response.ErrorContext.Equals("OK"))
             {
                 int i = 0;
 
                 // Identical lines within each order are merged first, so the rejected amounts
                 // below are worked out on the merged quantities.
-                foreach (var invoice in marchbatchsametable(test._lastOrders.ToList()))
+                foreach (var invoice in marchbatchsametable(response._lastOrders.ToList()))
                 {
 
                     // Sum of rejected lines, subtracted from the header total at the end.
@@ -229,33 +229,33 @@ namespace LansaTec.ViewModels
 
                     for (int j = i + 1; j < together.Count; j++)
                     {
-                        bool bhma = false;
+                        bool sameLine = false;
 
                         if (together[i].item_code_365.Equals(together[j].item_code_365) && check_calculation(together[i], together[j])
                             && String.Equals(together[i].line_comments, together[j].line_comments) && together[i].list_modifiers.Count == together[j].list_modifiers.Count)
                         {
-                            bhma = true;
+                            sameLine = true;
                             foreach (var modif in together[i].list_modifiers)
                             {
-                                bool bhma2 = false;
+                                bool modifierFound = false;
                                 foreach (var modif2 in together[j].list_modifiers)
                                 {
                                     if (modif.modifier_name.Equals(modif2.modifier_name))
                                     {
-                                        bhma2 = true;
+                                        modifierFound = true;
                                         break;
                                     }
                                 }
 
-                                if (!bhma2)
+                                if (!modifierFound)
                                 {
-                                    bhma = false;
+                                    sameLine = false;
                                     break;
                                 }
                             }
                         }
 
-                        if (bhma)
+                        if (sameLine)
                         {
 
                             decimal value = 0;

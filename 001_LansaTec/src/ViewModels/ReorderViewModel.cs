@@ -52,13 +52,13 @@ namespace LansaTec.ViewModels
         }
         public ReorderViewModel() : base("Completed Orders")
         {
-            // myfunction runs synchronously until its first await, so Lastorders is assigned below
+            // LoadOrders runs synchronously until its first await, so Lastorders is assigned below
             // before any order is added to it.
-            myfunction();
+            LoadOrders();
 
             Lastorders = new ObservableCollection<Invoice_Header>();
         }
-        public async void myfunction()
+        public async void LoadOrders()
         {
             var res = new LastOrdersResponse();
             // The customer code comes from the logged-in B2B user when the stored user type is

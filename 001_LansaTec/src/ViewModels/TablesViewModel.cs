@@ -67,14 +67,14 @@ namespace LansaTec.ViewModels
             // Tables are loaded only when this setting is on; otherwise Tables stays null.
             if (Settings.TAbleSecondway)
             {
-                // Set before myfunction, so the empty list is shown while loading and replaced
-                // when loading ends, also when myfunction ends without awaiting anything.
+                // Set before LoadTables, so the empty list is shown while loading and replaced
+                // when loading ends, also when LoadTables ends without awaiting anything.
                 Tables = new List<tStoreCode>(); 
-                myfunction();
+                LoadTables();
             }
             
         }
-        public async void myfunction()
+        public async void LoadTables()
         {
             var Stores = new List<tStoreCode>();
             Stores = CountItemsSqlite.stores;
@@ -131,8 +131,7 @@ namespace LansaTec.ViewModels
                                                         }
                                                         if (compartment.List_Tables == null)
                                                         {
-                                                            var Tables = new List<List_Floor_Table>();
-                                                            compartment.List_Tables = Tables;
+                                                            compartment.List_Tables = new List<List_Floor_Table>();
                                                         }
                                                         // Colour rule: free tables use the free colour,
                                                         // otherwise a printed pre-bill wins over the loaded
@@ -219,9 +218,7 @@ namespace LansaTec.ViewModels
                 {
                     // Compartments are reordered for every station, including unselected ones, by
                     // the position set above.
-                    var ordered = station.Compartment.OrderBy(c => c.position);
-
-                    station.Compartment = ordered.ToList();
+                    station.Compartment = station.Compartment.OrderBy(c => c.position).ToList();
                 }
             }
             // Waits the configured number of seconds before publishing the tables.

@@ -334,8 +334,8 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         CountItemsSqlite.lastcategories.Add(c_Item_Categories);
                     }
 
-                    IEnumerable<string> a = resAttr.list_attributes.Select(c => c.attribute_code_365);
-                    string r = a == null ? "" : string.Join(",", a);
+                    IEnumerable<string> attributeCodes = resAttr.list_attributes.Select(c => c.attribute_code_365);
+                    string codes = attributeCodes == null ? "" : string.Join(",", attributeCodes);
 
                     ItemsResponse items = new ItemsResponse();
 
@@ -346,7 +346,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         case 1:
                             if (Settings.GetItemOnlyOfCategories)
                             {
-                                items = await UserTools.GetAllOffers(r, "", "", "", "", "", "", "");
+                                items = await UserTools.GetAllOffers(codes, "", "", "", "", "", "", "");
                             }
                             else
                             {
@@ -379,7 +379,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         case 2:
                             if (Settings.GetItemOnlyOfCategories)
                             {
-                                items = await UserTools.GetAllOffers("", r, "", "", "", "", "", "");
+                                items = await UserTools.GetAllOffers("", codes, "", "", "", "", "", "");
                             }
                             else
                             {
@@ -412,7 +412,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
 
                             if (Settings.GetItemOnlyOfCategories)
                             {
-                                items = await UserTools.GetAllOffers("", "", r, "", "", "", "", "");
+                                items = await UserTools.GetAllOffers("", "", codes, "", "", "", "", "");
                             }
                             else
                             {
@@ -446,7 +446,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         case 4:
                             if (Settings.GetItemOnlyOfCategories)
                             {
-                                items = await UserTools.GetAllOffers("", "", "", r, "", "", "", "");
+                                items = await UserTools.GetAllOffers("", "", "", codes, "", "", "", "");
                             }
                             else
                             {
@@ -481,7 +481,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
 
                             if (Settings.GetItemOnlyOfCategories)
                             {
-                                items = await UserTools.GetAllOffers("", "", "", "", r, "", "", "");
+                                items = await UserTools.GetAllOffers("", "", "", "", codes, "", "", "");
                             }
                             else
                             {
@@ -515,7 +515,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         case 6:
                             if (Settings.GetItemOnlyOfCategories)
                             {
-                                items = await UserTools.GetAllOffers("", "", "", "", "", r, "", "");
+                                items = await UserTools.GetAllOffers("", "", "", "", "", codes, "", "");
                             }
                             else
                             {
@@ -638,7 +638,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
             }
 
             var dbCoderesponse = await UserTools.TryGetDbCode(companyName);
-            if (dbCoderesponse.ResponseCode != "1")
+            if (dbCoderesponse.ResponseCode != Constants.ApiResponseSuccess)
             {
                 InitiateApiFalseResponse(dbCoderesponse);
                 return;
@@ -649,7 +649,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
             var deviceInfo = Device.Idiom.ToString().ToUpper() + " - " + Device.RuntimePlatform.ToUpper() + " - " + DeviceInfo.Manufacturer + " - " + DeviceInfo.Name;
             var tokenRes = await UserTools.CreateToken("GARLALIO", dbCode, userName, password, DeviceInfo.Model, deviceInfo);
 
-            if (tokenRes.ResponseCode != "1")
+            if (tokenRes.ResponseCode != Constants.ApiResponseSuccess)
             {
                 if (tokenRes.ResponseCode == "305")
                 {
@@ -676,19 +676,19 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     }
                     else
                     {
-                        var dot = tokenRes.ResponseMsg.TrimEnd();
-                        for (int i = dot.Length - 1; i >= 0; i--)
+                        var message = tokenRes.ResponseMsg.TrimEnd();
+                        for (int i = message.Length - 1; i >= 0; i--)
                         {
-                            if (dot[i] == ' ')
+                            if (message[i] == ' ')
                             {
-                                tokenCode = dot.Substring(i + 1);
+                                tokenCode = message.Substring(i + 1);
                                 break;
                             }
                         }
                     }
 
                     tokenRes = await UserTools.RelocateTokenToThisDevice(tokenCode, DeviceInfo.Model, "GARLALIO", dbCode, userName, password, deviceInfo);
-                    if (tokenRes.ResponseCode != "1")
+                    if (tokenRes.ResponseCode != Constants.ApiResponseSuccess)
                     {
                         InitiateApiFalseResponse(tokenRes);
                         Loginbutton.IsEnabled = true;
@@ -873,13 +873,13 @@ namespace LansaTec.Views.LoginSignupForgotPass
             {
                 int mycount = 0;
                 conn.CreateTable<Db_Cart>();
-                var q2 = conn.Table<Db_Cart>().ToList();
-                foreach (var l in q2)
+                var savedCarts = conn.Table<Db_Cart>().ToList();
+                foreach (var cart in savedCarts)
                 {
-                    var v = await PostGetListCarts(l);
-                    if (v.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
+                    var cartItem = await PostGetListCarts(cart);
+                    if (cartItem.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                     {
-                        mycount = mycount + v.Quantity;
+                        mycount = mycount + cartItem.Quantity;
                     }
                 }
                 CountItemsSqlite.count = mycount;
@@ -894,9 +894,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
         private static async Task<Db_Items> orderResponse<T>(
               string response, Db_Cart forId) where T : Db_Items, new()
         {
-            Db_Items t = JsonConvert.DeserializeObject<Db_Items>(response);
-
-            return t;
+            return JsonConvert.DeserializeObject<Db_Items>(response);
         }
 
 
@@ -1199,9 +1197,9 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     List<tStoreCode> ListAgentStores = new List<tStoreCode>();
                     List<tStation> ListAgentStations = new List<tStation>();
                     List<tCompartment> ListAgentCompartments = new List<tCompartment>();
-                    Boolean gg = false;
-                    Boolean gg2 = false;
-                    Boolean gg3 = false;
+                    Boolean storeFound = false;
+                    Boolean stationFound = false;
+                    Boolean compartmentFound = false;
                     this.ShowProgressBar(true, true, "Retrieving station");
 
                     foreach (ListTables line in LogInManager.Agent.list_tables_linked)
@@ -1210,42 +1208,42 @@ namespace LansaTec.Views.LoginSignupForgotPass
                         {
                             if (ListAgentStores[i].Storecode.Equals(line.store_code_365))
                             {
-                                gg = true;
+                                storeFound = true;
                                 for (int j = 0; j < ListAgentStores[i].Station.Count; j++)
                                 {
                                     if (ListAgentStores[i].Station[j].Stationcode.Equals(line.station_code_365))
                                     {
-                                        gg2 = true;
+                                        stationFound = true;
                                         for (int k = 0; k < ListAgentStores[i].Station[j].Compartment.Count; k++)
                                         {
                                             if (ListAgentStores[i].Station[j].Compartment[k].compartmentname
                                              .Equals(line.table_compartment_name))
                                             {
-                                                gg3 = true;
+                                                compartmentFound = true;
                                                 break;
                                             }
                                         }
-                                        if (!gg3)
+                                        if (!compartmentFound)
                                         {
                                             tCompartment c = new tCompartment { compartmentname = line.table_compartment_name, compartmentfreecolor = line.table_compartment_free_colour, compartmenttakencolor = line.table_compartment_load_colour, compartmentprebillcolor = line.table_compartment_prebill_colour };
                                             ListAgentStores[i].Station[j].Compartment.Add(c);
                                         }
-                                        gg3 = false;
+                                        compartmentFound = false;
                                     }
 
                                 }
-                                if (!gg2)
+                                if (!stationFound)
                                 {
                                     tStation s = new tStation { Stationcode = line.station_code_365, Stationname = line.station_name, Compartment = new List<tCompartment>() };
                                     tCompartment c = new tCompartment { compartmentname = line.table_compartment_name };
                                     s.Compartment.Add(c);
                                     ListAgentStores[i].Station.Add(s);
                                 }
-                                gg2 = false;
+                                stationFound = false;
                             }
 
                         }
-                        if (!gg)
+                        if (!storeFound)
                         {
                             tStoreCode c = new tStoreCode { Storecode = line.store_code_365, Storename = line.store_name, Station = new List<tStation>() };
                             tStation s = new tStation { Stationcode = line.station_code_365, Stationname = line.station_name, Compartment = new List<tCompartment>() };
@@ -1254,19 +1252,19 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             c.Station.Add(s);
                             ListAgentStores.Add(c);
                         }
-                        gg = false;
+                        storeFound = false;
 
                     }
 
-                    Boolean f = true;
-                    Boolean g = true;
+                    Boolean noStores = true;
+                    Boolean noStations = true;
 
                     foreach (tStoreCode c in ListAgentStores)
                     {
-                        f = false;
+                        noStores = false;
                         if (c.Station != null)
                         {
-                            g = false;
+                            noStations = false;
 
                         }
                         else
@@ -1274,7 +1272,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                             c.stoDontShow = false;
                         }
                     }
-                    if (f | g)
+                    if (noStores | noStations)
                     {
                         DisplayAlert(" ", "You are not connected with a Station", AppStrings.OK);
                         demobtn.IsEnabled = true;

@@ -88,9 +88,7 @@ namespace LansaTec.Views.Popup
                 // In percent mode each preset is the cost times the percent, rounded to 2 places.
                 // For example, a cost of 20.00 and DefaultQTips1 of 10 gives 2.00, shown as "€
                 // 2.00 (10.00%)".
-                var tipAmount = Math.Round((Convert.ToDecimal(costwitouteuro) * (Convert.ToDecimal(Settings.DefaultQTips1) / 100)), 2);
-                var tipText = tipAmount.ToString() + " (" + String.Format("{0:0.00}", Convert.ToDecimal(Settings.DefaultQTips1)) + "%)";
-                T1.Text = "€ " + tipText;
+                T1.Text = "€ " + Math.Round((Convert.ToDecimal(costwitouteuro) * (Convert.ToDecimal(Settings.DefaultQTips1) / 100)), 2).ToString() + " (" + String.Format("{0:0.00}", Convert.ToDecimal(Settings.DefaultQTips1)) + "%)";
                 T2.Text = "€ " + Math.Round((Convert.ToDecimal(costwitouteuro) * (Convert.ToDecimal(Settings.DefaultQTips2) / 100)), 2).ToString() + " (" + String.Format("{0:0.00}", Convert.ToDecimal(Settings.DefaultQTips2)) + " Tips%)";
                 T3.Text = "€ " + Math.Round((Convert.ToDecimal(costwitouteuro) * (Convert.ToDecimal(Settings.DefaultQTips3) / 100)), 2).ToString() + " (" + String.Format("{0:0.00}", Convert.ToDecimal(Settings.DefaultQTips3)) + " Tips%)";
                 T4.Text = "€ " + Math.Round((Convert.ToDecimal(costwitouteuro) * (Convert.ToDecimal(Settings.DefaultQTips4) / 100)), 2).ToString() + " (" + String.Format("{0:0.00}", Convert.ToDecimal(Settings.DefaultQTips4)) + " Tips%)";
@@ -241,7 +239,7 @@ namespace LansaTec.Views.Popup
         /// shown and the payment button is disabled, so the same request cannot be sent twice from
         /// this screen.
         /// </summary>
-        private async void OnEngineOnChanged(Xamarin.Forms.Application arg1, string responsePayment)
+        private async void OnEngineOnChanged(Xamarin.Forms.Application sender, string responsePayment)
         {
 
             
@@ -254,9 +252,7 @@ namespace LansaTec.Views.Popup
                     ApiHttpClient.Tracked_Event("");
                 
                     ApiHttpClient apiHttpClient = new ApiHttpClient();
-                    string messagejson = responsePayment;
-
-                    string status = messagejson;
+                    string status = responsePayment;
                     Debug.WriteLine(status);
                     ApiHttpClient.Tracked_Event(status.ToString());
                     // The match is a case-sensitive substring test on the raw reply.
@@ -294,7 +290,7 @@ namespace LansaTec.Views.Popup
             }
             catch (Exception ex)
             {
-                HelperFuction.AddTransContact(arg1.ToString() + ex.Message + " Page: BillingPOP " + DateTime.Now.ToString());
+                HelperFuction.AddTransContact(sender.ToString() + ex.Message + " Page: BillingPOP " + DateTime.Now.ToString());
 
                 GridFinish.IsVisible = true;
                 ResponseFrame.BackgroundColor = Color.FromHex("#FF6161");
@@ -461,8 +457,7 @@ namespace LansaTec.Views.Popup
                 string tips = Tips.Text.Replace(".", "#");
                 string number = Settings.MerchantNumberViva;
                 string type = Type + "/CASH";
-                var last365_l = HelperFuction.getLastListofOrders365batch();
-                var last365 = last365_l[0];
+                var last365 = HelperFuction.getLastListofOrders365batch()[0];
 
 
                 if (PopupNavigation.Instance.PopupStack.Count != 0)

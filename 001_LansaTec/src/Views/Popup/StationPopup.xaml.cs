@@ -74,10 +74,10 @@ namespace LansaTec.Views.Popup
             hasticked = false;
             SettingsViewModel.DonewithStations = false;
             ListStore = ListAgentStores;
-            function(ListAgentStores);
+            ShowStores(ListAgentStores);
         }
 
-        internal void function(List<tStoreCode> ListAgentStores)
+        internal void ShowStores(List<tStoreCode> ListAgentStores)
         {
             // The items source is replaced here, in place of the Stores binding from the XAML view
             // model.
@@ -185,21 +185,21 @@ namespace LansaTec.Views.Popup
             // This stores the same list instance, so later changes to stations and compartments
             // are visible through CountItemsSqlite.stores.
             CountItemsSqlite.stores = ListStore;
-            foreach (var a in ListStore)
+            foreach (var storeCode in ListStore)
             {
-                foreach (tStation stat in a.Station)
+                foreach (tStation stat in storeCode.Station)
                 {
                     if (stat.Selected)
                     {
                         station = stat.Stationcode;
-                        store = a.Storecode;
+                        store = storeCode.Storecode;
 
                         if (DeviceHelper.HasInternetConnection)
                         {
                             // Settings are fetched only when online. Offline, no tables are
                             // loaded, navigate stays false and the button is re-enabled at the
                             // end.
-                            PosSettingsResponse pos = await UserTools.PosSettings(a.Storecode, stat.Stationcode);
+                            PosSettingsResponse pos = await UserTools.PosSettings(storeCode.Storecode, stat.Stationcode);
 
                             if (pos.list_pos_stations != null)
                             {
@@ -317,7 +317,7 @@ namespace LansaTec.Views.Popup
                                 this.ShowProgressBar(false);
                                 return;
                             }
-                            TablesResponse floor = await UserTools.ListTables(a.Storecode, stat.Stationcode);
+                            TablesResponse floor = await UserTools.ListTables(storeCode.Storecode, stat.Stationcode);
                             // A null or empty table list leaves navigate false, so the popup stays
                             // open and the button is re-enabled.
                             if (floor.list_floor_table != null && floor.list_floor_table.Length > 0)
@@ -335,8 +335,7 @@ namespace LansaTec.Views.Popup
                                             // tables keep a null List_Tables.
                                             if (compartment.List_Tables == null)
                                             {
-                                                List<Classes.ApiClasses.Tables.List_Floor_Table> l = new List<Classes.ApiClasses.Tables.List_Floor_Table>();
-                                                compartment.List_Tables = l;
+                                                compartment.List_Tables = new List<Classes.ApiClasses.Tables.List_Floor_Table>();
                                             }
                                             // Colour priority: free, then prebill printed, then
                                             // loaded. A free table with a printed prebill still
@@ -370,8 +369,8 @@ namespace LansaTec.Views.Popup
                                             list_floor_table.table_number = "No' " + list_floor_table.table_number;
                                             list_floor_table.Stationname = stat.Stationname;
                                             list_floor_table.Stationcode = stat.Stationcode;
-                                            list_floor_table.Storename = a.Storename;
-                                            list_floor_table.Storecode = a.Storecode;
+                                            list_floor_table.Storename = storeCode.Storename;
+                                            list_floor_table.Storecode = storeCode.Storecode;
 
                                             compartment.List_Tables.Add(list_floor_table);
                                             // Navigation needs at least one table placed into a

@@ -280,21 +280,21 @@ namespace LansaTec.Views.Popup
                             // both may appear twice.
                             List<Classes.ApiClasses.List_Customers> allresults = new List<Classes.ApiClasses.List_Customers>();
                             var resname = await UserTools.GetAllCustomers(SearchEntry.Text, "", "", "");
-                            var restel = await UserTools.GetAllCustomers("", SearchEntry.Text, "", "");
+                            var reslastname = await UserTools.GetAllCustomers("", SearchEntry.Text, "", "");
                             
                             if (string.IsNullOrEmpty(resname.ErrorContext) && resname.TotalCustomers != 0)
                             {
                                 allresults.AddRange(resname.customers);
                             }
 
-                            if (string.IsNullOrEmpty(restel.ErrorContext) && restel.TotalCustomers != 0)
+                            if (string.IsNullOrEmpty(reslastname.ErrorContext) && reslastname.TotalCustomers != 0)
                             {
-                                allresults.AddRange(restel.customers);
+                                allresults.AddRange(reslastname.customers);
                             }
 
                             // An error from the first query is shown in preference to one from the
                             // second. Results from the query that succeeded are still shown below.
-                            if (!string.IsNullOrEmpty(restel.ErrorContext) || !string.IsNullOrEmpty(resname.ErrorContext))
+                            if (!string.IsNullOrEmpty(reslastname.ErrorContext) || !string.IsNullOrEmpty(resname.ErrorContext))
                             {
                                 if (!string.IsNullOrEmpty(resname.ErrorContext))
                                 {
@@ -304,7 +304,7 @@ namespace LansaTec.Views.Popup
                                 else
                                 {
                                     SearchError.HasError = true;
-                                    SearchError.ErrorText = restel.ErrorContext;
+                                    SearchError.ErrorText = reslastname.ErrorContext;
                                 }
                             }
                             // allresults is created above, so this check always passes; an empty

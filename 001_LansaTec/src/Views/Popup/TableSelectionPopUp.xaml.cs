@@ -27,11 +27,11 @@ namespace LansaTec.Views.Popup
         {
            
             InitializeComponent();
-            function(table);
+            ShowTables(table);
 
         }
   
-        internal async void function(List<tStoreCode> ListTables)
+        internal async void ShowTables(List<tStoreCode> ListTables)
         {
 
             #region Binding
@@ -75,91 +75,91 @@ namespace LansaTec.Views.Popup
         private async void Table_OnTap(object sender, EventArgs e)
         {
 
-            var f = (Frame)sender;
-            f.IsEnabled = false;
-            var s = f.Content;
+            var frame = (Frame)sender;
+            frame.IsEnabled = false;
+            var content = frame.Content;
 
            // Only a Grid content is read; any other content leaves the fields from the previous
            // tap in place.
-           if (s.GetType() == typeof(Grid))
+           if (content.GetType() == typeof(Grid))
             {
-                var childern = ((Grid)s).Children;
+                var childern = ((Grid)content).Children;
 
                 // Indices follow the child order of the table cell Grid in the XAML: 0 number, 2
                 // status, 4 name, 5 id, 6 station, 7 store, 8 compartment, 9 status again, 10
                 // people, 11 invoice. Adding, removing or reordering children in that template
                 // shifts these positions.
-                var first = childern[0];
-                var third = childern[2];
-                var fifth = childern[4];
-                var six = childern[5];
-                var seven = childern[6];
-                var eight = childern[7];
-                var ten = childern[8];
-                var eleven = childern[9];
-                var thirteen = childern[10];
-                var fourteen = childern[11];
+                var numberView = childern[0];
+                var statusView = childern[2];
+                var customerView = childern[4];
+                var idView = childern[5];
+                var stationView = childern[6];
+                var storeView = childern[7];
+                var compartmentView = childern[8];
+                var statusCopyView = childern[9];
+                var peopleView = childern[10];
+                var invoiceView = childern[11];
 
-                if (first.GetType() == typeof(MyLabel))
+                if (numberView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)first;
-                    this.number = number.Text;
+                    var label = (MyLabel)numberView;
+                    this.number = label.Text;
                 }
 
-                if (third.GetType() == typeof(MyLabel))
+                if (statusView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)third;
-                    this.status = number.Text;
+                    var label = (MyLabel)statusView;
+                    this.status = label.Text;
                 }
-                if (fifth.GetType() == typeof(MyLabel))
+                if (customerView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)fifth;
-                    this.customer = number.Text;
+                    var label = (MyLabel)customerView;
+                    this.customer = label.Text;
                 }
-                if (six.GetType() == typeof(MyLabel))
+                if (idView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)six;
-                    this.id = number.Text;
+                    var label = (MyLabel)idView;
+                    this.id = label.Text;
                 }
-                if (seven.GetType() == typeof(MyLabel))
+                if (stationView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)seven;
-                    this.station = number.Text;
+                    var label = (MyLabel)stationView;
+                    this.station = label.Text;
                 }
-                if (eight.GetType() == typeof(MyLabel))
+                if (storeView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)eight;
-                    this.store = number.Text;
+                    var label = (MyLabel)storeView;
+                    this.store = label.Text;
                 }
-                if (ten.GetType() == typeof(MyLabel))
+                if (compartmentView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)ten;
-                    this.compartment = number.Text;
+                    var label = (MyLabel)compartmentView;
+                    this.compartment = label.Text;
                 }
                 // Overwrites the status read from index 2 with the hidden copy bound to the same
                 // table_status, so both must stay bound to the same property.
-                if (eleven.GetType() == typeof(MyLabel))
+                if (statusCopyView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)eleven;
-                    this.status = number.Text;
+                    var label = (MyLabel)statusCopyView;
+                    this.status = label.Text;
                 }
-                if (thirteen.GetType() == typeof(MyLabel))
+                if (peopleView.GetType() == typeof(MyLabel))
                 {
 
-                    var number = (MyLabel)thirteen;
-                    this.numberpeople = number.Text;
+                    var label = (MyLabel)peopleView;
+                    this.numberpeople = label.Text;
                 }
-                if(fourteen.GetType() == typeof(MyLabel))
+                if(invoiceView.GetType() == typeof(MyLabel))
                 {
-                    MyLabel label = (MyLabel)fourteen;
+                    MyLabel label = (MyLabel)invoiceView;
                     invoice = label.Text;
                 }
 
@@ -211,7 +211,7 @@ namespace LansaTec.Views.Popup
 
                     // The tapped frame is re-enabled only on the free path. On the occupied path
                     // it stays disabled because this popup closes.
-                    f.IsEnabled = true;
+                    frame.IsEnabled = true;
                 }
                 else
                 {

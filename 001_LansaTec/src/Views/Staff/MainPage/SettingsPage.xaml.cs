@@ -34,8 +34,7 @@ namespace LansaTec.Views.Staff.MainPage
 		public SettingsPage()
 		{
 			InitializeComponent();
-			var navigationPage = ((NavigationPage) Application.Current.MainPage);
-			navigationPage.BarBackgroundColor = LansaTec.Helpers.Constants.Blue;
+			((NavigationPage) Application.Current.MainPage).BarBackgroundColor = LansaTec.Helpers.Constants.Blue;
 			getitemsfromcategory.On = Settings.GetItemOnlyOfCategories;
 			WhenitemsempyTa.On = Settings.EnableIFiSSue;
 			UseIngredients.On = Settings.UseIngredients;
@@ -98,8 +97,7 @@ namespace LansaTec.Views.Staff.MainPage
 			{
 				PercInAmount.IsEnabled = true;
 				TipsStackmax.IsVisible = true;
-				var value = Settings.MaxTips;
-				switch (value)
+				switch (Settings.MaxTips)
 				{
 					case 1:
 						{
@@ -448,8 +446,7 @@ namespace LansaTec.Views.Staff.MainPage
 				{
 
 					TipsStackmax.IsVisible = true;
-					var value = Settings.MaxTips;
-					switch (value)
+					switch (Settings.MaxTips)
 					{
 						case 1:
 							{

@@ -377,25 +377,25 @@ namespace LansaTec.Views.Staff.MainPage
                 }
 
                 StockcheckingResponse response = await UserTools.GetListStockStoreItems(listcodeitem.ToArray(), false, false);
-                foreach (Item items in itemsSqlite)
+                foreach (Item item in itemsSqlite)
                 {
-                    List_Items_Stock[] currStock = response.list_items_stock.Where(c => c.item_code_365 == items.Code).ToArray();
+                    List_Items_Stock[] currStock = response.list_items_stock.Where(c => c.item_code_365 == item.Code).ToArray();
 
                     if (currStock.Length > 0)
                     {
                         // Available stock is summed over every matching row, total_stock minus
                         // total_stock_reserved. For example, rows of 5 and 3 with 2 reserved give
                         // 6. Anything below 1, including 0.5, counts as out of stock.
-                        items.OutOfStock = ((currStock.Sum(c => c.total_stock) - currStock.Sum(c => c.total_stock_reserved)) < 1);
+                        item.OutOfStock = ((currStock.Sum(c => c.total_stock) - currStock.Sum(c => c.total_stock_reserved)) < 1);
 
-                        items.Stock = Convert.ToDecimal(currStock.Sum(c => c.total_stock) - currStock.Sum(c => c.total_stock_reserved));
+                        item.Stock = Convert.ToDecimal(currStock.Sum(c => c.total_stock) - currStock.Sum(c => c.total_stock_reserved));
                         
                     }
                     else
                     {
                         // An item with no stock row is marked out of stock, and its Stock value is
                         // left as it was.
-                        items.OutOfStock = true;
+                        item.OutOfStock = true;
                     }
                 }
                 this.ShowProgressBar(false, false);
@@ -634,8 +634,7 @@ namespace LansaTec.Views.Staff.MainPage
 
                                             if (compartment.List_Tables == null)
                                             {
-                                                var tables = new List<Classes.ApiClasses.Tables.List_Floor_Table>();
-                                                compartment.List_Tables = tables;
+                                                compartment.List_Tables = new List<Classes.ApiClasses.Tables.List_Floor_Table>();
                                             }
                                             //Set Background Color
                                             if 

@@ -99,10 +99,10 @@ namespace LansaTec.Views.Staff.MainPage
             // Both the property and the layout hold the same list object, so ticks on the
             // checkboxes change the data that confirm reads.
             ListStore = (CountItemsSqlite.Tables);
-            this.function(CountItemsSqlite.Tables);
+            this.ShowStores(CountItemsSqlite.Tables);
         }
 
-        internal void function(List<tStoreCode> ListAgentStores)
+        internal void ShowStores(List<tStoreCode> ListAgentStores)
         {
             StackStores.SetValue(BindableLayout.ItemsSourceProperty, ListAgentStores);
         }
@@ -419,8 +419,7 @@ namespace LansaTec.Views.Staff.MainPage
                                         {
                                             if (tCompartment.List_Tables == null)
                                             {
-                                                List<List_Floor_Table> List_Floor_Table = new List<List_Floor_Table>();
-                                                tCompartment.List_Tables = List_Floor_Table;
+                                                tCompartment.List_Tables = new List<List_Floor_Table>();
                                             }
 
                                             // Background colour comes from the table's
@@ -564,11 +563,11 @@ namespace LansaTec.Views.Staff.MainPage
                     {
                         // item_count on a top category holds its number of subcategories, not
                         // items. Example: a parent with 3 visible children gets 3.
-                        List<List_Item_Categories> attri = Subcategories.FindAll(x => x.item_category_parent_code_365.Equals(cat.item_category_code_365));
+                        List<List_Item_Categories> children = Subcategories.FindAll(x => x.item_category_parent_code_365.Equals(cat.item_category_code_365));
 
-                        if (attri.Count > 0)
+                        if (children.Count > 0)
                         {
-                            cat.item_count = attri.Count;
+                            cat.item_count = children.Count;
                         }
                     }
 
@@ -642,8 +641,7 @@ namespace LansaTec.Views.Staff.MainPage
                         List<Item> ListSubItems = new List<Item>();
                         foreach (List_Item_Categories subcat in Subcategories)
                         {
-                            List<Item> ListSubItems2 = itemsResponse.items.ToList().FindAll(x => x.CategoryCode.Equals(subcat.item_category_code_365));
-                            ListSubItems.AddRange(ListSubItems2);
+                            ListSubItems.AddRange(itemsResponse.items.ToList().FindAll(x => x.CategoryCode.Equals(subcat.item_category_code_365)));
                         }
                         CountItemsSqlite.Subitems = ListSubItems;
                         CountItemsSqlite.SubitemsCount = ListSubItems.Count;
@@ -686,7 +684,7 @@ namespace LansaTec.Views.Staff.MainPage
                     AttributesResponse attributesResponse = await UserTools.GetListAttributes(SettingsViewModel.ItemAttr);
 
                     // The attributes call reports success only with the exact string "1".
-                    if (!attributesResponse.Response.Equals("1"))
+                    if (!attributesResponse.Response.Equals(Constants.ApiResponseSuccess))
                     {
                         this.ResponseFrame.IsVisible = true;
                         this.ResponseLabel.Text = "✗  GetAttributes" + attributesResponse.ErrorContext;
@@ -1044,16 +1042,14 @@ namespace LansaTec.Views.Staff.MainPage
 
         private async System.Threading.Tasks.Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
         {
-            Db_Items fullOrderResponse = await StationsOrdersResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
-            return fullOrderResponse;
+            return await StationsOrdersResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
         }
 
         private static async System.Threading.Tasks.Task<Db_Items> StationsOrdersResponse<T>(string response, Db_Cart forId) where T : Db_Items, new()
         {
             // The method is marked async but does no awaiting, and the type parameter T is unused.
             // It always deserializes to Db_Items.
-            Db_Items fullOrderResponse = JsonConvert.DeserializeObject<Db_Items>(response);
-            return fullOrderResponse;
+            return JsonConvert.DeserializeObject<Db_Items>(response);
         }
 
     }

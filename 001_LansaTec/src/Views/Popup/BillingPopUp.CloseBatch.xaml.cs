@@ -8,6 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using LansaTec.ViewModels;
 using LansaTec.Extensions;
+using LansaTec.Helpers;
 
 namespace LansaTec.Views.Popup
 {
@@ -38,7 +39,7 @@ namespace LansaTec.Views.Popup
 
                 // Only ResponseCode "1" counts as success. Any other code shows the message
                 // telling staff to close the table from the POS.
-                if (responsePayment.ResponseCode.Equals("1"))
+                if (responsePayment.ResponseCode.Equals(Constants.ApiResponseSuccess))
                 {
                     this.ResponseFrameCash.IsVisible = true;
                     this.ResponseLabelCash.Text = $"✓  Payment was Succeful";
@@ -116,7 +117,7 @@ namespace LansaTec.Views.Popup
                 // means 365 did not record the payment.
                 ApiResponse responsePaymentVIVA = await UserTools.PostClosebatch(batch365, payments);
 
-                if (responsePaymentVIVA.ResponseCode.Equals("1"))
+                if (responsePaymentVIVA.ResponseCode.Equals(Constants.ApiResponseSuccess))
                 {
                     this.ResponseFrame.IsVisible = true;
                     this.ResponseLabel.Text = $"✓  Payment was Succeful";
@@ -169,7 +170,7 @@ namespace LansaTec.Views.Popup
             ApiResponse responsePayment = await UserTools.PostClosebatch(batch365, payments);
 
             // Like the other paths, this retry judges success by ResponseCode.
-            if (responsePayment.ResponseCode.Equals("1"))
+            if (responsePayment.ResponseCode.Equals(Constants.ApiResponseSuccess))
             {
                 this.ResponseFrameCash.IsVisible = true;
                 this.ResponseLabelCash.Text = $"✓  Payment was Succeful";
@@ -228,7 +229,7 @@ namespace LansaTec.Views.Popup
 
                 ApiResponse responsePayment = await UserTools.PostClosebatch(batch365, payments);
 
-                if (responsePayment.ResponseCode.Equals("1"))
+                if (responsePayment.ResponseCode.Equals(Constants.ApiResponseSuccess))
                 {
                     this.ResponseFrame.IsVisible = true;
                     this.ResponseLabel.Text = $"✓  Payment was Succeful";
