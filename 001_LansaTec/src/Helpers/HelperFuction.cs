@@ -17,13 +17,13 @@ namespace LansaTec.Helpers
     {
         public static void CreateReceiptPdf()
         {
-            int gg = 0;
-            List<PrinterTable> classList2 = new List<PrinterTable>();
+            int pageHeight = 0;
+            List<PrinterTable> receiptRows = new List<PrinterTable>();
             foreach (var item in PendingOrdersViewModel.LastordersStatic[0].Details)
             {
                 if (!item.rejected)
                 {
-                    gg++;
+                    pageHeight++;
                     PrinterTable chck = new PrinterTable()
                     {
                         Description = item.item_name,
@@ -34,10 +34,10 @@ namespace LansaTec.Helpers
 
                     if (item.item_name.Length > 18)
                     {
-                        gg++;
+                        pageHeight++;
                     }
                     chck.Total = Convert.ToString(Convert.ToDecimal(item.line_total_grand.Remove(0, 2)) * Convert.ToInt32(item.line_quantity));
-                    classList2.Add(chck);
+                    receiptRows.Add(chck);
                     foreach (var names in item.list_modifiers)
                     {
                         PrinterTable one = new PrinterTable()
@@ -49,42 +49,42 @@ namespace LansaTec.Helpers
                         };
                         if (Convert.ToDecimal(names.charge_amount.Remove(0, 2)) > 0)
                         {
-                            gg++;
+                            pageHeight++;
                             if (names.modifier_name.Length > 18)
                             {
-                                gg++;
+                                pageHeight++;
                             }
                             one.Total = Convert.ToString(Convert.ToDecimal(names.charge_amount.Remove(0, 2)) * Convert.ToInt32(item.line_quantity));
 
-                            classList2.Add(one);
+                            receiptRows.Add(one);
                         }
 
 
                     }
                 }
             }
-            PrinterTable customerD = new PrinterTable()
+            PrinterTable totalRow = new PrinterTable()
             {
                 Description = "Total Amount :",
                 Price = "   ",
                 Qty = "",
                 Total = PendingOrdersViewModel.LastordersStatic[0].total_grand
             };
-            if (gg <= 7)
+            if (pageHeight <= 7)
             {
-                gg = 800 + Settings.height;
+                pageHeight = 800 + Settings.height;
             }
             else
             {
-                gg = gg - 7;
-                gg = (gg * 55) + (800 + Settings.height);
+                pageHeight = pageHeight - 7;
+                pageHeight = (pageHeight * 55) + (800 + Settings.height);
             }
-            classList2.Add(customerD);
+            receiptRows.Add(totalRow);
             PdfDocument document = new PdfDocument();
-            document.PageSettings.Size = new SizeF(595, gg);
+            document.PageSettings.Size = new SizeF(595, pageHeight);
             PdfPage page = document.Pages.Add();
             PdfGraphics graphics = page.Graphics;
-            IEnumerable<PrinterTable> dataTable = classList2;
+            IEnumerable<PrinterTable> dataTable = receiptRows;
 
 
 

@@ -40,13 +40,12 @@ namespace LansaTec.Classes.PostOffice
                 datas = response.data;
             });
 
-            var result = new AddressResponse
+            return new AddressResponse
             {
                 data = datas,
                 status_code = statusres,
                 message = messageres
             };
-            return result;
         }
     }
 }

@@ -170,7 +170,7 @@ namespace LansaTec.Classes.Static
             return await PostToApiNew<ListofBatchOrder>(_apiPostLastorderBatch, jsonData);
         }
 
-        public async Task<NewApiResponse> PostCloseBa(string jsonData)
+        public async Task<NewApiResponse> PostCloseBatch(string jsonData)
         {
             return await PostToApiNew<NewApiResponse>(_apiPostClosebatch, jsonData);
         }
@@ -333,11 +333,10 @@ namespace LansaTec.Classes.Static
                     ApiResponse jsonresponse = JsonConvert.DeserializeObject<ApiResponse>(await response.Content.ReadAsStringAsync());
                     if (jsonresponse?.ResponseCode != null || jsonresponse?.ResponseId != null || jsonresponse?.ResponseMsg != null)
                     {
-                        T objToReturn = new T
+                        return new T
                         {
                             ApiResponse = jsonresponse
                         };
-                        return objToReturn;
                     }
                 }
                 return JsonConvert.DeserializeObject<T>(await response.Content.ReadAsStringAsync());

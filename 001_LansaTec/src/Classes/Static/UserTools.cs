@@ -1,5 +1,6 @@
 using LansaTec.Classes.ApiClasses;
 using LansaTec.Classes.ApiResponses;
+using LansaTec.Helpers;
 using LansaTec.Json.Creators;
 using static LansaTec.Json.Classes.Orderbatch;
 using LansaTec.Resources;
@@ -48,9 +49,9 @@ namespace LansaTec.Classes.Static
                 // paging loop below.
                 jsonOffers.SetOnlyCounted(true);
                 var res = await Helper.PostListModels(Newtonsoft.Json.JsonConvert.SerializeObject(jsonOffers));
-				if (res.ApiResponse.ResponseCode != "1")
+				if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "20" || res.ApiResponse.ResponseCode == "301" || res.ApiResponse.ResponseCode == "305")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse20 || res.ApiResponse.ResponseCode == Constants.ApiResponse301 || res.ApiResponse.ResponseCode == Constants.ApiResponse305)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
@@ -75,27 +76,27 @@ namespace LansaTec.Classes.Static
 				jsonOffers.SetOnlyCounted(false);
 				while (count < totalItems)
                 {
-                    var x = await Helper.PostListModels(Newtonsoft.Json.JsonConvert.SerializeObject(jsonOffers));
+                    var pageResponse = await Helper.PostListModels(Newtonsoft.Json.JsonConvert.SerializeObject(jsonOffers));
 
-					if (x.ApiResponse.ResponseCode != "1")
+					if (pageResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 					{
-						int.TryParse(x.ApiResponse.ResponseCode, out int rescode);
+						int.TryParse(pageResponse.ApiResponse.ResponseCode, out int rescode);
 						// On a page failure, items from earlier pages are discarded because only
 						// listitems is returned and the loop exits. Codes 300 to 327 get the
 						// wrong-format text.
 						if (rescode >= 300 && rescode <= 327)
 						{
-							context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+							context = string.Format(AppStrings.WrongAPIFormat, pageResponse.ApiResponse.ResponseMsg);
 						}
 						else
 						{
-							title = x.ApiResponse.ResponseCode;
-							context = x.ApiResponse.ResponseMsg;
+							title = pageResponse.ApiResponse.ResponseCode;
+							context = pageResponse.ApiResponse.ResponseMsg;
                         }
                         return;
 					}
 
-                    listitems.AddRange(x.Items);
+                    listitems.AddRange(pageResponse.Items);
 					jsonOffers.IncreasePageNumber();
 					// The count advances by the request page size, not by items received, so a
 					// short page still ends the loop.
@@ -129,7 +130,7 @@ namespace LansaTec.Classes.Static
             var item = offers.items.FirstOrDefault(x => x.Code == itemCode);
             return new ApiResponse()
             {
-                ResponseCode = "1",
+                ResponseCode = Constants.ApiResponseSuccess,
                 ResponseDataSet = new ApiResponse.SubItemsDataSet() { Sub_Items_Group = item?.Ingredients?.ToList() }
             };
         }
@@ -145,9 +146,9 @@ namespace LansaTec.Classes.Static
 
 			await Task.Run(async () =>
 			{
-				var cls = new ApiHelper();
-				var apiResponse = await cls.GetCustomer(customerCode);
-				if (apiResponse.ApiResponse.ResponseCode != "1")
+				var apiHelper = new ApiHelper();
+				var apiResponse = await apiHelper.GetCustomer(customerCode);
+				if (apiResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
 					context = AppStrings.UnexpectedError;
                     return;
@@ -177,9 +178,9 @@ namespace LansaTec.Classes.Static
 
 			await Task.Run(async () =>
 			{
-				var cls = new ApiHelper();
-				var apiResponse = await cls.GetInvoiceTable(id, store, station);
-				if (apiResponse.ApiResponse.ResponseCode != "1")
+				var apiHelper = new ApiHelper();
+				var apiResponse = await apiHelper.GetInvoiceTable(id, store, station);
+				if (apiResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
 					context = AppStrings.UnexpectedError;
 					return;
@@ -216,9 +217,9 @@ namespace LansaTec.Classes.Static
 			{
 				jsoncustoemrs.SetOnlyCounted(true);
 				var res = await Helper.PostListCustomers(Newtonsoft.Json.JsonConvert.SerializeObject(jsoncustoemrs));
-				if (res.ApiResponse.ResponseCode != "1")
+				if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
-					if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "20" || res.ApiResponse.ResponseCode == "301" || res.ApiResponse.ResponseCode == "305")
+					if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse20 || res.ApiResponse.ResponseCode == Constants.ApiResponse301 || res.ApiResponse.ResponseCode == Constants.ApiResponse305)
 					{
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
 					}
@@ -241,24 +242,24 @@ namespace LansaTec.Classes.Static
 				jsoncustoemrs.SetOnlyCounted(false);
 				while (count < totalcustomers)
                 {
-                    var x = await Helper.PostListCustomers(Newtonsoft.Json.JsonConvert.SerializeObject(jsoncustoemrs));
+                    var pageResponse = await Helper.PostListCustomers(Newtonsoft.Json.JsonConvert.SerializeObject(jsoncustoemrs));
 
-					if (x.ApiResponse.ResponseCode != "1")
+					if (pageResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 					{
-						int.TryParse(x.ApiResponse.ResponseCode, out int rescode);
+						int.TryParse(pageResponse.ApiResponse.ResponseCode, out int rescode);
 						if (rescode >= 300 && rescode <= 327)
 						{
-							context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+							context = string.Format(AppStrings.WrongAPIFormat, pageResponse.ApiResponse.ResponseMsg);
 						}
 						else
 						{
-							title = x.ApiResponse.ResponseCode;
-							context = x.ApiResponse.ResponseMsg;
+							title = pageResponse.ApiResponse.ResponseCode;
+							context = pageResponse.ApiResponse.ResponseMsg;
 						}
                         return;
 					}
 
-                    listcustomers.AddRange(x.list_customers);
+                    listcustomers.AddRange(pageResponse.list_customers);
 
 					jsoncustoemrs.IncreasePageNumber();
 					count += jsoncustoemrs.GetPageSize();
@@ -292,9 +293,9 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {
                 var res = await Helper.GetAttributesCount(ItemAttr);
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "20" || res.ApiResponse.ResponseCode == "301" || res.ApiResponse.ResponseCode == "305")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse20 || res.ApiResponse.ResponseCode == Constants.ApiResponse301 || res.ApiResponse.ResponseCode == Constants.ApiResponse305)
                     {
                         context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
@@ -316,31 +317,31 @@ namespace LansaTec.Classes.Static
                 int page = 1;
                 while (count < totalattributes)
                 {
-                    var x = await Helper.GetAttributes(ItemAttr, Convert.ToString(page));
+                    var pageResponse = await Helper.GetAttributes(ItemAttr, Convert.ToString(page));
 					// Response keeps the code of the last page request, so callers can see a page
 					// failure separately from the title.
-					response = x.ApiResponse.ResponseCode;
-                    if (x.ApiResponse.ResponseCode != "1")
+					response = pageResponse.ApiResponse.ResponseCode;
+                    if (pageResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                     {
-                        int.TryParse(x.ApiResponse.ResponseCode, out int rescode);
+                        int.TryParse(pageResponse.ApiResponse.ResponseCode, out int rescode);
                         if (rescode >= 300 && rescode <= 327)
                         {
-                            context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+                            context = string.Format(AppStrings.WrongAPIFormat, pageResponse.ApiResponse.ResponseMsg);
                         }
                         else
                         {
-                            title = x.ApiResponse.ResponseCode;
-                            context = x.ApiResponse.ResponseMsg;
+                            title = pageResponse.ApiResponse.ResponseCode;
+                            context = pageResponse.ApiResponse.ResponseMsg;
                         }
                         return;
                     }
 
-                    listattributes.AddRange(x.list_attributes.ToList());
+                    listattributes.AddRange(pageResponse.list_attributes.ToList());
 
                     page += 1;
                     // The step of 100 must match the service page size, or pages will be skipped
                     // or repeated.
-                    count += 100;
+                    count += Constants.ApiMaximumPageSize;
                 }
             });
 
@@ -368,21 +369,21 @@ namespace LansaTec.Classes.Static
 			await Task.Run(async () =>
 			{
 				var responseActions = await Helper.GetListOfAllUserRoleActions(userName);
-				if (responseActions.ApiResponse.ResponseCode != "1")
+				if (responseActions.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
-					if (responseActions.ApiResponse.ResponseCode == "300" ||
-						responseActions.ApiResponse.ResponseCode == "301" ||
-						responseActions.ApiResponse.ResponseCode == "302")
+					if (responseActions.ApiResponse.ResponseCode == Constants.ApiResponse300 ||
+						responseActions.ApiResponse.ResponseCode == Constants.ApiResponse301 ||
+						responseActions.ApiResponse.ResponseCode == Constants.ApiResponse302)
 					{
 						resToReturn.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, responseActions.ApiResponse.ResponseMsg);
 					}
-					else if (responseActions.ApiResponse.ResponseCode == "303" ||
-						responseActions.ApiResponse.ResponseCode == "304" ||
-						responseActions.ApiResponse.ResponseCode == "305")
+					else if (responseActions.ApiResponse.ResponseCode == Constants.ApiResponse303 ||
+						responseActions.ApiResponse.ResponseCode == Constants.ApiResponse304 ||
+						responseActions.ApiResponse.ResponseCode == Constants.ApiResponse305)
 					{
 						// Codes 303 to 305 are reported as a successful lookup whose answer is
 						// USERNAMENOTVALID, not as an error.
-						resToReturn.ResponseCode = "1";
+						resToReturn.ResponseCode = Constants.ApiResponseSuccess;
 						resToReturn.ResponseMsg = "USERNAMENOTVALID";
 					}
 					else
@@ -393,7 +394,7 @@ namespace LansaTec.Classes.Static
 					return;
 				}
 
-				resToReturn.ResponseCode = "1";
+				resToReturn.ResponseCode = Constants.ApiResponseSuccess;
                 // Rankings 15 and 20 are admin outright, and anything below 15 is not. Other
                 // rankings above 15 are admin only when both VIEWCUSTOMERLIST and
                 // MODACUSTFASTORDER are present.
@@ -430,7 +431,7 @@ namespace LansaTec.Classes.Static
 			{
 				var deleteJson = new JsonDeleteToken(appCode, dbCode, username, existingDeviceId);
 				var responseDelete = await Helper.PostDeleteToken(Newtonsoft.Json.JsonConvert.SerializeObject(deleteJson));
-				if (responseDelete.ApiResponse.ResponseCode != "1" && responseDelete.ApiResponse.ResponseCode != "307")
+				if (responseDelete.ApiResponse.ResponseCode != Constants.ApiResponseSuccess && responseDelete.ApiResponse.ResponseCode != Constants.ApiResponse307)
 				{
 					int.TryParse(responseDelete.ApiResponse.ResponseCode, out int resultCode);
 					if (resultCode >= 300 && resultCode <= 306)
@@ -480,65 +481,65 @@ namespace LansaTec.Classes.Static
 					return;
 				}
 
-                if (responsecreate.ApiResponse.ResponseCode != "1")
+                if (responsecreate.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (responsecreate.ApiResponse.ResponseCode == "300" ||
-                        responsecreate.ApiResponse.ResponseCode == "301" ||
-                        responsecreate.ApiResponse.ResponseCode == "302" ||
-                        responsecreate.ApiResponse.ResponseCode == "306" ||
-                        responsecreate.ApiResponse.ResponseCode == "307" ||
-                        responsecreate.ApiResponse.ResponseCode == "308" ||
-                        responsecreate.ApiResponse.ResponseCode == "313" ||
-						responsecreate.ApiResponse.ResponseCode == "315")
+                    if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse300 ||
+                        responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse301 ||
+                        responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse302 ||
+                        responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse306 ||
+                        responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse307 ||
+                        responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse308 ||
+                        responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse313 ||
+						responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse315)
                     {
                         resToReturn.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, responsecreate.ApiResponse.ResponseMsg);
                     }
-                    else if (responsecreate.ApiResponse.ResponseCode == "303" ||
-						responsecreate.ApiResponse.ResponseCode == "304" ||
-						responsecreate.ApiResponse.ResponseCode == "305" ||
-						responsecreate.ApiResponse.ResponseCode == "322")
+                    else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse303 ||
+						responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse304 ||
+						responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse305 ||
+						responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse322)
                     {
                         resToReturn.ResponseMsg = "You dont have access for this Application";
                     }
-                    else if (responsecreate.ApiResponse.ResponseCode == "309" || responsecreate.ApiResponse.ResponseCode == "311")
+                    else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse309 || responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse311)
                     {
                         // For these codes the code field carries a title string instead of a
                         // number, so callers must not parse it.
                         resToReturn.ResponseCode = "Invalid Credetials";
                         resToReturn.ResponseMsg = "Your Credetials are wrong ";
                     }
-                    else if (responsecreate.ApiResponse.ResponseCode == "310")
+                    else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse310)
                     {
                         resToReturn.ResponseMsg = "This User is Inactive";
                     }
-                    else if (responsecreate.ApiResponse.ResponseCode == "314")
+                    else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse314)
                     {
                         resToReturn.ResponseCode = "";
                         resToReturn.ResponseMsg = "You are not Linked with this Database";
                     }
-					else if (responsecreate.ApiResponse.ResponseCode == "316" || responsecreate.ApiResponse.ResponseCode == "991")
+					else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse316 || responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse991)
 					{
-						resToReturn.ResponseCode = "1";
+						resToReturn.ResponseCode = Constants.ApiResponseSuccess;
 						resToReturn.ResponseMsg = "";
 						resToReturn.ResponseId = responsecreate.ApiResponse.ResponseId;
 					}
-					else if (responsecreate.ApiResponse.ResponseCode == "317")
+					else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse317)
 					{
 						resToReturn.ResponseCode = "";
 						resToReturn.ResponseMsg = "Your Token is Disconnected";
 						resToReturn.ResponseId = responsecreate.ApiResponse.ResponseId;
 					}
-					else if (responsecreate.ApiResponse.ResponseCode == "318")
+					else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse318)
 					{
 						resToReturn.ResponseCode = "";
 						resToReturn.ResponseMsg = "Database Does not Accept Remote Connections";
 					}
-					else if (responsecreate.ApiResponse.ResponseCode == "320" || responsecreate.ApiResponse.ResponseCode == "322")
+					else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse320 || responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse322)
 					{
 						resToReturn.ResponseCode = "";
 						resToReturn.ResponseMsg = "App is not linked with Database";
 					}
-					else if (responsecreate.ApiResponse.ResponseCode == "321" || responsecreate.ApiResponse.ResponseCode == "993")
+					else if (responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse321 || responsecreate.ApiResponse.ResponseCode == Constants.ApiResponse993)
 					{
 						resToReturn.ResponseCode = "";
 						resToReturn.ResponseMsg = "No more Licenses are available";
@@ -571,14 +572,14 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {
                 var resIdentifier = await Helper.GetDbCodeFromIdentification(identifier);
-                if (resIdentifier.ApiResponse.ResponseCode != "1")
+                if (resIdentifier.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (resIdentifier.ApiResponse.ResponseCode == "301")
+                    if (resIdentifier.ApiResponse.ResponseCode == Constants.ApiResponse301)
                     {
 						responseToReturn.ResponseCode = "";
 						responseToReturn.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, resIdentifier.ApiResponse.ResponseMsg);
 					}
-					else if (resIdentifier.ApiResponse.ResponseCode == "302")
+					else if (resIdentifier.ApiResponse.ResponseCode == Constants.ApiResponse302)
 					{
 						responseToReturn.ResponseCode = "";
 						responseToReturn.ResponseMsg = resIdentifier.ApiResponse.ResponseMsg;
@@ -610,12 +611,12 @@ namespace LansaTec.Classes.Static
 				var _json = new Json.Creators.JsonSmsCodeValidation("GARLALIO", phoneNumber, region, registrationCode);
 				var res = await Helper.PostSmsValidation(Newtonsoft.Json.JsonConvert.SerializeObject(_json));
 
-				if (res.ApiResponse.ResponseCode != "1") {
-					if(res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "20")
+				if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess) {
+					if(res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse20)
 					{
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
 					}
-                    else if (res.ApiResponse.ResponseCode == "301")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse301)
                     {
                         context = AppStrings.SomethingWentWrong;
                     }
@@ -654,13 +655,13 @@ namespace LansaTec.Classes.Static
 			{
 				var apiResponse = await Helper.GetAgentByUser(userCode);
 
-				if (apiResponse.ApiResponse.ResponseCode != "1")
+				if (apiResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
-                    if (apiResponse.ApiResponse.ResponseCode == "120" || apiResponse.ApiResponse.ResponseCode == "300" || apiResponse.ApiResponse.ResponseCode == "310")
+                    if (apiResponse.ApiResponse.ResponseCode == Constants.ApiResponse120 || apiResponse.ApiResponse.ResponseCode == Constants.ApiResponse300 || apiResponse.ApiResponse.ResponseCode == Constants.ApiResponse310)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, apiResponse.ApiResponse.ResponseMsg);
 					}
-					else if (apiResponse.ApiResponse.ResponseCode == "500")
+					else if (apiResponse.ApiResponse.ResponseCode == Constants.ApiResponse500)
 					{
 						context = AppStrings.AgentNotFound;
 					}
@@ -697,13 +698,13 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             { 
                 var res = await Helper.GetB2BUser(userName);
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "300" || res.ApiResponse.ResponseCode == "310")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse300 || res.ApiResponse.ResponseCode == Constants.ApiResponse310)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
-                    else if (res.ApiResponse.ResponseCode == "500")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse500)
                     {
                         // An unknown user is the success case here, even though ErrorContext is
                         // set.
@@ -746,13 +747,13 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {                
                 var res = await Helper.GetTables(store, station);
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "300" || res.ApiResponse.ResponseCode == "310")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse300 || res.ApiResponse.ResponseCode == Constants.ApiResponse310)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
-                    else if (res.ApiResponse.ResponseCode == "500")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse500)
                     {
 						context = AppStrings.UsernameNotExists;
                         isUsernameAvailable = true;
@@ -790,9 +791,9 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {
                 var res = await Helper.PostPosSettings(Newtonsoft.Json.JsonConvert.SerializeObject(jsonpossettings));
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "20" || res.ApiResponse.ResponseCode == "301" || res.ApiResponse.ResponseCode == "305")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse20 || res.ApiResponse.ResponseCode == Constants.ApiResponse301 || res.ApiResponse.ResponseCode == Constants.ApiResponse305)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
@@ -830,24 +831,24 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {
                 var res = await Helper.GetCustomerByPhone(phoneNumber, phoneRegion, "person");
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "300" ||
-                        res.ApiResponse.ResponseCode == "120" ||
-                        res.ApiResponse.ResponseCode == "301" ||
-                        res.ApiResponse.ResponseCode == "302")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse300 ||
+                        res.ApiResponse.ResponseCode == Constants.ApiResponse120 ||
+                        res.ApiResponse.ResponseCode == Constants.ApiResponse301 ||
+                        res.ApiResponse.ResponseCode == Constants.ApiResponse302)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
 					}
-                    else if (res.ApiResponse.ResponseCode == "303")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse303)
                     {
                         context = AppStrings.IncorrectRegion;
                     }
-                    else if (res.ApiResponse.ResponseCode == "304")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse304)
                     {
                         context = AppStrings.IncorrectTelephoneFormat;
                     }
-                    else if (res.ApiResponse.ResponseCode == "200")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse200)
                     {
                         context = AppStrings.IllegalPhoneInSystem;
                     }
@@ -883,9 +884,9 @@ namespace LansaTec.Classes.Static
 			await Task.Run(async () =>
             {
                 var res = await Helper.GetSettings();
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if(res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "300")
+                    if(res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse300)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
 					}
@@ -918,9 +919,9 @@ namespace LansaTec.Classes.Static
 			await Task.Run(async () =>
             {                
                 var apiResponse = await Helper.PostLastOrderBatch(Newtonsoft.Json.JsonConvert.SerializeObject(jsonlastorder));
-                if (apiResponse.ApiResponse.ResponseCode != "1")
+                if (apiResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (apiResponse.ApiResponse.ResponseCode == "120" || apiResponse.ApiResponse.ResponseCode == "20" || apiResponse.ApiResponse.ResponseCode == "301" || apiResponse.ApiResponse.ResponseCode == "305")
+                    if (apiResponse.ApiResponse.ResponseCode == Constants.ApiResponse120 || apiResponse.ApiResponse.ResponseCode == Constants.ApiResponse20 || apiResponse.ApiResponse.ResponseCode == Constants.ApiResponse301 || apiResponse.ApiResponse.ResponseCode == Constants.ApiResponse305)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, apiResponse.ApiResponse.ResponseMsg);
 					}
@@ -955,7 +956,7 @@ namespace LansaTec.Classes.Static
 				var json = new JsonOrderbatch(header, details, payment, tableinfo);
 				var response = await Helper.PostNewOrderBatch(Newtonsoft.Json.JsonConvert.SerializeObject(json));
 
-				if (response.ApiResponse.ResponseCode != "1")
+				if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
 					resToReturn.ResponseCode = response.ApiResponse.ResponseCode;
 					resToReturn.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, (response.ApiResponse.ResponseCode + " - " + response.ApiResponse.ResponseMsg));
@@ -982,7 +983,7 @@ namespace LansaTec.Classes.Static
 				var json = new JsonOrderbatchADD(invoice, table, details);
 				var response = await Helper.PostAddToOrderBatch(Newtonsoft.Json.JsonConvert.SerializeObject(json));
 
-				if (response.ApiResponse.ResponseCode != "1")
+				if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
 					resToReturn.ResponseCode = response.ApiResponse.ResponseCode;
 					resToReturn.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, (response.ApiResponse.ResponseCode + " - " + response.ApiResponse.ResponseMsg));
@@ -1009,7 +1010,7 @@ namespace LansaTec.Classes.Static
 				var json = new JsonListofBatchOrders(customerCode, status, table, station, store);
 				var response = await Helper.PostLastOrderBatch(Newtonsoft.Json.JsonConvert.SerializeObject(json));
 				
-				if (response.ApiResponse.ResponseCode != "1")
+				if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
 					response.ApiResponse.ResponseCode = "";
 					response.ApiResponse.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, (response.ApiResponse.ResponseCode + " - " + response.ApiResponse.ResponseMsg));
@@ -1039,9 +1040,9 @@ namespace LansaTec.Classes.Static
 			await Task.Run(async () =>
 			{
 				var json = new JsonCloseBatch(batch365,paymentinfo);
-				var response = await Helper.PostCloseBa(Newtonsoft.Json.JsonConvert.SerializeObject(json));
+				var response = await Helper.PostCloseBatch(Newtonsoft.Json.JsonConvert.SerializeObject(json));
 
-				if (response.ApiResponse.ResponseCode != "1")
+				if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
 					response.ApiResponse.ResponseCode = "";
 					response.ApiResponse.ResponseMsg = string.Format(AppStrings.WrongAPIFormat, (response.ApiResponse.ResponseCode + " - " + response.ApiResponse.ResponseMsg));
@@ -1072,9 +1073,9 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {
                 var res = await Helper.GetGroupModifiersCount();
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "20" || res.ApiResponse.ResponseCode == "301" || res.ApiResponse.ResponseCode == "305")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse20 || res.ApiResponse.ResponseCode == Constants.ApiResponse301 || res.ApiResponse.ResponseCode == Constants.ApiResponse305)
                     {
                         context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
@@ -1096,26 +1097,26 @@ namespace LansaTec.Classes.Static
                 string page = "1";
                 while (count < totalModifiers)
                 {
-                    var x = await Helper.GetGroupModifiers(page);
+                    var pageResponse = await Helper.GetGroupModifiers(page);
 
-                    if (x.ApiResponse.ResponseCode != "1")
+                    if (pageResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                     {
-                        int.TryParse(x.ApiResponse.ResponseCode, out int rescode);
+                        int.TryParse(pageResponse.ApiResponse.ResponseCode, out int rescode);
                         if (rescode >= 300 && rescode <= 327)
                         {
-                            context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+                            context = string.Format(AppStrings.WrongAPIFormat, pageResponse.ApiResponse.ResponseMsg);
                         }
                         else
                         {
-                            title = x.ApiResponse.ResponseCode;
-                            context = x.ApiResponse.ResponseMsg;
+                            title = pageResponse.ApiResponse.ResponseCode;
+                            context = pageResponse.ApiResponse.ResponseMsg;
                         }
                         return;
                     }
 
-                    listmodifiers.AddRange(x.list_modifiers_groups);
+                    listmodifiers.AddRange(pageResponse.list_modifiers_groups);
 
-                    count += 100;
+                    count += Constants.ApiMaximumPageSize;
                     page = Convert.ToString(Convert.ToInt32(page) + 1);
                 }
             });
@@ -1145,9 +1146,9 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {
                 var res = await Helper.GetModifiersCount();
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "20" || res.ApiResponse.ResponseCode == "301" || res.ApiResponse.ResponseCode == "305")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse20 || res.ApiResponse.ResponseCode == Constants.ApiResponse301 || res.ApiResponse.ResponseCode == Constants.ApiResponse305)
                     {
                         context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
@@ -1169,26 +1170,26 @@ namespace LansaTec.Classes.Static
                 string page = "1";
                 while (count < totalModifiers)
                 {
-                    var x = await Helper.GetModifiers(page);
+                    var pageResponse = await Helper.GetModifiers(page);
 
-                    if (x.ApiResponse.ResponseCode != "1")
+                    if (pageResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                     {
-                        int.TryParse(x.ApiResponse.ResponseCode, out int rescode);
+                        int.TryParse(pageResponse.ApiResponse.ResponseCode, out int rescode);
                         if (rescode >= 300 && rescode <= 327)
                         {
-                            context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+                            context = string.Format(AppStrings.WrongAPIFormat, pageResponse.ApiResponse.ResponseMsg);
                         }
                         else
                         {
-                            title = x.ApiResponse.ResponseCode;
-                            context = x.ApiResponse.ResponseMsg;
+                            title = pageResponse.ApiResponse.ResponseCode;
+                            context = pageResponse.ApiResponse.ResponseMsg;
                         }
                         return;
                     }
 
-                    listmodifiers.AddRange(x.list_modifiers);
+                    listmodifiers.AddRange(pageResponse.list_modifiers);
 
-                    count += 100;
+                    count += Constants.ApiMaximumPageSize;
                     page = Convert.ToString(Convert.ToInt32(page) + 1);
                 }
             });
@@ -1217,9 +1218,9 @@ namespace LansaTec.Classes.Static
 			await Task.Run(async () =>
             {
 				var res = await Helper.PostListCategories(Newtonsoft.Json.JsonConvert.SerializeObject(jsonCategories));
-				if (res.ApiResponse.ResponseCode != "1")
+				if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "20" || res.ApiResponse.ResponseCode == "301" || res.ApiResponse.ResponseCode == "305")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse20 || res.ApiResponse.ResponseCode == Constants.ApiResponse301 || res.ApiResponse.ResponseCode == Constants.ApiResponse305)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
@@ -1265,25 +1266,25 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {
                 var _json = new JsonCheckB2BUser(userName, pass);
-                var x = await Helper.PostCheckB2BUser(Newtonsoft.Json.JsonConvert.SerializeObject(_json));
-                if (x.ApiResponse.ResponseCode != "1")
+                var response = await Helper.PostCheckB2BUser(Newtonsoft.Json.JsonConvert.SerializeObject(_json));
+                if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (x.ApiResponse.ResponseCode == "120" || x.ApiResponse.ResponseCode == "20")
+                    if (response.ApiResponse.ResponseCode == Constants.ApiResponse120 || response.ApiResponse.ResponseCode == Constants.ApiResponse20)
                     {
-						context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+						context = string.Format(AppStrings.WrongAPIFormat, response.ApiResponse.ResponseMsg);
                     }
-                    else if (x.ApiResponse.ResponseCode == "305" || x.ApiResponse.ResponseCode == "309")
+                    else if (response.ApiResponse.ResponseCode == Constants.ApiResponse305 || response.ApiResponse.ResponseCode == Constants.ApiResponse309)
                     {
                         context = AppStrings.WrongCredentials;
                     }
-                    else if (x.ApiResponse.ResponseCode == "306")
+                    else if (response.ApiResponse.ResponseCode == Constants.ApiResponse306)
                     {
                         context = AppStrings.AccountDeactivated;
                     }
                     else
                     {
-                        title = x.ApiResponse.ResponseCode;
-                        context = x.ApiResponse.ResponseMsg;
+                        title = response.ApiResponse.ResponseCode;
+                        context = response.ApiResponse.ResponseMsg;
                         // Unrecognised codes hide the error from the user. Only the format,
                         // credential and deactivation cases stay visible.
                         showErrorToUser = false;
@@ -1293,10 +1294,10 @@ namespace LansaTec.Classes.Static
 
                 // The credential check returns the customer id in ResponseId, so this call depends
                 // on the first step succeeding.
-                var res = await Helper.GetCustomer(x.ApiResponse.ResponseId);
-                if (res.ApiResponse.ResponseCode != "1")
+                var res = await Helper.GetCustomer(response.ApiResponse.ResponseId);
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "120" || res.ApiResponse.ResponseCode == "300" || res.ApiResponse.ResponseCode == "301" || res.ApiResponse.ResponseCode == "303")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse120 || res.ApiResponse.ResponseCode == Constants.ApiResponse300 || res.ApiResponse.ResponseCode == Constants.ApiResponse301 || res.ApiResponse.ResponseCode == Constants.ApiResponse303)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
                     }
@@ -1312,9 +1313,9 @@ namespace LansaTec.Classes.Static
                 }
 
                 var b2bRes = await Helper.GetB2BUser(userName);
-                if (b2bRes.ApiResponse.ResponseCode != "1")
+                if (b2bRes.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (b2bRes.ApiResponse.ResponseCode == "120" || b2bRes.ApiResponse.ResponseCode == "300" || b2bRes.ApiResponse.ResponseCode == "310")
+                    if (b2bRes.ApiResponse.ResponseCode == Constants.ApiResponse120 || b2bRes.ApiResponse.ResponseCode == Constants.ApiResponse300 || b2bRes.ApiResponse.ResponseCode == Constants.ApiResponse310)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, b2bRes.ApiResponse.ResponseMsg);
                     }
@@ -1360,7 +1361,7 @@ namespace LansaTec.Classes.Static
                 json.SetOnlyCounted(true);
                 
                 var response = await Helper.PostStockchecking(Newtonsoft.Json.JsonConvert.SerializeObject(json));
-                if (response.ApiResponse.ResponseCode != "1")
+                if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
 					int.TryParse(response.ApiResponse.ResponseCode, out int resCode);
 					// Any code from 300 to 327 gets the wrong-format message. A code that does not
@@ -1391,23 +1392,23 @@ namespace LansaTec.Classes.Static
 				json.SetOnlyCounted(false);
 				while (count < totalItemStock)
 				{
-					var x = await Helper.PostStockchecking(Newtonsoft.Json.JsonConvert.SerializeObject(json));
-					if (x.ApiResponse.ResponseCode != "1")
+					var pageResponse = await Helper.PostStockchecking(Newtonsoft.Json.JsonConvert.SerializeObject(json));
+					if (pageResponse.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 					{
-						int.TryParse(x.ApiResponse.ResponseCode, out int rescode);
+						int.TryParse(pageResponse.ApiResponse.ResponseCode, out int rescode);
 						if (rescode >= 300 && rescode <= 327)
 						{
-							context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+							context = string.Format(AppStrings.WrongAPIFormat, pageResponse.ApiResponse.ResponseMsg);
 						}
 						else
 						{
-							title = x.ApiResponse.ResponseCode;
-							context = x.ApiResponse.ResponseMsg;
+							title = pageResponse.ApiResponse.ResponseCode;
+							context = pageResponse.ApiResponse.ResponseMsg;
                         }
                         return;
 					}
 
-                    items.AddRange(x.list_items_stock);
+                    items.AddRange(pageResponse.list_items_stock);
 					json.IncreasePageNumber();
 					// The page size comes from the request object. With a total of 45 and a page
 					// size of 20, pages 1, 2 and 3 are fetched and count ends at 60.
@@ -1439,24 +1440,24 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () => 
             {
                 var _json = new JsonListCustomers(value, type);
-                var x = await Helper.PostListCustomersCount(Newtonsoft.Json.JsonConvert.SerializeObject(_json));
+                var response = await Helper.PostListCustomersCount(Newtonsoft.Json.JsonConvert.SerializeObject(_json));
 
-                if (x.ApiResponse.ResponseCode != "1")
+                if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (x.ApiResponse.ResponseCode == "120" || x.ApiResponse.ResponseCode == "20" || x.ApiResponse.ResponseCode == "301" || x.ApiResponse.ResponseCode == "305")
+                    if (response.ApiResponse.ResponseCode == Constants.ApiResponse120 || response.ApiResponse.ResponseCode == Constants.ApiResponse20 || response.ApiResponse.ResponseCode == Constants.ApiResponse301 || response.ApiResponse.ResponseCode == Constants.ApiResponse305)
                     {
-						context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+						context = string.Format(AppStrings.WrongAPIFormat, response.ApiResponse.ResponseMsg);
                         showErrorMessage = true;
                     }
                     else
                     {
-                        title = x.ApiResponse.ResponseCode;
-                        context = x.ApiResponse.ResponseMsg;
+                        title = response.ApiResponse.ResponseCode;
+                        context = response.ApiResponse.ResponseMsg;
                     }
                     return;
                 }
 
-                emailExists = x.TotalCustomersCount > 0;
+                emailExists = response.TotalCustomersCount > 0;
             });
 
             return new FieldsExistsResponse()
@@ -1480,24 +1481,24 @@ namespace LansaTec.Classes.Static
             await Task.Run(async () =>
             {
                 var res = await Helper.GetCustomerByEmail(email);
-                if (res.ApiResponse.ResponseCode != "1")
+                if (res.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (res.ApiResponse.ResponseCode == "300" ||
-                        res.ApiResponse.ResponseCode == "120" ||
-                        res.ApiResponse.ResponseCode == "301" ||
-                        res.ApiResponse.ResponseCode == "302")
+                    if (res.ApiResponse.ResponseCode == Constants.ApiResponse300 ||
+                        res.ApiResponse.ResponseCode == Constants.ApiResponse120 ||
+                        res.ApiResponse.ResponseCode == Constants.ApiResponse301 ||
+                        res.ApiResponse.ResponseCode == Constants.ApiResponse302)
                     {
 						context = string.Format(AppStrings.WrongAPIFormat, res.ApiResponse.ResponseMsg);
 					}
-                    else if (res.ApiResponse.ResponseCode == "303")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse303)
                     {
                         context = AppStrings.IncorrectRegion;
                     }
-                    else if (res.ApiResponse.ResponseCode == "304")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse304)
                     {
                         context = AppStrings.IncorrectTelephoneFormat;
                     }
-                    else if (res.ApiResponse.ResponseCode == "200")
+                    else if (res.ApiResponse.ResponseCode == Constants.ApiResponse200)
                     {
                         context = AppStrings.IllegalPhoneInSystem;
                     }
@@ -1539,36 +1540,36 @@ namespace LansaTec.Classes.Static
                 // The customer code is "App" plus the local time down to milliseconds, for example
                 // App250314093005123. Two registrations in the same millisecond would collide.
                 var _json = new JsonCreateCustomer("App" + DateTime.Now.ToString("ddMMyyHHmmssfff"), fName, lName, store_code, bDate, phone, email, gender, address, town);
-                var x = await Helper.PostCustomer(Newtonsoft.Json.JsonConvert.SerializeObject(_json));
+                var response = await Helper.PostCustomer(Newtonsoft.Json.JsonConvert.SerializeObject(_json));
 
-                if (x.ApiResponse.ResponseCode != "1")
+                if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (x.ApiResponse.ResponseCode == "120" || x.ApiResponse.ResponseCode == "20")
+                    if (response.ApiResponse.ResponseCode == Constants.ApiResponse120 || response.ApiResponse.ResponseCode == Constants.ApiResponse20)
                     {
-						context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+						context = string.Format(AppStrings.WrongAPIFormat, response.ApiResponse.ResponseMsg);
                     }
-                    else if (x.ApiResponse.ResponseCode == "303")
+                    else if (response.ApiResponse.ResponseCode == Constants.ApiResponse303)
                     {
                         context = AppStrings.UsernameExists;
                     }
-                    else if (x.ApiResponse.ResponseCode == "307")
+                    else if (response.ApiResponse.ResponseCode == Constants.ApiResponse307)
                     {
                         context = AppStrings.InvalidName;
                     }
-                    else if (x.ApiResponse.ResponseCode == "308")
+                    else if (response.ApiResponse.ResponseCode == Constants.ApiResponse308)
                     {
                         context = AppStrings.InvalidSname;
                     }
                     else
                     {
-                        title = x.ApiResponse.ResponseCode;
-                        context = x.ApiResponse.ResponseMsg;
+                        title = response.ApiResponse.ResponseCode;
+                        context = response.ApiResponse.ResponseMsg;
                     }
                     return;
                 }
 
                 // The new customer's id arrives in ResponseId and links the B2B user to it.
-                var customerId = x.ApiResponse.ResponseId;
+                var customerId = response.ApiResponse.ResponseId;
                 var resB2B = await CreateB2BUser(customerId, userName, password, false, withFacebook);
 				// Points are claimed only after the B2B user exists. A failure here does not
 				// change the result.
@@ -1596,35 +1597,35 @@ namespace LansaTec.Classes.Static
 
             await Task.Run(async () =>
             {
-				var x = await Helper.PostB2BCustomer(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonCreateB2BUser(customerId, userName, password, requiresPhoneEvaluation, withFacebook)));
-				if (x.ApiResponse.ResponseCode != "1")
+				var response = await Helper.PostB2BCustomer(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonCreateB2BUser(customerId, userName, password, requiresPhoneEvaluation, withFacebook)));
+				if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
-					if (x.ApiResponse.ResponseCode == "120" || x.ApiResponse.ResponseCode == "20")
+					if (response.ApiResponse.ResponseCode == Constants.ApiResponse120 || response.ApiResponse.ResponseCode == Constants.ApiResponse20)
 					{
-						context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+						context = string.Format(AppStrings.WrongAPIFormat, response.ApiResponse.ResponseMsg);
 					}
-					else if (x.ApiResponse.ResponseCode == "303")
+					else if (response.ApiResponse.ResponseCode == Constants.ApiResponse303)
 					{
 						context = AppStrings.UsernameExists;
 					}
-					else if (x.ApiResponse.ResponseCode == "307")
+					else if (response.ApiResponse.ResponseCode == Constants.ApiResponse307)
 					{
 						context = AppStrings.InvalidName;
 					}
-					else if (x.ApiResponse.ResponseCode == "308")
+					else if (response.ApiResponse.ResponseCode == Constants.ApiResponse308)
 					{
 						context = AppStrings.InvalidSname;
 					}
-					else if (x.ApiResponse.ResponseCode == "305")
+					else if (response.ApiResponse.ResponseCode == Constants.ApiResponse305)
 					{
 						context = AppStrings.RegistrationCannotComplete;
 					}
 					else
 					{
-						title = x.ApiResponse.ResponseCode;
+						title = response.ApiResponse.ResponseCode;
 						// When the service gives no message, ResponseId is shown instead, so the
 						// user still sees something.
-						context = string.IsNullOrEmpty(x.ApiResponse.ResponseMsg) ? x.ApiResponse.ResponseId : x.ApiResponse.ResponseMsg;
+						context = string.IsNullOrEmpty(response.ApiResponse.ResponseMsg) ? response.ApiResponse.ResponseId : response.ApiResponse.ResponseMsg;
 					}
 					return;
 				}
@@ -1653,19 +1654,19 @@ namespace LansaTec.Classes.Static
 
             await Task.Run(async () =>
             {
-                var x = await Helper.PutChangeB2BUserPassword(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonChangeB2BUserPassword(customerCode, userName, password)));
-                if (x.ApiResponse.ResponseCode != "1")
+                var response = await Helper.PutChangeB2BUserPassword(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonChangeB2BUserPassword(customerCode, userName, password)));
+                if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (x.ApiResponse.ResponseCode == "20" || x.ApiResponse.ResponseCode == "120" ||
-                        x.ApiResponse.ResponseCode == "302" || x.ApiResponse.ResponseCode == "305" ||
-                        x.ApiResponse.ResponseCode == "308" || x.ApiResponse.ResponseCode == "309")
+                    if (response.ApiResponse.ResponseCode == Constants.ApiResponse20 || response.ApiResponse.ResponseCode == Constants.ApiResponse120 ||
+                        response.ApiResponse.ResponseCode == Constants.ApiResponse302 || response.ApiResponse.ResponseCode == Constants.ApiResponse305 ||
+                        response.ApiResponse.ResponseCode == Constants.ApiResponse308 || response.ApiResponse.ResponseCode == Constants.ApiResponse309)
                     {
-						context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+						context = string.Format(AppStrings.WrongAPIFormat, response.ApiResponse.ResponseMsg);
 					}
                     else
                     {
-                        title = x.ApiResponse.ResponseCode;
-                        context = string.IsNullOrEmpty(x.ApiResponse.ResponseMsg) ? x.ApiResponse.ResponseId : x.ApiResponse.ResponseMsg;
+                        title = response.ApiResponse.ResponseCode;
+                        context = string.IsNullOrEmpty(response.ApiResponse.ResponseMsg) ? response.ApiResponse.ResponseId : response.ApiResponse.ResponseMsg;
                     }
                     return;
                 }
@@ -1692,33 +1693,33 @@ namespace LansaTec.Classes.Static
 
             await Task.Run(async () =>
             {                
-				var x = await Helper.PutB2BCustomer(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonUpdateB2b2User(customerId , userName , textfield02 , boolfield01 , boolfield03 , password, Fromwhere)));
-				if (x.ApiResponse.ResponseCode != "1")
+				var response = await Helper.PutB2BCustomer(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonUpdateB2b2User(customerId , userName , textfield02 , boolfield01 , boolfield03 , password, Fromwhere)));
+				if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
 				{
-					if (x.ApiResponse.ResponseCode == "120" || x.ApiResponse.ResponseCode == "20")
+					if (response.ApiResponse.ResponseCode == Constants.ApiResponse120 || response.ApiResponse.ResponseCode == Constants.ApiResponse20)
 					{
-						context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+						context = string.Format(AppStrings.WrongAPIFormat, response.ApiResponse.ResponseMsg);
 					}
-					else if (x.ApiResponse.ResponseCode == "303")
+					else if (response.ApiResponse.ResponseCode == Constants.ApiResponse303)
 					{
 						context = AppStrings.UsernameExists;
 					}
-					else if (x.ApiResponse.ResponseCode == "307")
+					else if (response.ApiResponse.ResponseCode == Constants.ApiResponse307)
 					{
 						context = AppStrings.InvalidName;
 					}
-					else if (x.ApiResponse.ResponseCode == "308")
+					else if (response.ApiResponse.ResponseCode == Constants.ApiResponse308)
 					{
 						context = AppStrings.InvalidSname;
 					}
-					else if (x.ApiResponse.ResponseCode == "305")
+					else if (response.ApiResponse.ResponseCode == Constants.ApiResponse305)
 					{
 						context = AppStrings.RegistrationCannotComplete;
 					}
 					else
 					{
-						title = x.ApiResponse.ResponseCode;
-						context = string.IsNullOrEmpty(x.ApiResponse.ResponseMsg) ? x.ApiResponse.ResponseId : x.ApiResponse.ResponseMsg;
+						title = response.ApiResponse.ResponseCode;
+						context = string.IsNullOrEmpty(response.ApiResponse.ResponseMsg) ? response.ApiResponse.ResponseId : response.ApiResponse.ResponseMsg;
 					}
 					return;
 				}
@@ -1746,29 +1747,29 @@ namespace LansaTec.Classes.Static
 
             await Task.Run(async () =>
             {
-                var x = await Helper.PutCustomer(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonCreateCustomer(newCustomer)));
-                if (x.ApiResponse.ResponseCode != "1")
+                var response = await Helper.PutCustomer(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonCreateCustomer(newCustomer)));
+                if (response.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
-                    if (x.ApiResponse.ResponseCode == "120" || x.ApiResponse.ResponseCode == "20")
+                    if (response.ApiResponse.ResponseCode == Constants.ApiResponse120 || response.ApiResponse.ResponseCode == Constants.ApiResponse20)
                     {
-						context = string.Format(AppStrings.WrongAPIFormat, x.ApiResponse.ResponseMsg);
+						context = string.Format(AppStrings.WrongAPIFormat, response.ApiResponse.ResponseMsg);
                     }
-                    else if (x.ApiResponse.ResponseCode == "303")
+                    else if (response.ApiResponse.ResponseCode == Constants.ApiResponse303)
                     {
                         context = AppStrings.UsernameExists;
                     }
-                    else if (x.ApiResponse.ResponseCode == "307")
+                    else if (response.ApiResponse.ResponseCode == Constants.ApiResponse307)
                     {
                         context = AppStrings.InvalidName;
                     }
-                    else if (x.ApiResponse.ResponseCode == "308")
+                    else if (response.ApiResponse.ResponseCode == Constants.ApiResponse308)
                     {
                         context = AppStrings.InvalidSname;
                     }
                     else
                     {
-                        title = x.ApiResponse.ResponseCode;
-                        context = x.ApiResponse.ResponseMsg;
+                        title = response.ApiResponse.ResponseCode;
+                        context = response.ApiResponse.ResponseMsg;
                     }
                     return;
                 }
@@ -1797,9 +1798,9 @@ namespace LansaTec.Classes.Static
 
             await Task.Run(async () =>
             {
-                var cls = new ApiHelper();
-                var resLP = await cls.PostAcquireGiftPointsOnRegister(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonClaimRegistrationGiftPoints(customerCode, "GARLALIO")));
-                if (resLP.ApiResponse.ResponseCode != "1")
+                var apiHelper = new ApiHelper();
+                var resLP = await apiHelper.PostAcquireGiftPointsOnRegister(Newtonsoft.Json.JsonConvert.SerializeObject(new JsonClaimRegistrationGiftPoints(customerCode, "GARLALIO")));
+                if (resLP.ApiResponse.ResponseCode != Constants.ApiResponseSuccess)
                 {
                     context = AppStrings.UnexpectedError;
                     return;

@@ -36,12 +36,12 @@ namespace LansaTec.Json.Classes
                     return pageSize;
                 }
                 // 100 is both the default and the largest size the setter accepts.
-                return 100;
+                return Helpers.Constants.ApiMaximumPageSize;
             }
 
             // The range is 1 to 100. Out-of-range values become 100 rather than being clamped, so
             // 0 gives 100 and 250 gives 100.
-            set { pageSize = value > 0 && value < 101 ? value : 100; }
+            set { pageSize = value > 0 && value < 101 ? value : Helpers.Constants.ApiMaximumPageSize; }
         }
 
         private int pageSize { get; set; }

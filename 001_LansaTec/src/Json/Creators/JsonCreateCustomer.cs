@@ -49,7 +49,7 @@ namespace LansaTec.Json.Creators
                 Email = email,
                 FromMbileDevice = true,
                 Town = string.IsNullOrEmpty(town) ? "" : town,
-                LoyaltyFactor = 1f
+                LoyaltyFactor = Helpers.Constants.CustomerDefaultLoyaltyFactor
             };
         }
 
@@ -75,7 +75,7 @@ namespace LansaTec.Json.Creators
                 Sms = customer.Sms,
                 Town = customer.Town,
                 CountryCodeIso2 = customer.CountryCodeIso2,
-                LoyaltyFactor = 1f
+                LoyaltyFactor = Helpers.Constants.CustomerDefaultLoyaltyFactor
             };
         }
 

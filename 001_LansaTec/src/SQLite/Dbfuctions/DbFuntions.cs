@@ -15,7 +15,7 @@ namespace LansaTec.SQLite.Dbfuctions
             using (var conn = new SQLiteConnection(App.FilePath))
             {
                 conn.CreateTable<List_Order_Details>();
-                var Orders2 = conn.Table<List_Order_Details>().ToList();
+                var orderDetails = conn.Table<List_Order_Details>().ToList();
 
                 return true;
             }

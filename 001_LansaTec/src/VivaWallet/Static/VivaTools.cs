@@ -20,7 +20,7 @@ namespace LansaTec.VivaWallet.Static
         public static async Task<ApiOrdersResponse> PostOrder()
         {
             // Task data
-            var successid = false;
+            var success = false;
             // If the call fails, the returned TimeStamp stays the local time of the request.
             var date = DateTime.Now;
             // Stays 0 when creation fails, so callers must check Success before using the code.
@@ -29,7 +29,7 @@ namespace LansaTec.VivaWallet.Static
 
             // Generic error data
             var response = new ApiOrdersResponse();
-            var behavior = 0;
+            var errorCode = 0;
             var context = string.Empty;
 
             await Task.Run(async () =>
@@ -46,30 +46,30 @@ namespace LansaTec.VivaWallet.Static
                 {
                     ordercode = data.OrderCode;
                     date = data.TimeStamp;
-                    successid = data.Success;
+                    success = data.Success;
                 }
                 else
                 {
                     context = AppStrings.UnexpectedError;
-                    behavior = data.ErrorCode;
+                    errorCode = data.ErrorCode;
                     errorname = data.ErrorText;
-                    successid = data.Success;
+                    success = data.Success;
                 }
             });
 
-            return new ApiOrdersResponse() { OrderCode = ordercode, TimeStamp = date,ErrorCode = behavior, ErrorText = errorname, Success = successid };
+            return new ApiOrdersResponse() { OrderCode = ordercode, TimeStamp = date,ErrorCode = errorCode, ErrorText = errorname, Success = success };
         }
 
         public static async Task<ApiTransactionResponse> GetTransactions(object ordercode)
         {
             // Task data
-            var successid = false;
+            var success = false;
             var date = DateTime.Now;
             var errorname = string.Empty;
 
             // Generic error data
             var response = new ApiOrdersResponse();
-            var behavior = 0;
+            var errorCode = 0;
             var context = string.Empty;
 
             // Special data
@@ -87,31 +87,31 @@ namespace LansaTec.VivaWallet.Static
                      // exception leaves this method uncaught.
                      transactions = data.Transactions.ToList();
                     date = data.TimeStamp;
-                    successid = data.Success;
+                    success = data.Success;
                 }
                 else
                 {
                     context = AppStrings.UnexpectedError;
-                    behavior = data.ErrorCode;
+                    errorCode = data.ErrorCode;
                     errorname = data.ErrorText;
-                    successid = data.Success;
+                    success = data.Success;
                 }
             });
 
             // On failure the list stays empty, so Transactions is never null here.
-            return new ApiTransactionResponse() { Transactions = transactions.ToArray(), TimeStamp = date, ErrorCode = behavior, ErrorText = errorname, Success = successid };
+            return new ApiTransactionResponse() { Transactions = transactions.ToArray(), TimeStamp = date, ErrorCode = errorCode, ErrorText = errorname, Success = success };
         }
 
         public static async Task<ApiCheckOrderResponse> GetOrder(object ordercode)
         {
             // Task data
-            var successid = false;
+            var success = false;
             var date = DateTime.Now;
             var status = 0;
 
             // Error data
             var response = new ApiOrdersResponse();
-            var behavior = 0;
+            var errorCode = 0;
             var context = string.Empty;
 
             // Special
@@ -128,16 +128,16 @@ namespace LansaTec.VivaWallet.Static
                 var data = await pos.GetOrder(ordercode);
 
                 context = AppStrings.UnexpectedError;
-                behavior = data.ErrorCode;
+                errorCode = data.ErrorCode;
                 errorname = data.ErrorText;
-                successid = data.Success;
+                success = data.Success;
                 Amount = data.RequestAmount;
                 status = data.StateId;
                 
             });
 
             // TimeStamp is always the local request time, not the server's.
-            return new ApiCheckOrderResponse() { RequestAmount = Amount, StateId = status, TimeStamp = date, ErrorCode = behavior, ErrorText = errorname, Success = successid };
+            return new ApiCheckOrderResponse() { RequestAmount = Amount, StateId = status, TimeStamp = date, ErrorCode = errorCode, ErrorText = errorname, Success = success };
         }
     }
 }

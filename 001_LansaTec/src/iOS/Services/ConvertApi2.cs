@@ -26,9 +26,8 @@ namespace LansaTec.iOS.Services
 
             // The name has minute precision, so two PDFs made in the same minute share one path.
             var filePath = $"file://{fileurl.Path}/myInvoicenew" + DateTime.Now.ToString("ddMMyyyyHHmm") + ".pdf";
-            var pdfrm = new PDFCreator();
 
-            var pdf = pdfrm.CreatePdf(html, PDFCreator.A4Small, filePath);
+            var pdf = new PDFCreator().CreatePdf(html, PDFCreator.A4Small, filePath);
             var bytes=pdf.Save(filePath);
             MemoryStream memoryStream = new MemoryStream(bytes.ToArray());
             // Rewound to the start so the caller reads from the first byte.
