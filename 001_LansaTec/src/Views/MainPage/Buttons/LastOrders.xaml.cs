@@ -100,17 +100,17 @@ namespace LansaTec.Views.MainPage.Buttons
         {
             // The order header is taken from the tapped view's BindingContext. The arrow rotates
             // to 90 degrees when the order is expanded and back to 0 when it is collapsed.
-            var x = (Invoice_Header) ((View) sender).BindingContext;
+            var header = (Invoice_Header) ((View) sender).BindingContext;
 
-            if (x.isVisible)
+            if (header.isVisible)
             {
-                x.Rotation = 0;
-                x.isVisible = false;
+                header.Rotation = 0;
+                header.isVisible = false;
             }
             else
             {
-                x.Rotation = 90;
-                x.isVisible = true;
+                header.Rotation = 90;
+                header.isVisible = true;
             }
         }
 
@@ -118,9 +118,9 @@ namespace LansaTec.Views.MainPage.Buttons
         {
             // The popup is opened first and then given a template that shows the tapped line's
             // comment.
-            var list = (List_Invoice_Details) ((View) sender).BindingContext;
+            var line = (List_Invoice_Details) ((View) sender).BindingContext;
             popUpLayout.IsOpen = true;
-            Popupcomments(list.line_comments);
+            Popupcomments(line.line_comments);
         }
 
         void Popupcomments(string comment)
@@ -193,11 +193,11 @@ namespace LansaTec.Views.MainPage.Buttons
                             // everything except letters, digits, '.' and '_'. For example, "Extra
                             // Cheese!" and "ExtraCheese" both become "ExtraCheese" and count as a
                             // match.
-                            string From = Regex.Replace(mod.modifier_name, @"\s",string.Empty);
-                            string To = Regex.Replace(modifierall.modifier_name, @"\s", string.Empty);
-                            string d = Regex.Replace(From, @"[^0-9a-zA-Z\._]", string.Empty);
-                            string c = Regex.Replace(To, @"[^0-9a-zA-Z\._]", string.Empty);
-                            if (d.Equals(c))
+                            string lineNameNoSpaces = Regex.Replace(mod.modifier_name, @"\s",string.Empty);
+                            string catalogueNameNoSpaces = Regex.Replace(modifierall.modifier_name, @"\s", string.Empty);
+                            string lineName = Regex.Replace(lineNameNoSpaces, @"[^0-9a-zA-Z\._]", string.Empty);
+                            string catalogueName = Regex.Replace(catalogueNameNoSpaces, @"[^0-9a-zA-Z\._]", string.Empty);
+                            if (lineName.Equals(catalogueName))
                             {
                                 modifiernames.Add(mod.modifier_name);
                                 DbModifiers newmodifier = new DbModifiers
@@ -291,21 +291,21 @@ namespace LansaTec.Views.MainPage.Buttons
                 
                 // Each order line is matched to its server item by code, and the server's name,
                 // description, VAT and price overwrite the values stored on the old order.
-                var itemscase = itemslist.items.ToList();
-                foreach (Db_Items TRANS in itemList)
+                var offerItems = itemslist.items.ToList();
+                foreach (Db_Items cartItem in itemList)
                 {
-                    foreach (var item in itemscase)
+                    foreach (var item in offerItems)
                     {
-                        if (item.Code.Equals(TRANS.ItemCode))
+                        if (item.Code.Equals(cartItem.ItemCode))
                         {
-                            TRANS.ItemName = item.Name;
-                            TRANS.ItemCode = item.Code;
-                            TRANS.Category_code = item.CategoryCode;
+                            cartItem.ItemName = item.Name;
+                            cartItem.ItemCode = item.Code;
+                            cartItem.Category_code = item.CategoryCode;
 
-                            TRANS.ItemDesc = item.description;
-                            TRANS.line_vat_code_365 = item.vat_code_365;
-                            TRANS.line_total_vat_percentage = Convert.ToDecimal(item.vat_percent);
-                            TRANS.ItemPrice = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(item.PriceIncl1));
+                            cartItem.ItemDesc = item.description;
+                            cartItem.line_vat_code_365 = item.vat_code_365;
+                            cartItem.line_total_vat_percentage = Convert.ToDecimal(item.vat_percent);
+                            cartItem.ItemPrice = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(item.PriceIncl1));
 
                             //get item attribute
                             if (ViewModels.SettingsViewModel.UsesAttributes)
@@ -313,47 +313,45 @@ namespace LansaTec.Views.MainPage.Buttons
                                 // ItemAttr selects which attribute code (1 to 6) is used as the
                                 // category. Any other value leaves the CategoryCode assigned
                                 // above.
-                                int attribute = Convert.ToInt32(ViewModels.SettingsViewModel.ItemAttr);
-
-                                switch (attribute)
+                                switch (Convert.ToInt32(ViewModels.SettingsViewModel.ItemAttr))
                                 {
                                     case 1:
-                                        TRANS.Category_code = item.attribute_1_code_365;
+                                        cartItem.Category_code = item.attribute_1_code_365;
                                         break;
                                     case 2:
-                                        TRANS.Category_code = item.attribute_2_code_365;
+                                        cartItem.Category_code = item.attribute_2_code_365;
                                         break;
                                     case 3:
-                                        TRANS.Category_code = item.attribute_3_code_365;
+                                        cartItem.Category_code = item.attribute_3_code_365;
                                         break;
                                     case 4:
-                                        TRANS.Category_code = item.attribute_4_code_365;
+                                        cartItem.Category_code = item.attribute_4_code_365;
                                         break;
                                     case 5:
-                                        TRANS.Category_code = item.attribute_5_code_365;
+                                        cartItem.Category_code = item.attribute_5_code_365;
                                         break;
                                     case 6:
-                                        TRANS.Category_code = item.attribute_6_code_365;
+                                        cartItem.Category_code = item.attribute_6_code_365;
                                         break;
                                 }
                             }
                             else
                             {
-                                TRANS.Category_code = item.CategoryCode;
+                                cartItem.Category_code = item.CategoryCode;
                             }
 
                             // A line whose current price is zero is marked and not put into the
                             // cart in this whole-order path. Only priced lines are saved.
                             if (Convert.ToDecimal(item.PriceIncl1) == 0)
                             {
-                                TRANS.RemoveZero = false;
+                                cartItem.RemoveZero = false;
                                 break;
                             }
                             else
                             {
-                                TRANS.RemoveZero = true;
-                                Finalitemlist.Add(TRANS);
-                                Savetophone(TRANS);
+                                cartItem.RemoveZero = true;
+                                Finalitemlist.Add(cartItem);
+                                Savetophone(cartItem);
                                 break;
                             }
                         }
@@ -390,11 +388,11 @@ namespace LansaTec.Views.MainPage.Buttons
                 Db_Items AddItems = new Db_Items();
                 List<AddDoubles> addingDoubles = new List<AddDoubles>();
 
-                var x = (List_Invoice_Details) ((View) sender).BindingContext;
+                var line = (List_Invoice_Details) ((View) sender).BindingContext;
                 var dbModifiersList = new List<DbModifiers>();
 
                 
-                foreach (List_Modifiers mod in x.list_modifiers)
+                foreach (List_Modifiers mod in line.list_modifiers)
                 {
                     foreach (List_Modifiers_Groups modifiersList in ModifiersClass.modifiersGroupsList)
                     {
@@ -435,11 +433,11 @@ namespace LansaTec.Views.MainPage.Buttons
 
                  AddItems = new Db_Items()
                     {
-                        Comments = x.line_comments,
-                        ShowComment = x.ShowComment,
-                        ItemCode = x.item_code_365,
-                        ItemName = x.item_name,
-                        Quantity = Convert.ToInt32(x.line_quantity),
+                        Comments = line.line_comments,
+                        ShowComment = line.ShowComment,
+                        ItemCode = line.item_code_365,
+                        ItemName = line.item_name,
+                        Quantity = Convert.ToInt32(line.line_quantity),
                         DbselectedModifiers = dbModifiersList
                     };
 
@@ -466,8 +464,8 @@ namespace LansaTec.Views.MainPage.Buttons
                 }
                 
                 
-                var itemscase = itemslist.items.ToList();
-                foreach (var item in itemscase)
+                var offerItems = itemslist.items.ToList();
+                foreach (var item in offerItems)
                 {
                     if (item.Code.Equals(AddItems.ItemCode))
                     {
@@ -526,27 +524,27 @@ namespace LansaTec.Views.MainPage.Buttons
                 bool ModifierIsInList = false;
                 Db_Items tempitem = new Db_Items();
 
-                var notestable2 = conn.Table<Db_Cart>().ToList();
-                foreach (var XX in notestable2)
+                var cartRows = conn.Table<Db_Cart>().ToList();
+                foreach (var cartRow in cartRows)
                 {
-                    Db_Items A = await PostGetListCarts(XX);
+                    Db_Items dbItem = await PostGetListCarts(cartRow);
                     // Cart rows merge only when the name and the comment are equal. With
                     // modifiers, the counts must also match and every stored modifier name must
                     // appear on the new item. Without modifiers, both sides must have none.
-                    if (A.ItemName.Equals(item.ItemName) && string.Equals(A.Comments, item.Comments))
+                    if (dbItem.ItemName.Equals(item.ItemName) && string.Equals(dbItem.Comments, item.Comments))
                     {
                         excist = false;
-                        if (A.HasModifiers == true)
+                        if (dbItem.HasModifiers == true)
                         {
                             // When the counts differ, the row cannot be the same combination, so
                             // the next row is tried.
-                            if (A.DbselectedModifiers.Count != item.DbselectedModifiers.Count)
+                            if (dbItem.DbselectedModifiers.Count != item.DbselectedModifiers.Count)
                             {
                                 continue;
                             }
                             excist = true;
                             //if they have same numbers of modifiers check one by one
-                            foreach (DbModifiers modifier in A.DbselectedModifiers)
+                            foreach (DbModifiers modifier in dbItem.DbselectedModifiers)
                             {
                                 ModifierIsInList = false;
 
@@ -571,17 +569,17 @@ namespace LansaTec.Views.MainPage.Buttons
                                 continue;
                             }
 
-                            tempitem = A;
+                            tempitem = dbItem;
 
                             break;
                         }
 
-                        if (A.HasModifiers == false)
+                        if (dbItem.HasModifiers == false)
                         {
                             if (item.HasModifiers == false)
                             {
                                 excist = true;
-                                tempitem = A;
+                                tempitem = dbItem;
                                 break;
                             }
                         }
@@ -662,17 +660,17 @@ namespace LansaTec.Views.MainPage.Buttons
         /// </summary>
         static async Task<Db_Items> orderResponse<T>(String response, int forId) where T : Db_Items, new()
         {
-            Db_Items DB = JsonConvert.DeserializeObject<Db_Items>(response);
-            DB.Id = forId;
+            Db_Items item = JsonConvert.DeserializeObject<Db_Items>(response);
+            item.Id = forId;
             // The modifiers are linked only when HasModifiers was stored as true.
-            if (DB.HasModifiers)
+            if (item.HasModifiers)
             {
-                foreach (var mod in DB.DbselectedModifiers)
+                foreach (var mod in item.DbselectedModifiers)
                 {
-                    mod.Item_Id = DB.Id;
+                    mod.Item_Id = item.Id;
                 }
             }
-            return DB;
+            return item;
         }
         /// <summary>
         /// The page disables the cart tap before navigating, so a double tap cannot open two cart

@@ -237,10 +237,10 @@ namespace LansaTec.Views.MainPage.Buttons
                 // Strips slashes, spaces, colons and the letters P, M and A from the current date
                 // text to form a numeric suffix. The result depends on the device's culture
                 // format.
-                var result2 = System.Text.RegularExpressions.Regex.Replace(System.Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
+                var suffix = System.Text.RegularExpressions.Regex.Replace(System.Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
                 // The order code is the table barcode, then the customer code, then that time
                 // suffix.
-                var ordercode = tablenumber.Text + LogInManager.Customer.CustomerCode365 + result2;
+                var ordercode = tablenumber.Text + LogInManager.Customer.CustomerCode365 + suffix;
 
                 CreateOrder(ordercode);
 
@@ -483,7 +483,7 @@ namespace LansaTec.Views.MainPage.Buttons
         {
             // The tapped view is bound to the modifier it shows. Its Item_Id links it to the cart
             // row that owns it.
-            DbModifiers ModifierInfo = (DbModifiers)((BindableObject)((View)sender)).BindingContext;
+            DbModifiers ModifierInfo = (DbModifiers)((View)sender).BindingContext;
 
             using (var conn = new SQLiteConnection(App.FilePath, true))
             {

@@ -128,37 +128,37 @@ namespace LansaTec.Views.MainPage.Buttons
 
         void ArrowPressed(object sender, EventArgs e)
         {
-            var listview = ((View)sender);
+            var view = ((View)sender);
 
-            var Invoice_Header = (Invoice_Header)listview.BindingContext;
+            var header = (Invoice_Header)view.BindingContext;
 
             // Toggles whether the order is expanded, turning the arrow 90 degrees when open and
             // back to 0 when closed.
-            if (Invoice_Header.isVisible)
+            if (header.isVisible)
             {
-                Invoice_Header.Rotation = 0;
-                Invoice_Header.isVisible = false;
+                header.Rotation = 0;
+                header.isVisible = false;
 
             }
             else
             {
-                Invoice_Header.Rotation = 90;
-                Invoice_Header.isVisible = true;
+                header.Rotation = 90;
+                header.isVisible = true;
 
             }
         }
 
         void Info(System.Object sender, System.EventArgs e)
         {
-            var listview = ((View)sender);
+            var view = ((View)sender);
             // The sender's binding context must be an order line, and its comment is shown in the
             // popup.
-            var List_Invoices = (List_Invoice_Details)listview.BindingContext;
+            var line = (List_Invoice_Details)view.BindingContext;
 
             popUpLayout.IsOpen = true;
 
 
-            Popupcomments(List_Invoices.line_comments);
+            Popupcomments(line.line_comments);
 
 
         }
@@ -290,7 +290,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 }
 
                 //check api
-                var id = await UserTools.GetAllOffers(
+                var result = await UserTools.GetAllOffers(
                     "",
                     "",
                     "",
@@ -301,20 +301,20 @@ namespace LansaTec.Views.MainPage.Buttons
                     itemstring);
 
                 // A non-empty error text stops the run before anything is saved to the cart.
-                if (!id.ErrorContext.Equals(""))
+                if (!result.ErrorContext.Equals(""))
                 {
                     buttonIsEnable = true;
                     this.ShowProgressBar(false);
-                    DisplayAlert("Not added to Cart", id.ErrorContext, "OK");
+                    DisplayAlert("Not added to Cart", result.ErrorContext, "OK");
 
                     return;
 
                 }
-                var List = id.items.ToList();
+                var items = result.items.ToList();
                 //Check with db items
                 foreach (var finalitem in itemList)
                 {
-                    foreach (var orderItem in List)
+                    foreach (var orderItem in items)
                     {
                         if (orderItem.Code.Equals(finalitem.ItemCode))
                         {
@@ -550,21 +550,21 @@ namespace LansaTec.Views.MainPage.Buttons
         /// </summary>
         static async Task<Db_Items> orderResponse<T>(string response, int forId) where T : Db_Items, new()
         {
-            Db_Items MyList = new Db_Items();
-            MyList = JsonConvert.DeserializeObject<Db_Items> (response);
+            Db_Items item = new Db_Items();
+            item = JsonConvert.DeserializeObject<Db_Items> (response);
 
-            MyList.Id = forId;
-            if (MyList.HasModifiers)
+            item.Id = forId;
+            if (item.HasModifiers)
             {
-                foreach (var mod in MyList.DbselectedModifiers)
+                foreach (var mod in item.DbselectedModifiers)
                 {
-                    mod.Item_Id = MyList.Id;
+                    mod.Item_Id = item.Id;
 
                 }
             }
 
 
-            return MyList;
+            return item;
         }
 
         private async void CartPressed(object sender, EventArgs e)

@@ -38,17 +38,17 @@ namespace LansaTec.Views.MainPage.Buttons
                 conn.CreateTable<Db_Cart>();
                 var listedcart = conn.Table<Db_Cart>().ToList();
 
-                foreach (var x in listedcart)
+                foreach (var cartRow in listedcart)
                 {
-                    Db_Items item =  await CArtViewModel.PostGetListCarts(x);
+                    Db_Items item =  await CArtViewModel.PostGetListCarts(cartRow);
 
                     // Only cart rows whose UserCode equals company name + customer code + selected
                     // station are sent. Other rows are skipped, add nothing to the totals and take
                     // no line number, and a successful post deletes only the rows sent.
                     if (item.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                     {
-                        sentcart.Add(x);
-                        var x1 = new List_Invoice_Details
+                        sentcart.Add(cartRow);
+                        var itemDetails = new List_Invoice_Details
                         {
                             line_comments = item.Comments,
                             line_notes = item.Comments,
@@ -64,13 +64,13 @@ namespace LansaTec.Views.MainPage.Buttons
                         //static VAT setting overrides the item's VAT code
                         if (Settings.staticVAT)
                         {
-                            x1.line_vat_code_365 = Settings.vatcode;
-                            x1.line_total_vat_percentage = Convert.ToDecimal(Settings.vatperc);
+                            itemDetails.line_vat_code_365 = Settings.vatcode;
+                            itemDetails.line_total_vat_percentage = Convert.ToDecimal(Settings.vatperc);
                         }
                         else
                         {
-                            x1.line_vat_code_365 = item.line_vat_code_365;
-                            x1.line_total_vat_percentage = item.line_total_vat_percentage;
+                            itemDetails.line_vat_code_365 = item.line_vat_code_365;
+                            itemDetails.line_total_vat_percentage = item.line_total_vat_percentage;
                         }
 
 
@@ -80,59 +80,57 @@ namespace LansaTec.Views.MainPage.Buttons
                             // In static VAT mode the divisor is built from Settings.vatperc, the
                             // same percentage stored on the line. It must parse as a decimal or
                             // Convert.ToDecimal throws.
-                            var linetotalsubtemp = MyRounder.Round(x1.line_price_incl_vat * item.Quantity) / (1 + Convert.ToDecimal(Settings.vatperc) / 100);
-                            x1.line_total_sub = MyRounder.Round(linetotalsubtemp);
+                            itemDetails.line_total_sub = MyRounder.Round(MyRounder.Round(itemDetails.line_price_incl_vat * item.Quantity) / (1 + Convert.ToDecimal(Settings.vatperc) / 100));
                         }
                         else
                         {
                             // Net amount is the VAT-inclusive line total divided by (1 +
                             // VAT%/100). Example: 10.00 / 1.19 = 8.403..., rounded to 8.40.
-                            var linetotalsubtemp = MyRounder.Round(x1.line_price_incl_vat * item.Quantity) /
-                                                   (1 + (x1.line_total_vat_percentage / 100));
-                            x1.line_total_sub = MyRounder.Round(linetotalsubtemp);
+                            itemDetails.line_total_sub = MyRounder.Round(MyRounder.Round(itemDetails.line_price_incl_vat * item.Quantity) /
+                                                   (1 + (itemDetails.line_total_vat_percentage / 100)));
                         }
-                        x1.line_total_discount =
-                            MyRounder.Round(x1.line_total_sub * x1.line_total_discount_percentage / 100);
+                        itemDetails.line_total_discount =
+                            MyRounder.Round(itemDetails.line_total_sub * itemDetails.line_total_discount_percentage / 100);
 
                         // With the discount percentage fixed at 0, the divisor is 1, so the grand
                         // total is just the rounded price times quantity. Example: 5.00 x 2 =
                         // 10.00.
-                        x1.line_total_grand = MyRounder.Round(MyRounder.Round(x1.line_price_incl_vat * item.Quantity) / (1 - x1.line_total_discount_percentage / 100)); 
+                        itemDetails.line_total_grand = MyRounder.Round(MyRounder.Round(itemDetails.line_price_incl_vat * item.Quantity) / (1 - itemDetails.line_total_discount_percentage / 100)); 
 
                         // VAT is whatever is left of the grand total after the net amount less
                         // discount, so net + VAT always adds up to the rounded grand. Example:
                         // 10.00 - (8.40 - 0) = 1.60.
-                        x1.line_total_vat = MyRounder.Round(x1.line_total_grand -
-                                                            (x1.line_total_sub - x1.line_total_discount));
+                        itemDetails.line_total_vat = MyRounder.Round(itemDetails.line_total_grand -
+                                                            (itemDetails.line_total_sub - itemDetails.line_total_discount));
 
 
                         var listedmodifier = new List<List_Modifiers>();
 
                         var ListModifierDetails = new List<List_Invoice_Details>();//for modifier items
 
-                        foreach (var item1 in item.DbselectedModifiers)
+                        foreach (var modifier in item.DbselectedModifiers)
                         {
-                            var x2 = new List_Modifiers
+                            var orderModifier = new List_Modifiers
                             {
                                 modifier_prefix = "",
-                                modifier_name = item1.modifier_name,
-                                modifier_code_365 = item1.modifier_code_365
+                                modifier_name = modifier.modifier_name,
+                                modifier_code_365 = modifier.modifier_code_365
                             };
-                            listedmodifier.Add(x2);
+                            listedmodifier.Add(orderModifier);
 
                             //treat modifiers as items as well -----------
-                            if (Convert.ToDecimal(item1.charge_amount.Replace("€", "").Replace(" ", "")) !=
-                                0 && item1.item_code_365 != "N/A")
+                            if (Convert.ToDecimal(modifier.charge_amount.Replace("€", "").Replace(" ", "")) !=
+                                0 && modifier.item_code_365 != "N/A")
                             {
                                 var modifierDetails = new List_Invoice_Details
                                 {
                                     line_number = Convert.ToString(  ++count),
-                                    item_code_365 = item1.item_code_365,
-                                    line_quantity = x1.line_quantity,
-                                    line_vat_code_365 = item1.vat_code_365,
-                                    line_total_vat_percentage = item1.vat_value * 100,
+                                    item_code_365 = modifier.item_code_365,
+                                    line_quantity = itemDetails.line_quantity,
+                                    line_vat_code_365 = modifier.vat_code_365,
+                                    line_total_vat_percentage = modifier.vat_value * 100,
                                     line_price_incl_vat =
-                                        MyRounder.Round(Convert.ToDecimal(item1.charge_amount.Replace("€", "")
+                                        MyRounder.Round(Convert.ToDecimal(modifier.charge_amount.Replace("€", "")
                                             .Replace(" ", ""))),
                                     line_total_discount_percentage = 0,
                                     is_subitem = false,
@@ -146,23 +144,23 @@ namespace LansaTec.Views.MainPage.Buttons
                                 // root_line_number ties the extra back to its dish's line number.
                                 // If parsing fails, the digits are kept and everything else is
                                 // dropped, so "1a" becomes 1.
-                                try{modifierDetails.root_line_number = Convert.ToInt32(x1.line_number);}
+                                try{modifierDetails.root_line_number = Convert.ToInt32(itemDetails.line_number);}
 
                                 catch(Exception e)
                                 {
                                     // An empty dish line number aborts the whole order. The
                                     // progress bar is hidden and checkout is enabled again so the
                                     // waiter can retry, and nothing is posted.
-                                    if (string.IsNullOrEmpty(x1.line_number))
+                                    if (string.IsNullOrEmpty(itemDetails.line_number))
                                     {
-                                        await DisplayAlert("Modifier: "+ item1.modifier_name, "root_line_number is empty  " + x1.item_code_365, "OK");
+                                        await DisplayAlert("Modifier: "+ modifier.modifier_name, "root_line_number is empty  " + itemDetails.item_code_365, "OK");
                                         this.ShowProgressBar(false);
                                         checkoutbtn.IsEnabled = true;
                                         return;
                                     }
                                     else
                                     {
-                                        var onlyIntStr = new string(x1.line_number.Where(c => char.IsDigit(c)).ToArray());
+                                        var onlyIntStr = new string(itemDetails.line_number.Where(c => char.IsDigit(c)).ToArray());
                                         modifierDetails.root_line_number = Convert.ToInt32(onlyIntStr);
                                     }
                                 
@@ -176,25 +174,23 @@ namespace LansaTec.Views.MainPage.Buttons
                                 }
                                 else
                                 {
-                                    modifierDetails.line_vat_code_365 = item1.vat_code_365;
-                                    modifierDetails.line_total_vat_percentage = item1.vat_value * 100;
+                                    modifierDetails.line_vat_code_365 = modifier.vat_code_365;
+                                    modifierDetails.line_total_vat_percentage = modifier.vat_value * 100;
                                }
 
 
 
                                 if (Settings.staticVAT)
                                 {
-                                    var linetotalsubtemp =
+                                    modifierDetails.line_total_sub = MyRounder.Round(
                                         MyRounder.Round(modifierDetails.line_price_incl_vat * item.Quantity) /
-                                        (1 + Convert.ToDecimal(Settings.vatperc) / 100);
-                                    modifierDetails.line_total_sub = MyRounder.Round(linetotalsubtemp);
+                                        (1 + Convert.ToDecimal(Settings.vatperc) / 100));
                                 }
                                 else
                                 {
-                                    var linetotalsubtemp =
+                                    modifierDetails.line_total_sub = MyRounder.Round(
                                         MyRounder.Round(modifierDetails.line_price_incl_vat * item.Quantity) /
-                                        (1 + (modifierDetails.line_total_vat_percentage / 100));
-                                    modifierDetails.line_total_sub = MyRounder.Round(linetotalsubtemp);
+                                        (1 + (modifierDetails.line_total_vat_percentage / 100)));
                                 }
                                 modifierDetails.line_total_discount =
                                     MyRounder.Round(modifierDetails.line_total_sub *
@@ -244,11 +240,11 @@ namespace LansaTec.Views.MainPage.Buttons
                             }
                         }
 
-                        x1.list_modifiers = listedmodifier.ToArray();
+                        itemDetails.list_modifiers = listedmodifier.ToArray();
 
                         // Lines are sent in this order: the dish, then its priced extras, then its
                         // ingredients. Line numbers rise in the same order.
-                        orderdaDetails.Add(x1);
+                        orderdaDetails.Add(itemDetails);
 
                        
                             foreach (var itemModifier in ListModifierDetails)
@@ -275,7 +271,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                     {
                                         line_number = Convert.ToString(count),
                                         item_code_365 = ingredient.SubCode,
-                                        line_quantity = x1.line_quantity,
+                                        line_quantity = itemDetails.line_quantity,
                                         line_vat_code_365 = ingredient.vat_code_365,
                                         line_total_vat_percentage = ingredient.vat_value,
                                         line_price_incl_vat = MyRounder.Round(Convert.ToDecimal(ingredient.price.Replace("€", "").Replace(" ", ""))),
@@ -287,18 +283,18 @@ namespace LansaTec.Views.MainPage.Buttons
 
                                     // Ingredients point back to their dish through
                                     // root_line_number, in the same way as extras.
-                                    try{subitemDetails.root_line_number = Convert.ToInt32(x1.line_number);}
+                                    try{subitemDetails.root_line_number = Convert.ToInt32(itemDetails.line_number);}
                                     catch (Exception e) {
-                                        if (string.IsNullOrEmpty(x1.line_number))
+                                        if (string.IsNullOrEmpty(itemDetails.line_number))
                                         {
-                                            await DisplayAlert("Subitem: " + subitemDetails.item_code_365, "root_line_number is empty  " + x1.item_code_365, "OK");
+                                            await DisplayAlert("Subitem: " + subitemDetails.item_code_365, "root_line_number is empty  " + itemDetails.item_code_365, "OK");
                                             this.ShowProgressBar(false);
                                             checkoutbtn.IsEnabled = true;
                                             return;
                                         }
                                         else
                                         {
-                                            var onlyIntStr = new string(x1.line_number.Where(c => char.IsDigit(c)).ToArray());
+                                            var onlyIntStr = new string(itemDetails.line_number.Where(c => char.IsDigit(c)).ToArray());
                                             subitemDetails.root_line_number = Convert.ToInt32(onlyIntStr);
                                         }
                                     
@@ -320,17 +316,15 @@ namespace LansaTec.Views.MainPage.Buttons
 
                                     if (Settings.staticVAT)
                                     {
-                                        var linetotalsubtemp =
+                                        subitemDetails.line_total_sub = MyRounder.Round(
                                             MyRounder.Round(subitemDetails.line_price_incl_vat * item.Quantity) /
-                                            (1 + Convert.ToDecimal(Settings.vatperc) / 100);
-                                        subitemDetails.line_total_sub = MyRounder.Round(linetotalsubtemp);
+                                            (1 + Convert.ToDecimal(Settings.vatperc) / 100));
                                     }
                                     else
                                     {
-                                        var linetotalsubtemp =
+                                        subitemDetails.line_total_sub = MyRounder.Round(
                                             MyRounder.Round(subitemDetails.line_price_incl_vat * item.Quantity) /
-                                            (1 + (subitemDetails.line_total_vat_percentage / 100));
-                                        subitemDetails.line_total_sub = MyRounder.Round(linetotalsubtemp);
+                                            (1 + (subitemDetails.line_total_vat_percentage / 100)));
                                     }
                                     subitemDetails.line_total_discount =
                                         MyRounder.Round(subitemDetails.line_total_sub *
@@ -385,10 +379,10 @@ namespace LansaTec.Views.MainPage.Buttons
                         // gets a fresh number.
                         count++;
 
-                        etotalSub += x1.line_total_sub;
-                        etotalDiscount += x1.line_total_discount;
-                        etotalGrand += x1.line_total_grand;
-                        etotalVat += x1.line_total_vat;
+                        etotalSub += itemDetails.line_total_sub;
+                        etotalDiscount += itemDetails.line_total_discount;
+                        etotalGrand += itemDetails.line_total_grand;
+                        etotalVat += itemDetails.line_total_vat;
 
                     }
                 }
@@ -469,13 +463,13 @@ namespace LansaTec.Views.MainPage.Buttons
             var resOrder = await UserTools.CreateNewOrder(mainDocumentData, orderdaDetails.ToArray(), ListPayments.ToArray(),table);
             // Response code "1" means the order was accepted. Only then is the local cart cleared
             // and the table state reset.
-            if (resOrder.ResponseCode.Equals("1"))
+            if (resOrder.ResponseCode.Equals(Constants.ApiResponseSuccess))
             {
 
                 using (var conn = new global::SQLite.SQLiteConnection(App.FilePath, true))
                 {
-                    foreach (var x in sentcart)
-                        conn.Delete(x);
+                    foreach (var cartRow in sentcart)
+                        conn.Delete(cartRow);
                     // The category rows of the same key are cleared along with the cart.
                     foreach (var c in conn.Table<Db_Categories>().ToList())
                         if (c.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))

@@ -17,12 +17,12 @@ namespace LansaTec.Views.MainPage.Buttons
         /// </summary>
         private void BuildPage()
         {
-            test2 = new CArtViewModel();
+            cartViewModel = new CArtViewModel();
             DealsPageViewModel categoriesViewModel = new DealsPageViewModel();
 
             Resources.Add("Categories", categoriesViewModel);
             BackgroundColor = Color.White;
-            BindingContext = test2;
+            BindingContext = cartViewModel;
 
             Grid rootGrid = new Grid();
             rootGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });

@@ -8,9 +8,9 @@ namespace LansaTec.Views.MainPage.Buttons
 {
     public partial class MyCartNew : ContentPage
     {
-        // The controls BuildPage (MyCartNew.5) creates; MyCartNew.xaml holds only the suggestion
+        // The controls BuildPage creates; MyCartNew.xaml holds only the suggestion
         // template, so no field is generated for them.
-        private CArtViewModel test2;
+        private CArtViewModel cartViewModel;
         private Grid backbutton;
         private Image imagecounter;
         private MyLabel Counter;
@@ -34,10 +34,10 @@ namespace LansaTec.Views.MainPage.Buttons
         private SfListView ListView;
 
         // The template loaders BuildPage and LoadCartItemTemplate use, joined to the templates the
-        // other pieces and MyCartNew.xaml hold.
+        // other files and MyCartNew.xaml hold.
         private object LoadCommentTemplate() => CommentLabelTemplate.CreateContent();
         private object LoadCategoryTemplate() => CreateCategoryHeaderTemplate().CreateContent();
-        private object LoadSuggestionTemplate() => ((DataTemplate)Resources["TestTemplate"]).CreateContent();
+        private object LoadSuggestionTemplate() => ((DataTemplate)Resources["SuggestionTemplate"]).CreateContent();
         private object LoadIngredientTemplate() => CreateIngredientItemTemplate().CreateContent();
         private object LoadModifierTemplate() => CreateModifierTemplate().CreateContent();
 

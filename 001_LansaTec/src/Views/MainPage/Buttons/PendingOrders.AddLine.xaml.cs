@@ -87,7 +87,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 List<AddDoubles> newlist = new List<AddDoubles>();
                 var hasModifier = false;
                 List_Invoice_Details selecteditems = (List_Invoice_Details)((View)sender).BindingContext;
-                List<DbModifiers> lst = new List<DbModifiers>();
+                List<DbModifiers> selectedModifiers = new List<DbModifiers>();
                 List<List_Modifiers> OldList = new List<List_Modifiers>();
                 List<List_Modifiers> Replacelist = new List<List_Modifiers>();
                 OldList = selecteditems.list_modifiers;
@@ -102,11 +102,11 @@ namespace LansaTec.Views.MainPage.Buttons
                     hasModifier = false;
                     foreach (List_Modifiers itemmodifier in OldList)
                     {
-                        string stripped_text = Regex.Replace(itemmodifier.modifier_name, @"\s", "");
-                        string strippedText = Regex.Replace(CopyModifier.modifier_name, @"\s", "");
-                        string build_array = Regex.Replace(stripped_text, @"[^0-9a-zA-Z\._]", "");
-                        string build_array2 = Regex.Replace(strippedText, @"[^0-9a-zA-Z\._]", "");
-                        if (build_array.Equals(build_array2))
+                        string lineNameNoSpaces = Regex.Replace(itemmodifier.modifier_name, @"\s", "");
+                        string catalogueNameNoSpaces = Regex.Replace(CopyModifier.modifier_name, @"\s", "");
+                        string lineName = Regex.Replace(lineNameNoSpaces, @"[^0-9a-zA-Z\._]", "");
+                        string catalogueName = Regex.Replace(catalogueNameNoSpaces, @"[^0-9a-zA-Z\._]", "");
+                        if (lineName.Equals(catalogueName))
                         {
                             // The catalogue entry is copied rather than the line's own modifier,
                             // so the current code, charge and VAT are the ones carried over.
@@ -141,7 +141,7 @@ namespace LansaTec.Views.MainPage.Buttons
                             }
 
 
-                            lst.Add(modi);
+                            selectedModifiers.Add(modi);
                             hasModifier = true;
                             Removethisitem = itemmodifier;
                             // Only the first matching line modifier is taken for each catalogue
@@ -168,39 +168,39 @@ namespace LansaTec.Views.MainPage.Buttons
                 Additems.ItemCode = selecteditems.item_code_365;
                 Additems.ItemName = selecteditems.item_name;
                 Additems.Quantity = Convert.ToInt32(selecteditems.line_quantity);
-                Additems.DbselectedModifiers = lst;
+                Additems.DbselectedModifiers = selectedModifiers;
 
 
-                List<Item> item2 = new List<Item>();
+                List<Item> foundItems = new List<Item>();
 
                 // The cached item list is tried first. The API is called only when there is no
                 // cache or the code is not in it.
                 if (CountItemsSqlite.allitems != null)
                 {
-                    Item c = CountItemsSqlite.allitems.Find(x => x.Code.Equals(Additems.ItemCode));
-                    if (c != null)
+                    Item cachedItem = CountItemsSqlite.allitems.Find(x => x.Code.Equals(Additems.ItemCode));
+                    if (cachedItem != null)
                     {
-                        item2.Add(c);
+                        foundItems.Add(cachedItem);
                     }
                     else
                     {
-                        item2 = await CheckApi(Additems.ItemCode);
+                        foundItems = await CheckApi(Additems.ItemCode);
                     }
                 }
                 else
                 {
-                    item2 = await CheckApi(Additems.ItemCode);
+                    foundItems = await CheckApi(Additems.ItemCode);
                 }
 
                 // A null result means CheckApi has already shown the error, re-enabled the button
                 // and reset the frame.
-                if (item2 == null)
+                if (foundItems == null)
                 {
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(() => DependencyService.Get<Toast>().Show("Item not found"));
                     this.ShowProgressBar(false);
                     return;
                 }
-                else if (item2.Count == 0)
+                else if (foundItems.Count == 0)
                 {
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(() => DependencyService.Get<Toast>().Show("Item not found"));
                     this.ShowProgressBar(false);
@@ -233,41 +233,40 @@ namespace LansaTec.Views.MainPage.Buttons
 
                 // Only the entry whose code equals the line's code is used. The loop stops after
                 // the first one.
-                foreach (Item item3 in item2)
+                foreach (Item foundItem in foundItems)
                 {
-                    if (item3.Code.Equals(Additems.ItemCode))
+                    if (foundItem.Code.Equals(Additems.ItemCode))
                     {
-                        Additems.ItemName = item3.Name;
-                        Additems.ItemCode = item3.Code;
-                        Additems.ItemDesc = item3.description;
-                        Additems.line_vat_code_365 = item3.vat_code_365;
-                        Additems.line_total_vat_percentage = Convert.ToDecimal(item3.vat_percent);
-                        Additems.ItemPrice = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(item3.SelectedPriceInclude));
+                        Additems.ItemName = foundItem.Name;
+                        Additems.ItemCode = foundItem.Code;
+                        Additems.ItemDesc = foundItem.description;
+                        Additems.line_vat_code_365 = foundItem.vat_code_365;
+                        Additems.line_total_vat_percentage = Convert.ToDecimal(foundItem.vat_percent);
+                        Additems.ItemPrice = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(foundItem.SelectedPriceInclude));
 
                         if (SettingsViewModel.UsesAttributes == true)
                         {
                             // ItemAttr chooses which of the six attribute codes acts as the
                             // category. Any value outside 1 to 6 leaves Category_code unset.
-                            var i = Convert.ToInt32(SettingsViewModel.ItemAttr);
-                            switch (i)
+                            switch (Convert.ToInt32(SettingsViewModel.ItemAttr))
                             {
                                 case 1:
-                                    Additems.Category_code = item3.attribute_1_code_365;
+                                    Additems.Category_code = foundItem.attribute_1_code_365;
                                     break;
                                 case 2:
-                                    Additems.Category_code = item3.attribute_2_code_365;
+                                    Additems.Category_code = foundItem.attribute_2_code_365;
                                     break;
                                 case 3:
-                                    Additems.Category_code = item3.attribute_3_code_365;
+                                    Additems.Category_code = foundItem.attribute_3_code_365;
                                     break;
                                 case 4:
-                                    Additems.Category_code = item3.attribute_4_code_365;
+                                    Additems.Category_code = foundItem.attribute_4_code_365;
                                     break;
                                 case 5:
-                                    Additems.Category_code = item3.attribute_5_code_365;
+                                    Additems.Category_code = foundItem.attribute_5_code_365;
                                     break;
                                 case 6:
-                                    Additems.Category_code = item3.attribute_6_code_365;
+                                    Additems.Category_code = foundItem.attribute_6_code_365;
                                     break;
                                 default:
                                     break;
@@ -275,7 +274,7 @@ namespace LansaTec.Views.MainPage.Buttons
                         }
                         else
                         {
-                            Additems.Category_code = item3.CategoryCode;
+                            Additems.Category_code = foundItem.CategoryCode;
 
                         }
 
@@ -284,9 +283,9 @@ namespace LansaTec.Views.MainPage.Buttons
                         // Ingredients are copied only when the setting allows it and the item has
                         // an ingredient array. An empty array gives HasIngredients false and an
                         // empty list.
-                        if (item3.Ingredients != null && Settings.UseIngredients == true)
+                        if (foundItem.Ingredients != null && Settings.UseIngredients == true)
                         {
-                            if (item3.Ingredients.Length != 0)
+                            if (foundItem.Ingredients.Length != 0)
                             {
                                 Additems.HasIngredients = true;
                             }
@@ -294,8 +293,8 @@ namespace LansaTec.Views.MainPage.Buttons
                             {
                                 Additems.HasIngredients = false;
                             }
-                            var lst2 = new List<DbIngredients>();
-                            foreach (Ingredient ingredient in item3.Ingredients)
+                            var selectedIngredients = new List<DbIngredients>();
+                            foreach (Ingredient ingredient in foundItem.Ingredients)
                             {
 
                                 var itemIngr = new DbIngredients
@@ -311,7 +310,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                 // it is priced at "€ 0.00".
                                 if (itemIngr.hasCharge)
                                 {
-                                    itemIngr.price = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(item3.PreviewsPrice));
+                                    itemIngr.price = "€ " + string.Format("{0:0.00}", Convert.ToDecimal(foundItem.PreviewsPrice));
                                 }
                                 else
                                 {
@@ -330,9 +329,9 @@ namespace LansaTec.Views.MainPage.Buttons
                                 }
 
 
-                                lst2.Add(itemIngr);
+                                selectedIngredients.Add(itemIngr);
                             }
-                            Additems.DbselectedIngredients = lst2;
+                            Additems.DbselectedIngredients = selectedIngredients;
                         }
                         else
                         {
@@ -361,7 +360,7 @@ namespace LansaTec.Views.MainPage.Buttons
                         // Items with a zero price are refused after all fields are filled in. The
                         // frame goes back one colour step and the button is re-enabled before
                         // returning, so nothing is saved.
-                        if (Convert.ToDecimal(item3.SelectedPriceInclude) == decimal.Zero)
+                        if (Convert.ToDecimal(foundItem.SelectedPriceInclude) == decimal.Zero)
                         {
                             Additems.RemoveZero = false;
                             Xamarin.Forms.Device.BeginInvokeOnMainThread(() => DependencyService.Get<Toast>().Show("Cant add Price Zero"));

@@ -127,19 +127,19 @@ namespace LansaTec.Views.MainPage.Buttons
                         if (!dead)
                         {
                             count = 0;
-                            List_Item_Categories data1 = CountItemsSqlite.Subcategories.Find(c =>
+                            List_Item_Categories subcategory = CountItemsSqlite.Subcategories.Find(c =>
                             c.item_category_code_365.Equals(ItemInfo.Category_code));
-                            if (data1 != null)
+                            if (subcategory != null)
                             {
-                                foreach (Db_Categories data2 in items)
+                                foreach (Db_Categories parentRow in items)
                                 {
-                                    if (data2.Category_code_365.Equals(data1.item_category_parent_code_365) && data2.UserCode.Equals(SaveDepData.CompanyName
-                                        + Classes.Static.LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && data2.SubCategory.Equals(data1.item_category_code_365))
+                                    if (parentRow.Category_code_365.Equals(subcategory.item_category_parent_code_365) && parentRow.UserCode.Equals(SaveDepData.CompanyName
+                                        + Classes.Static.LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && parentRow.SubCategory.Equals(subcategory.item_category_code_365))
                                     {
                                         count++;
                                         if (ItemInfo.Quantity < count)
                                             break;
-                                        conn.Delete<Db_Categories>(data2.Id);
+                                        conn.Delete<Db_Categories>(parentRow.Id);
                                     }
                                 }
 
@@ -259,27 +259,27 @@ namespace LansaTec.Views.MainPage.Buttons
                         // This searches the cached selectedcat list, not the freshly read items
                         // list. selectedcat is reloaded at the end so the next tap sees the rows
                         // deleted here.
-                        Db_Categories data1 = selectedcat.Find(x => x.Category_code_365.Equals(ItemInfo.Category_code)
+                        Db_Categories categoryRow = selectedcat.Find(x => x.Category_code_365.Equals(ItemInfo.Category_code)
                         && x.UserCode.Equals(SaveDepData.CompanyName + Classes.Static.LogInManager.Customer.CustomerCode365 + ViewModels.SettingsViewModel.Selectedstation));
                         // Exactly one category row is removed per unit taken away, either the
                         // direct category row or, failing that, the first matching
                         // parent/subcategory row.
-                        if (data1 != null)
+                        if (categoryRow != null)
                         {
-                            conn.Delete<Db_Categories>(data1.Id);
+                            conn.Delete<Db_Categories>(categoryRow.Id);
                         }
                         else
                         {
-                            List_Item_Categories data2 = CountItemsSqlite.Subcategories.Find(c =>
+                            List_Item_Categories subcategory = CountItemsSqlite.Subcategories.Find(c =>
                             c.item_category_code_365.Equals(ItemInfo.Category_code));
-                            if (data2 != null)
+                            if (subcategory != null)
                             {
-                                foreach (Db_Categories data3 in selectedcat)
+                                foreach (Db_Categories parentRow in selectedcat)
                                 {
-                                    if (data3.Category_code_365.Equals(data2.item_category_parent_code_365) && data3.UserCode.Equals(SaveDepData.CompanyName
-                                        + Classes.Static.LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && data3.SubCategory.Equals(data2.item_category_code_365))
+                                    if (parentRow.Category_code_365.Equals(subcategory.item_category_parent_code_365) && parentRow.UserCode.Equals(SaveDepData.CompanyName
+                                        + Classes.Static.LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && parentRow.SubCategory.Equals(subcategory.item_category_code_365))
                                     {
-                                        conn.Delete<Db_Categories>(data3.Id);
+                                        conn.Delete<Db_Categories>(parentRow.Id);
                                         break;
                                     }
                                 }
@@ -384,31 +384,31 @@ namespace LansaTec.Views.MainPage.Buttons
                         using (SQLiteConnection connection = new SQLiteConnection(App.FilePath))
                         {
                             connection.CreateTable<Db_Categories>();
-                            Db_Categories data1 = selectedcat.Find(x => x.Category_code_365.Equals(ItemInfo.Category_code)
+                            Db_Categories categoryRow = selectedcat.Find(x => x.Category_code_365.Equals(ItemInfo.Category_code)
                             && x.UserCode.Equals(SaveDepData.CompanyName + Classes.Static.LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation));
-                            if (data1 != null)
+                            if (categoryRow != null)
                             {
                                 // An existing row is inserted again to represent the extra unit.
                                 // Whether this creates a new row or conflicts depends on how
                                 // Db_Categories keys its Id. selectedcat is not reloaded
                                 // afterwards.
-                                connection.Insert(data1);
+                                connection.Insert(categoryRow);
                             }
                             else
                             {
-                                List_Item_Categories data2 = CountItemsSqlite.Subcategories.Find(c =>
+                                List_Item_Categories subcategory = CountItemsSqlite.Subcategories.Find(c =>
                                 c.item_category_code_365.Equals(ItemInfo.Category_code));
-                                if (data2 != null)
+                                if (subcategory != null)
                                 {
-                                    foreach (Db_Categories data3 in selectedcat)
+                                    foreach (Db_Categories parentRow in selectedcat)
                                     {
-                                        if (data3.Category_code_365.Equals(data2.item_category_parent_code_365) && data3.UserCode.Equals(SaveDepData.CompanyName
-                                            + Classes.Static.LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && data3.SubCategory.Equals(data2.item_category_code_365))
+                                        if (parentRow.Category_code_365.Equals(subcategory.item_category_parent_code_365) && parentRow.UserCode.Equals(SaveDepData.CompanyName
+                                            + Classes.Static.LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && parentRow.SubCategory.Equals(subcategory.item_category_code_365))
                                         {
                                             // This insert goes through the outer conn, while the
                                             // direct-category branch uses connection. Both point
                                             // at the same App.FilePath.
-                                            conn.Insert(data3);
+                                            conn.Insert(parentRow);
                                             break;
                                         }
                                     }
@@ -435,8 +435,7 @@ namespace LansaTec.Views.MainPage.Buttons
         /// </summary>
         static async Task<Db_Items> orderResponse<T>(string response, Db_Cart forId) where T : Db_Items, new()
         {
-            Db_Items myresponse = JsonConvert.DeserializeObject<Db_Items>(response);
-            return myresponse;
+            return JsonConvert.DeserializeObject<Db_Items>(response);
         }
 
         async void SuggestionOnClick(object sender, EventArgs e)
@@ -470,9 +469,9 @@ namespace LansaTec.Views.MainPage.Buttons
         }
         void Info(object sender, EventArgs e)
         {
-            Db_Items it = (Db_Items)((View)sender).BindingContext;
+            Db_Items item = (Db_Items)((View)sender).BindingContext;
             popUpLayout.IsOpen = true;
-            Popupcomments(it.Comments);
+            Popupcomments(item.Comments);
         }
         void Popupcomments(string comment)
         {

@@ -45,15 +45,15 @@ namespace LansaTec.Views.MainPage.Buttons
 
                 var cart = conn.Table<Db_Cart>().ToList();
 
-                foreach (var it in cart)
+                foreach (var cartRow in cart)
                 {
-                    var item = await CArtViewModel.PostGetListCarts(it);
+                    var item = await CArtViewModel.PostGetListCarts(cartRow);
                     // Only cart rows whose UserCode equals company name + customer code + selected
                     // station are turned into order lines. Other rows are skipped here, and only
                     // the rows sent are deleted after a successful send.
                     if (item.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                     {
-                        sentcart.Add(it);
+                        sentcart.Add(cartRow);
                         var add = new List_Invoice_Details
                         {
                             line_comments = item.Comments,
@@ -78,17 +78,15 @@ namespace LansaTec.Views.MainPage.Buttons
                         }
                         if (Settings.staticVAT)
                         {
-                            var TotalSub = MyRounder.Round(add.line_price_incl_vat * item.Quantity) /
-                                           (1.0M + Convert.ToDecimal(Settings.vatperc) / 100);
-                            add.line_total_sub = MyRounder.Round(TotalSub);
+                            add.line_total_sub = MyRounder.Round(MyRounder.Round(add.line_price_incl_vat * item.Quantity) /
+                                           (1.0M + Convert.ToDecimal(Settings.vatperc) / 100));
                         }
                         else
                         {
                             // Net = gross / (1 + rate/100). For example, 10.00 / 1.19 = 8.403…,
                             // rounded to 8.40.
-                            var TotalSub = MyRounder.Round(add.line_price_incl_vat * item.Quantity) /
-                                           (1.0M + add.line_total_vat_percentage / 100);
-                            add.line_total_sub = MyRounder.Round(TotalSub);
+                            add.line_total_sub = MyRounder.Round(MyRounder.Round(add.line_price_incl_vat * item.Quantity) /
+                                           (1.0M + add.line_total_vat_percentage / 100));
                         }
 
                         // The discount percentage is fixed at 0 above, so this is always 0.
@@ -108,20 +106,20 @@ namespace LansaTec.Views.MainPage.Buttons
 
                         var tempmod = new List<List_Invoice_Details>();
 
-                        foreach (var mods in item.DbselectedModifiers)
+                        foreach (var modifier in item.DbselectedModifiers)
                         {
-                            var modss = new List_Modifiers
+                            var orderModifier = new List_Modifiers
                             {
                                 modifier_prefix = "",
-                                modifier_name = mods.modifier_name,
-                                modifier_code_365 = mods.modifier_code_365
+                                modifier_name = modifier.modifier_name,
+                                modifier_code_365 = modifier.modifier_code_365
                             };
-                            mod.Add(modss);
+                            mod.Add(orderModifier);
                             // Only modifiers with a non-zero charge and a real item code become
                             // separate invoice lines. Every modifier, paid or free, is still
                             // listed by name in the main item's list_modifiers.
-                            if (Convert.ToDecimal(mods.charge_amount.Replace("€", "").Replace(" ", "")) != 0.000M &&
-                                mods.item_code_365 != "N/A")
+                            if (Convert.ToDecimal(modifier.charge_amount.Replace("€", "").Replace(" ", "")) != 0.000M &&
+                                modifier.item_code_365 != "N/A")
                             {
                                 // A paid modifier takes the next number after its main item.
                                 // root_line_number below points it back to that main item.
@@ -129,12 +127,12 @@ namespace LansaTec.Views.MainPage.Buttons
                                 var addpaid = new List_Invoice_Details
                                 {
                                     line_number = Convert.ToString(count),
-                                    item_code_365 = mods.item_code_365,
+                                    item_code_365 = modifier.item_code_365,
                                     line_quantity = Convert.ToString(add.line_quantity),
                                     line_price_incl_vat =
                                         MyRounder.Round(
                                             Convert.ToDecimal(
-                                                mods.charge_amount.Replace("€", "").Replace(" ", ""))),
+                                                modifier.charge_amount.Replace("€", "").Replace(" ", ""))),
                                     line_total_discount_percentage = 0.000M,
                                     is_subitem = false,
                                     line_notes = "",
@@ -152,7 +150,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                 {
                                     if (string.IsNullOrEmpty(add.line_number))
                                     {
-                                        await DisplayAlert("Modifier: " + mods.modifier_name, "root_line_number is empty  " + add.item_code_365, "OK");
+                                        await DisplayAlert("Modifier: " + modifier.modifier_name, "root_line_number is empty  " + add.item_code_365, "OK");
                                         this.ShowProgressBar(false);
                                         checkoutbtn.IsEnabled = true;
                                         // Returning here sends nothing. The progress bar is hidden
@@ -171,50 +169,48 @@ namespace LansaTec.Views.MainPage.Buttons
                                 }
                                 else
                                 {
-                                    addpaid.line_vat_code_365 = mods.vat_code_365;
+                                    addpaid.line_vat_code_365 = modifier.vat_code_365;
                                     // vat_value is scaled by 100 to a percentage, so 0.19 becomes
                                     // 19, matching the percentage form used in the divisions
                                     // below.
-                                    addpaid.line_total_vat_percentage = mods.vat_value * 100;
+                                    addpaid.line_total_vat_percentage = modifier.vat_value * 100;
                                 }
 
                                 if (Settings.staticVAT)
                                 {
-                                    var TotalSub = MyRounder.Round(addpaid.line_price_incl_vat * item.Quantity) /
-                                                   (1.0M + Convert.ToDecimal(Settings.vatperc) / 100);
-                                    addpaid.line_total_sub = MyRounder.Round(TotalSub);
+                                    addpaid.line_total_sub = MyRounder.Round(MyRounder.Round(addpaid.line_price_incl_vat * item.Quantity) /
+                                                   (1.0M + Convert.ToDecimal(Settings.vatperc) / 100));
                                 }
                                 else
                                 {
-                                    var TotalSub = MyRounder.Round(addpaid.line_price_incl_vat * item.Quantity) /
-                                                   (1.0M + addpaid.line_total_vat_percentage / 100);
-                                    addpaid.line_total_sub = MyRounder.Round(TotalSub);
+                                    addpaid.line_total_sub = MyRounder.Round(MyRounder.Round(addpaid.line_price_incl_vat * item.Quantity) /
+                                                   (1.0M + addpaid.line_total_vat_percentage / 100));
                                 }
 
                                 //Checking if it is int
-                                var to = 0;
+                                var parsedQuantity = 0;
                                 // The quantity is copied from the main item as text. It is parsed
                                 // back to an integer for the gross total, with a digits-only
                                 // fallback if parsing fails.
                                 try
                                 {
-                                    to = Convert.ToInt32(addpaid.line_quantity);
+                                    parsedQuantity = Convert.ToInt32(addpaid.line_quantity);
                                 }
                                 catch (Exception e)
                                 {
                                     if (string.IsNullOrEmpty(addpaid.line_quantity))
                                     {
-                                        await DisplayAlert("Modifier: " + mods.modifier_name, "quantity is empty  " + add.item_code_365, "OK");
+                                        await DisplayAlert("Modifier: " + modifier.modifier_name, "quantity is empty  " + add.item_code_365, "OK");
                                         this.ShowProgressBar(false);
                                         checkoutbtn.IsEnabled = true;
                                         return;
                                     }
                                     var onlydigits = new string(addpaid.line_quantity.Where(char.IsDigit).ToArray());
-                                    to = Convert.ToInt32(onlydigits);
+                                    parsedQuantity = Convert.ToInt32(onlydigits);
                                 }
                                 // A paid modifier's gross uses the parsed quantity, but its net
                                 // above uses item.Quantity. Both come from the same cart item.
-                                addpaid.line_total_grand = MyRounder.Round(MyRounder.Round(addpaid.line_price_incl_vat * to) / (1.0M - addpaid.line_total_discount_percentage / 100));
+                                addpaid.line_total_grand = MyRounder.Round(MyRounder.Round(addpaid.line_price_incl_vat * parsedQuantity) / (1.0M - addpaid.line_total_discount_percentage / 100));
 
                                 addpaid.line_total_vat = MyRounder.Round(addpaid.line_total_grand - (addpaid.line_total_sub - addpaid.line_total_discount));
                                 tempmod.Add(addpaid);
@@ -238,7 +234,7 @@ namespace LansaTec.Views.MainPage.Buttons
                             orderdaDetails.Add(modif);
                         }
 
-                        var subss = new List<List_Invoice_Details>();
+                        var subitems = new List<List_Invoice_Details>();
 
                         // Ingredient lines are added only when the UseIngredients setting is on
                         // and the item has selected ingredients.
@@ -246,18 +242,18 @@ namespace LansaTec.Views.MainPage.Buttons
                         {
                             if (item.DbselectedIngredients != null)
                             {
-                                foreach (var subite in item.DbselectedIngredients)
+                                foreach (var ingredient in item.DbselectedIngredients)
                                 {
                                     count = count + 1;
-                                    var subs = new List_Invoice_Details
+                                    var subitemDetails = new List_Invoice_Details
                                     {
                                         line_number = Convert.ToString(count),
-                                        item_code_365 = subite.SubCode,
+                                        item_code_365 = ingredient.SubCode,
                                         line_quantity = Convert.ToString(add.line_quantity),
-                                        line_vat_code_365 = subite.vat_code_365,
-                                        line_total_vat_percentage = subite.vat_value,
+                                        line_vat_code_365 = ingredient.vat_code_365,
+                                        line_total_vat_percentage = ingredient.vat_value,
                                         line_price_incl_vat =
-                                            MyRounder.Round(Convert.ToDecimal(subite.price.Replace("€", "").Replace(" ", ""))),
+                                            MyRounder.Round(Convert.ToDecimal(ingredient.price.Replace("€", "").Replace(" ", ""))),
                                         line_total_discount_percentage = 0.000M,
                                         is_subitem = true,
                                         line_notes = "",
@@ -266,84 +262,82 @@ namespace LansaTec.Views.MainPage.Buttons
 
                                     try
                                     {
-                                        subs.root_line_number = Convert.ToInt32(add.line_number);
+                                        subitemDetails.root_line_number = Convert.ToInt32(add.line_number);
                                     }
                                     catch (Exception e)
                                     {
                                         if (string.IsNullOrEmpty(add.line_number))
                                         {
-                                            await DisplayAlert("Subitem: " + subs.item_code_365, "root_line_number is empty  " + add.item_code_365, "OK");
+                                            await DisplayAlert("Subitem: " + subitemDetails.item_code_365, "root_line_number is empty  " + add.item_code_365, "OK");
                                             this.ShowProgressBar(false);
                                             checkoutbtn.IsEnabled = true;
                                             return;
                                         }
                                         var onlydigits = new string(add.line_number.Where(char.IsDigit).ToArray());
-                                        subs.root_line_number = Convert.ToInt32(onlydigits);
+                                        subitemDetails.root_line_number = Convert.ToInt32(onlydigits);
                                     }
 
                                     if (Settings.staticVAT)
                                     {
-                                        subs.line_vat_code_365 = Settings.vatcode;
-                                        subs.line_total_vat_percentage = Convert.ToDecimal(Settings.vatperc);
+                                        subitemDetails.line_vat_code_365 = Settings.vatcode;
+                                        subitemDetails.line_total_vat_percentage = Convert.ToDecimal(Settings.vatperc);
                                     }
                                     else
                                     {
-                                        subs.line_vat_code_365 = subite.vat_code_365;
-                                        subs.line_total_vat_percentage = subite.vat_value;
+                                        subitemDetails.line_vat_code_365 = ingredient.vat_code_365;
+                                        subitemDetails.line_total_vat_percentage = ingredient.vat_value;
                                     }
 
 
 
                                     if (Settings.staticVAT)
                                     {
-                                        var TotalSub = MyRounder.Round(subs.line_price_incl_vat * item.Quantity) /
-                                                       (1.0M + Convert.ToDecimal(Settings.vatperc) / 100);
-                                        subs.line_total_sub = MyRounder.Round(TotalSub);
+                                        subitemDetails.line_total_sub = MyRounder.Round(MyRounder.Round(subitemDetails.line_price_incl_vat * item.Quantity) /
+                                                       (1.0M + Convert.ToDecimal(Settings.vatperc) / 100));
                                     }
                                     else
                                     {
-                                        var TotalSub = MyRounder.Round(subs.line_price_incl_vat * item.Quantity) /
-                                                       (1.0M + subs.line_total_vat_percentage / 100);
-                                        subs.line_total_sub = MyRounder.Round(TotalSub);
+                                        subitemDetails.line_total_sub = MyRounder.Round(MyRounder.Round(subitemDetails.line_price_incl_vat * item.Quantity) /
+                                                       (1.0M + subitemDetails.line_total_vat_percentage / 100));
                                     }
 
 
-                                    subs.line_total_discount = MyRounder.Round(subs.line_total_sub * subs.line_total_discount_percentage / 100);
+                                    subitemDetails.line_total_discount = MyRounder.Round(subitemDetails.line_total_sub * subitemDetails.line_total_discount_percentage / 100);
 
 
-                                    var qq = 0;
+                                    var parsedQuantity = 0;
                                     try
                                     {
-                                        qq = Convert.ToInt32(subs.line_quantity);
+                                        parsedQuantity = Convert.ToInt32(subitemDetails.line_quantity);
                                     }
                                     catch (Exception e)
                                     {
-                                        if (string.IsNullOrEmpty(subs.line_quantity))
+                                        if (string.IsNullOrEmpty(subitemDetails.line_quantity))
                                         {
-                                            await DisplayAlert("Modifier: " + subs.item_code_365, "quantity is empty  " + add.item_code_365, "OK");
+                                            await DisplayAlert("Modifier: " + subitemDetails.item_code_365, "quantity is empty  " + add.item_code_365, "OK");
                                             this.ShowProgressBar(false);
                                             checkoutbtn.IsEnabled = true;
                                             return;
                                         }
-                                        var onlydigits = new string(subs.line_quantity.Where(char.IsDigit).ToArray());
-                                        qq = Convert.ToInt32(onlydigits);
+                                        var onlydigits = new string(subitemDetails.line_quantity.Where(char.IsDigit).ToArray());
+                                        parsedQuantity = Convert.ToInt32(onlydigits);
                                     }
 
                                     // The gross uses the parsed quantity, as for paid modifiers.
-                                    subs.line_total_grand = MyRounder.Round(MyRounder.Round(subs.line_price_incl_vat * qq) / (1.0M - subs.line_total_discount_percentage / 100));
+                                    subitemDetails.line_total_grand = MyRounder.Round(MyRounder.Round(subitemDetails.line_price_incl_vat * parsedQuantity) / (1.0M - subitemDetails.line_total_discount_percentage / 100));
 
-                                    subs.line_total_vat = MyRounder.Round(subs.line_total_grand - (subs.line_total_sub - subs.line_total_discount));
-                                    subss.Add(subs);
-                                    etotalSub = etotalSub + subs.line_total_sub;
-                                    etotalDiscount = etotalDiscount + subs.line_total_discount;
-                                    etotalGrand += subs.line_total_grand;
-                                    etotalVat = etotalVat + subs.line_total_vat;
+                                    subitemDetails.line_total_vat = MyRounder.Round(subitemDetails.line_total_grand - (subitemDetails.line_total_sub - subitemDetails.line_total_discount));
+                                    subitems.Add(subitemDetails);
+                                    etotalSub = etotalSub + subitemDetails.line_total_sub;
+                                    etotalDiscount = etotalDiscount + subitemDetails.line_total_discount;
+                                    etotalGrand += subitemDetails.line_total_grand;
+                                    etotalVat = etotalVat + subitemDetails.line_total_vat;
                                 }
                             }
 
-                            foreach (var subar in subss)
+                            foreach (var subitem in subitems)
                             {
-                                orderdaDetails.Add(subar);
+                                orderdaDetails.Add(subitem);
                             }
                         }
 
@@ -365,12 +359,12 @@ namespace LansaTec.Views.MainPage.Buttons
             // On success the cart rows sent and the category rows of the same key are deleted, and
             // the shared order state is reset to the logged-in customer's defaults before going to
             // the suggestion page.
-            if (apiresponse.ResponseCode.Equals("1"))
+            if (apiresponse.ResponseCode.Equals(Constants.ApiResponseSuccess))
             {
                 using (var conn = new SQLiteConnection(App.FilePath))
                 {
-                    foreach (var it in sentcart)
-                        conn.Delete(it);
+                    foreach (var cartRow in sentcart)
+                        conn.Delete(cartRow);
                     foreach (var c in conn.Table<Db_Categories>().ToList())
                         if (c.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                             conn.Delete(c);
@@ -398,8 +392,8 @@ namespace LansaTec.Views.MainPage.Buttons
                 // Builds a new invoice code from the table text, the customer code and the current
                 // date-time with slashes, spaces, colons and the letters P, M and A removed. The
                 // result depends on the device culture's date format.
-                var currentd = Regex.Replace(Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
-                var invoicetemp = tablenumber.Text + LogInManager.Customer.CustomerCode365 + currentd;
+                var suffix = Regex.Replace(Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
+                var invoicetemp = tablenumber.Text + LogInManager.Customer.CustomerCode365 + suffix;
                 // CreateOrder is started without being awaited, so this method returns while the
                 // new order is still being created.
                 CreateOrder(invoicetemp);
@@ -407,19 +401,19 @@ namespace LansaTec.Views.MainPage.Buttons
             else if (apiresponse.ResponseCode.Equals("362") && apiresponse.ResponseMsg.Contains("line_total_vat_percentage"))
             {
                 this.ShowProgressBar(true, true, "Sending Order now");
-                foreach (var List_invoice in orderdaDetails) {
+                foreach (var invoiceLine in orderdaDetails) {
                     // Retry path for when the back office rejects the VAT percentage. Every line's
                     // percentage is divided by 10000, for example 19 becomes 0.0019, and the same
                     // lines are sent again once.
-                    List_invoice.line_total_vat_percentage = List_invoice.line_total_vat_percentage / 10000;
+                    invoiceLine.line_total_vat_percentage = invoiceLine.line_total_vat_percentage / 10000;
                 }
-                ApiResponse apis = await UserTools.AddToOrder(CountItemsSqlite.InvoiceCode,CountItemsSqlite.ID, orderdaDetails.ToArray());
-                if (apis.ResponseCode.Equals("1"))
+                ApiResponse retryResponse = await UserTools.AddToOrder(CountItemsSqlite.InvoiceCode,CountItemsSqlite.ID, orderdaDetails.ToArray());
+                if (retryResponse.ResponseCode.Equals(Constants.ApiResponseSuccess))
                 {
                     using (var conn = new SQLiteConnection(App.FilePath))
                     {
-                        foreach (var it in sentcart)
-                            conn.Delete(it);
+                        foreach (var cartRow in sentcart)
+                            conn.Delete(cartRow);
                         foreach (var c in conn.Table<Db_Categories>().ToList())
                             if (c.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                                 conn.Delete(c);
@@ -441,11 +435,11 @@ namespace LansaTec.Views.MainPage.Buttons
                         return;
                     }
                 }
-                else if (apis.ResponseCode.Equals("313"))
+                else if (retryResponse.ResponseCode.Equals("313"))
                 {
                     this.ShowProgressBar(true, true, "Sending Order now");
-                    var currentd = Regex.Replace(Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
-                    var invoicetemp = tablenumber.Text + LogInManager.Customer.CustomerCode365 + currentd;
+                    var suffix = Regex.Replace(Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
+                    var invoicetemp = tablenumber.Text + LogInManager.Customer.CustomerCode365 + suffix;
                     CreateOrder(invoicetemp);
                 }
                 else
@@ -454,7 +448,7 @@ namespace LansaTec.Views.MainPage.Buttons
                     this.ShowProgressBar(false);
                     // Shown without awaiting. Checkout is re-enabled first so the waiter can
                     // resend.
-                    DisplayAlert(apis.ResponseCode, apis.ResponseMsg, "OK");
+                    DisplayAlert(retryResponse.ResponseCode, retryResponse.ResponseMsg, "OK");
                 }
             }
             else
@@ -477,7 +471,7 @@ namespace LansaTec.Views.MainPage.Buttons
 
             var itemCode = ((Db_Items)senderButton.BindingContext).ItemCode;
             ApiResponse response = await UserTools.Getsubitems(itemCode);
-            if (response.ResponseCode.Equals("1"))
+            if (response.ResponseCode.Equals(Constants.ApiResponseSuccess))
             {
                 var recipelist = response.ResponseDataSet.Sub_Items_Group;
                 // A successful reply with no sub-item group shows nothing. Only the progress bar

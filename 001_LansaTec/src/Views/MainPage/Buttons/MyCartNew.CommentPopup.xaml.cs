@@ -22,7 +22,7 @@ namespace LansaTec.Views.MainPage.Buttons
         /// and flips whether its extras are shown, then saves and redraws. Only the first matching
         /// row is changed.
         /// </summary>
-        private async void RemoveCart(object sender, EventArgs e)
+        private async void ToggleIngredients(object sender, EventArgs e)
 		{
 
             var selected = (Db_Items)((View)sender).BindingContext;
@@ -31,50 +31,50 @@ namespace LansaTec.Views.MainPage.Buttons
             {
             db.CreateTable<Db_Cart>();
             var Cart = db.Table<Db_Cart>().ToList();
-            foreach (Db_Cart c in Cart)
+            foreach (Db_Cart cartRow in Cart)
             {
-                var dd = await PostGetListCarts(c);
+                var cartItem = await PostGetListCarts(cartRow);
                 // A row matches only when item id, comment and whether it has extras are all the
                 // same as the tapped line; two lines of one item with different comments stay
                 // apart.
-                if (dd.Id == selected.Id && dd.ShowComment == selected.ShowComment && dd.HasModifiers == selected.HasModifiers)
+                if (cartItem.Id == selected.Id && cartItem.ShowComment == selected.ShowComment && cartItem.HasModifiers == selected.HasModifiers)
                 {
-                    // q1 stays true unless an extra in the stored row has no equal code among the
+                    // matches stays true unless an extra in the stored row has no equal code among the
                     // tapped line's extras. Rows without extras match on the check above alone.
-                    var q1 = true;
-                    var q2 = false;
-                    if (dd.HasModifiers)
+                    var matches = true;
+                    var found = false;
+                    if (cartItem.HasModifiers)
                     {
-                        // When the extra counts differ, the code comparison is skipped and q1
+                        // When the extra counts differ, the code comparison is skipped and matches
                         // stays true.
-                        if (dd.DbselectedModifiers.Count == selected.DbselectedModifiers.Count)
+                        if (cartItem.DbselectedModifiers.Count == selected.DbselectedModifiers.Count)
                         {
-                            foreach (var n in dd.DbselectedModifiers)
+                            foreach (var storedModifier in cartItem.DbselectedModifiers)
                             {
-                                foreach (var dd1 in selected.DbselectedModifiers)
+                                foreach (var selectedModifier in selected.DbselectedModifiers)
                                 {
-                                    if (n.modifier_code_365.Equals(dd1.modifier_code_365))
+                                    if (storedModifier.modifier_code_365.Equals(selectedModifier.modifier_code_365))
                                     {
-                                        q2 = true;
+                                        found = true;
                                         break;
                                     }
                                     else
                                     {
-                                        q2 = false;
+                                        found = false;
                                     }
                                 }
-                                if (!q2)
+                                if (!found)
                                 {
-                                    q1 = false;
+                                    matches = false;
                                     break;
                                 }
                                 // Reset so the next stored extra must find its own match.
-                                q2 = false;
+                                found = false;
                             }
                         }
 
                     }
-                    if (q1)
+                    if (matches)
                     {
 
                         // Both flags are flipped together so one is always the inverse of the
@@ -82,20 +82,20 @@ namespace LansaTec.Views.MainPage.Buttons
                         selected.DontHideIngredients = !selected.DontHideIngredients;
                         selected.HideIngredients = !selected.HideIngredients;
 
-                        dd.DontHideIngredients = selected.DontHideIngredients;
-                        dd.HideIngredients = selected.HideIngredients;
-                        if (dd.HideIngredients)
+                        cartItem.DontHideIngredients = selected.DontHideIngredients;
+                        cartItem.HideIngredients = selected.HideIngredients;
+                        if (cartItem.HideIngredients)
                         {
-                            dd.BorderColor = Color.FromHex("#FF6A2B");
+                            cartItem.BorderColor = Color.FromHex("#FF6A2B");
 
                         }
                         else
                         {
-                            dd.BorderColor = Color.FromHex("#FF6A2B");
+                            cartItem.BorderColor = Color.FromHex("#FF6A2B");
                         }
                         // Only Id and the JSON are set on the row written back, so the whole
                         // stored item is replaced by the changed copy.
-                        var update = new Db_Cart() { Id = dd.Id, Saved_Items_and_Toppings = JsonConvert.SerializeObject(dd) };
+                        var update = new Db_Cart() { Id = cartItem.Id, Saved_Items_and_Toppings = JsonConvert.SerializeObject(cartItem) };
                         db.Update(update);
                         Display();
 
