@@ -488,8 +488,8 @@ namespace LansaTec.Views
                     }
                 }
 
-                // This source and the one above are replaced at line 807 in the same call, so only
-                // the last assignment before the await remains visible.
+                // This source and the one above are replaced by listcate below in the same call, so
+                // only the last assignment before the await remains visible.
                 ListViewCategories.FlowItemsSource = listcategories2;
                 var checkifhasitems = false;
                 // listcate is sorted by badge count, highest first, and decides which tile leads.

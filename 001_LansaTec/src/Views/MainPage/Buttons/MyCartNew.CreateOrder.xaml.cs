@@ -232,7 +232,7 @@ namespace LansaTec.Views.MainPage.Buttons
                                 ListModifierDetails.Add(modifierDetails);
 
                                 // Extras and ingredients are added to the header totals as they
-                                // are built. The dish's own amounts are added last, on line 355.
+                                // are built. The dish's own amounts are added after them.
                                 etotalSub += modifierDetails.line_total_sub;
                                 etotalDiscount += modifierDetails.line_total_discount;
                                 etotalGrand += modifierDetails.line_total_grand;
