@@ -39,7 +39,7 @@ namespace LansaTec.ViewModels
                 foreach (var car in savedCarts)
                 {
 
-                    var _Db_Item = await PostGetListCarts(car);
+                    var _Db_Item = await ReadCartItem(car);
                     // The owner key is company name, customer code and selected station joined
                     // with no separator. Rows for other owners are skipped, not deleted.
                     if (_Db_Item.UserCode.Equals(Helpers.SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
@@ -63,8 +63,8 @@ namespace LansaTec.ViewModels
                 Scart = Cart;
             }
         }
-        public static async Task<Db_Items> PostGetListCarts(Db_Cart jsonData) { return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData.Id); }
-        private static async Task<Db_Items> orderResponse<T>(string response, int forId) where T : Db_Items, new()
+        public static async Task<Db_Items> ReadCartItem(Db_Cart jsonData) { return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData.Id); }
+        private static async Task<Db_Items> ParseCartItem<T>(string response, int forId) where T : Db_Items, new()
         {
             var dbitems = Newtonsoft.Json.JsonConvert.DeserializeObject<Db_Items>(response);
 

@@ -336,16 +336,16 @@ namespace LansaTec.Views
 
 
 
-        async Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        async Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
         }
 
 
         /// <summary>
         /// The type parameter is not used; the text is always deserialised as Db_Items.
         /// </summary>
-        static async Task<Db_Items> orderResponse<T>(string response, Db_Cart forId) where T : Db_Items, new()
+        static async Task<Db_Items> ParseCartItem<T>(string response, Db_Cart forId) where T : Db_Items, new()
         {
             return JsonConvert.DeserializeObject<Db_Items>(response);
         }

@@ -431,7 +431,7 @@ count=0;
                     {
                         // Awaited once per cart row for every item, so the number of calls is the
                         // item count times the cart row count.
-                        Db_Items dataitem = await PostGetListCarts(data1);
+                        Db_Items dataitem = await ReadCartItem(data1);
                         // Quantities of all matching rows are added up, so an item placed in
                         // several rows shows the total.
                         if (dataitem.UserCode.Equals(SaveDepData.CompanyName+LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && dataitem.ItemCode.Equals(it.Code))
@@ -746,7 +746,7 @@ count=0;
                     it.Selectedcount = 0;
                     foreach (Db_Cart data1 in data)
                     {
-                        Db_Items dataitem = await PostGetListCarts(data1);
+                        Db_Items dataitem = await ReadCartItem(data1);
                         if (dataitem.UserCode.Equals(SaveDepData.CompanyName+LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && dataitem.ItemCode.Equals(it.Code))
                         {
                             it.showitemcount = true;

@@ -671,7 +671,7 @@ namespace LansaTec.Views
                     itemcat.Selectedcount = 0;
                     foreach (var jsonData in list)
                     {
-                        var orderResponse = await PostGetListCarts(jsonData);
+                        var orderResponse = await ReadCartItem(jsonData);
                         if (orderResponse.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation) && orderResponse.ItemCode.Equals(itemcat.Code))
                         {
                             itemcat.showitemcount = true;
@@ -1011,16 +1011,16 @@ namespace LansaTec.Views
             }
         }
         
-        private async Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        private async Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings,jsonData);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings,jsonData);
 
         }
 
         /// <summary>
         /// The cart JSON is always deserialized as Db_Items. forId is not read.
         /// </summary>
-        private static async Task<Db_Items> orderResponse<T>(string response, Db_Cart forId)
+        private static async Task<Db_Items> ParseCartItem<T>(string response, Db_Cart forId)
             where T : Db_Items, new()
         {
             return JsonConvert.DeserializeObject<Db_Items>(response);

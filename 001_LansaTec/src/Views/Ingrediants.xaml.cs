@@ -657,7 +657,7 @@ namespace LansaTec.Views
                 foreach (Db_Cart item in db2.Table<Db_Cart>().ToList())
                 {
                     exists = false;
-                    var c = await PostGetListCarts(item);
+                    var c = await ReadCartItem(item);
 
                     if (c.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                     {
@@ -1027,16 +1027,16 @@ namespace LansaTec.Views
 
 
 
-        private async Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        private async Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData.Id);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData.Id);
         }
 
         /// <summary>
         /// The row Id is assigned from the SQLite row rather than the JSON, and it is copied to
         /// each modifier's Item_Id when the line has modifiers.
         /// </summary>
-        private static async Task<Db_Items> orderResponse<T>(string response, int forId) where T : Db_Items, new()
+        private static async Task<Db_Items> ParseCartItem<T>(string response, int forId) where T : Db_Items, new()
         {
             var result = JsonConvert.DeserializeObject<Db_Items>(response);
 

@@ -876,7 +876,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                 var savedCarts = conn.Table<Db_Cart>().ToList();
                 foreach (var cart in savedCarts)
                 {
-                    var cartItem = await PostGetListCarts(cart);
+                    var cartItem = await ReadCartItem(cart);
                     if (cartItem.UserCode.Equals(SaveDepData.CompanyName + LogInManager.Customer.CustomerCode365 + SettingsViewModel.Selectedstation))
                     {
                         mycount = mycount + cartItem.Quantity;
@@ -886,12 +886,12 @@ namespace LansaTec.Views.LoginSignupForgotPass
             }
         }
 
-        private async Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        private async Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
         }
 
-        private static async Task<Db_Items> orderResponse<T>(
+        private static async Task<Db_Items> ParseCartItem<T>(
               string response, Db_Cart forId) where T : Db_Items, new()
         {
             return JsonConvert.DeserializeObject<Db_Items>(response);

@@ -66,7 +66,7 @@ namespace LansaTec.Views.Popup
                     {
                         // Each cart row stores its item as JSON, so every row is deserialized
                         // again for every item: 10 items and 5 cart rows mean 50 deserializations.
-                        Db_Items items = await PostGetListCarts(order);
+                        Db_Items items = await ReadCartItem(order);
 
                         if (items.ItemCode.Equals(saveditem.Code))
                         {
@@ -219,15 +219,15 @@ namespace LansaTec.Views.Popup
            
         }
 
-        private async System.Threading.Tasks.Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        private async System.Threading.Tasks.Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
         }
 
         /// <summary>
         /// T is not used; the result is always deserialized as Db_Items, and forId is ignored.
         /// </summary>
-        private static async System.Threading.Tasks.Task<Db_Items> orderResponse<T>(string response, Db_Cart forId) where T : Db_Items, new()
+        private static async System.Threading.Tasks.Task<Db_Items> ParseCartItem<T>(string response, Db_Cart forId) where T : Db_Items, new()
         {
             return JsonConvert.DeserializeObject<Db_Items>(response);
         }

@@ -527,7 +527,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 var cartRows = conn.Table<Db_Cart>().ToList();
                 foreach (var cartRow in cartRows)
                 {
-                    Db_Items dbItem = await PostGetListCarts(cartRow);
+                    Db_Items dbItem = await ReadCartItem(cartRow);
                     // Cart rows merge only when the name and the comment are equal. With
                     // modifiers, the counts must also match and every stored modifier name must
                     // appear on the new item. Without modifiers, both sides must have none.
@@ -649,16 +649,16 @@ namespace LansaTec.Views.MainPage.Buttons
             }
         }
         
-        private async Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        private async Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData.Id);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData.Id);
         }
 
         /// <summary>
         /// This rebuilds a cart item from the JSON stored in the row. The row's Id is applied to
         /// the item and to each of its modifiers, so that later updates target the right row.
         /// </summary>
-        static async Task<Db_Items> orderResponse<T>(String response, int forId) where T : Db_Items, new()
+        static async Task<Db_Items> ParseCartItem<T>(String response, int forId) where T : Db_Items, new()
         {
             Db_Items item = JsonConvert.DeserializeObject<Db_Items>(response);
             item.Id = forId;

@@ -47,7 +47,7 @@ namespace LansaTec.Views.MainPage.Buttons
 
                 foreach (var cartRow in cart)
                 {
-                    var item = await CArtViewModel.PostGetListCarts(cartRow);
+                    var item = await CArtViewModel.ReadCartItem(cartRow);
                     // Only cart rows whose UserCode equals company name + customer code + selected
                     // station are turned into order lines. Other rows are skipped here, and only
                     // the rows sent are deleted after a successful send.

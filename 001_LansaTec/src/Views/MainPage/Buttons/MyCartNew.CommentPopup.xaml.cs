@@ -33,7 +33,7 @@ namespace LansaTec.Views.MainPage.Buttons
             var Cart = db.Table<Db_Cart>().ToList();
             foreach (Db_Cart cartRow in Cart)
             {
-                var cartItem = await PostGetListCarts(cartRow);
+                var cartItem = await ReadCartItem(cartRow);
                 // A row matches only when item id, comment and whether it has extras are all the
                 // same as the tapped line; two lines of one item with different comments stay
                 // apart.

@@ -40,7 +40,7 @@ namespace LansaTec.Views.MainPage.Buttons
 
                 foreach (var cartRow in listedcart)
                 {
-                    Db_Items item =  await CArtViewModel.PostGetListCarts(cartRow);
+                    Db_Items item =  await CArtViewModel.ReadCartItem(cartRow);
 
                     // Only cart rows whose UserCode equals company name + customer code + selected
                     // station are sent. Other rows are skipped, add nothing to the totals and take

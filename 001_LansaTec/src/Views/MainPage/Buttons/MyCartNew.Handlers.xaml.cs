@@ -36,7 +36,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 {
                     // Each stored row holds the item as JSON. It is deserialized on every pass, so
                     // a row whose JSON does not parse as Db_Items stops the whole handler.
-                    Db_Items Cart_Data = await PostGetListCarts(data);
+                    Db_Items Cart_Data = await ReadCartItem(data);
                     // A cart line is identified by Id plus the comment flag plus the modifier
                     // flag. Two rows with the same Id but different flags are treated as different
                     // lines.
@@ -191,7 +191,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 List<Db_Cart> tablecarts = conn.Table<Db_Cart>().ToList();
                 foreach (Db_Cart data in tablecarts)
                 {
-                    Db_Items Cart_Data = await PostGetListCarts(data);
+                    Db_Items Cart_Data = await ReadCartItem(data);
                     if (Cart_Data.Id == ItemInfo.Id && Cart_Data.ShowComment == ItemInfo.ShowComment &&
                     Cart_Data.HasModifiers == ItemInfo.HasModifiers)
                     {
@@ -322,7 +322,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 List<Db_Cart> tablecarts = conn.Table<Db_Cart>().ToList();
                 foreach (Db_Cart data in tablecarts)
                 {
-                    Db_Items Cart_Data = await PostGetListCarts(data);
+                    Db_Items Cart_Data = await ReadCartItem(data);
                     if (Cart_Data.Id == ItemInfo.Id && Cart_Data.ShowComment == ItemInfo.ShowComment &&
                     Cart_Data.HasModifiers == ItemInfo.HasModifiers)
                     {
@@ -426,14 +426,14 @@ namespace LansaTec.Views.MainPage.Buttons
             }
             return;
         }
-        async Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        async Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
         }
         /// <summary>
         /// The type parameter T and forId are not used. The JSON is always read as Db_Items.
         /// </summary>
-        static async Task<Db_Items> orderResponse<T>(string response, Db_Cart forId) where T : Db_Items, new()
+        static async Task<Db_Items> ParseCartItem<T>(string response, Db_Cart forId) where T : Db_Items, new()
         {
             return JsonConvert.DeserializeObject<Db_Items>(response);
         }

@@ -399,7 +399,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 Total.Text = "0";
                     foreach (Db_Cart cart in GetCard)
                     {
-                        var temp = await PostGetListCarts(cart);
+                        var temp = await ReadCartItem(cart);
                         // Cart rows from every user and station share one table. Only rows whose
                         // UserCode is company, customer code and station joined together belong to
                         // this screen.
@@ -492,7 +492,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 List<Db_Cart> GetCard = conn.Table<Db_Cart>().ToList();
                 foreach (Db_Cart cart in GetCard)
                 {
-                    var temp = await PostGetListCarts(cart);
+                    var temp = await ReadCartItem(cart);
                     // Only the first cart row whose item Id matches is changed. If several
                     // modifiers share a name, only the first match is removed.
                     if (temp.Id == ModifierInfo.Item_Id)

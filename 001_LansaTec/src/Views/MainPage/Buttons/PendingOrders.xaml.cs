@@ -420,7 +420,7 @@ namespace LansaTec.Views.MainPage.Buttons
                 var result = conn.Table<Db_Cart>().ToList();
                 foreach (var items in result)
                 {
-                    var dbItem = await PostGetListCarts(items);
+                    var dbItem = await ReadCartItem(items);
                     // A cart row can only merge with the item when both the item name and the
                     // comment text are equal.
                     if (dbItem.ItemName.Equals(item.ItemName) && String.Equals(dbItem.Comments, item.Comments))
@@ -548,7 +548,7 @@ namespace LansaTec.Views.MainPage.Buttons
         /// Rebuilds a cart item from the stored JSON and gives it the SQLite row Id. Its modifiers
         /// get the same Id as Item_Id so they point back to that row.
         /// </summary>
-        static async Task<Db_Items> orderResponse<T>(string response, int forId) where T : Db_Items, new()
+        static async Task<Db_Items> ParseCartItem<T>(string response, int forId) where T : Db_Items, new()
         {
             Db_Items item = new Db_Items();
             item = JsonConvert.DeserializeObject<Db_Items> (response);
@@ -593,9 +593,9 @@ namespace LansaTec.Views.MainPage.Buttons
             }
         }
 
-        async Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        async Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await orderResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData.Id);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData.Id);
         }
 
         void TapGestureRecognizer_Tapped(System.Object sender, System.EventArgs e)

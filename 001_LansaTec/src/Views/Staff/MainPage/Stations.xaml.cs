@@ -1024,7 +1024,7 @@ namespace LansaTec.Views.Staff.MainPage
                 {
                     // Each row's saved JSON is turned into a Db_Items. A row whose JSON gives null
                     // would throw on UserCode below.
-                    Db_Items fullOrderResponse = await this.PostGetListCarts(result);
+                    Db_Items fullOrderResponse = await this.ReadCartItem(result);
                     // A cart line counts only when its UserCode equals company name, logged-in
                     // customer code and selected station joined with nothing between them.
                     // Example: "Acme" + "C01" + "ST2" gives "AcmeC01ST2". Changing how any part is
@@ -1040,12 +1040,12 @@ namespace LansaTec.Views.Staff.MainPage
 
         }
 
-        private async System.Threading.Tasks.Task<Db_Items> PostGetListCarts(Db_Cart jsonData)
+        private async System.Threading.Tasks.Task<Db_Items> ReadCartItem(Db_Cart jsonData)
         {
-            return await StationsOrdersResponse<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
+            return await ParseCartItem<Db_Items>(jsonData.Saved_Items_and_Toppings, jsonData);
         }
 
-        private static async System.Threading.Tasks.Task<Db_Items> StationsOrdersResponse<T>(string response, Db_Cart forId) where T : Db_Items, new()
+        private static async System.Threading.Tasks.Task<Db_Items> ParseCartItem<T>(string response, Db_Cart forId) where T : Db_Items, new()
         {
             // The method is marked async but does no awaiting, and the type parameter T is unused.
             // It always deserializes to Db_Items.
