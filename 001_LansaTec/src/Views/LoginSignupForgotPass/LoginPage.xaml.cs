@@ -651,7 +651,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
 
             if (tokenRes.ResponseCode != Constants.ApiResponseSuccess)
             {
-                if (tokenRes.ResponseCode == "305")
+                if (tokenRes.ResponseCode == Constants.ApiResponse305)
                 {
                     DisplayAlert("", "The store of the  app  doesnt exist in the selected database", "OK");
                     await this.ShowProgressBar(false);
@@ -659,7 +659,7 @@ namespace LansaTec.Views.LoginSignupForgotPass
                     return;
                 }
 
-                if (tokenRes.ResponseCode == "319")
+                if (tokenRes.ResponseCode == Constants.ApiResponse319)
                 {
                     if (!await this.ShowAlertWithResponse("Active Connection on another device", "", "Continue", AppStrings.Cancel))
                     {

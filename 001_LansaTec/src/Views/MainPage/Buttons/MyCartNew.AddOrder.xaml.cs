@@ -386,7 +386,7 @@ namespace LansaTec.Views.MainPage.Buttons
                     return;
                 }
             }
-            else if (apiresponse.ResponseCode.Equals("313"))
+            else if (apiresponse.ResponseCode.Equals(Constants.ApiResponse313))
             {
                 this.ShowProgressBar(true, true, "Sending Order now");
                 // Builds a new invoice code from the table text, the customer code and the current
@@ -435,7 +435,7 @@ namespace LansaTec.Views.MainPage.Buttons
                         return;
                     }
                 }
-                else if (retryResponse.ResponseCode.Equals("313"))
+                else if (retryResponse.ResponseCode.Equals(Constants.ApiResponse313))
                 {
                     this.ShowProgressBar(true, true, "Sending Order now");
                     var suffix = Regex.Replace(Convert.ToString(DateTime.Now), @"[/ :  P M A]", string.Empty);
