@@ -105,7 +105,7 @@ namespace LansaTec.Views
                 }
             };
                
-            // NAMAE
+            // NAME
             var LabelCategory = new MyLabel
             {
                 StyleId = "LabelCategory",
