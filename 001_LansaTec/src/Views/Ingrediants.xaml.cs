@@ -668,21 +668,21 @@ namespace LansaTec.Views
                                 if (c.DbselectedModifiers.Count == saved_Items.DbselectedModifiers.Count)
                                 {
                                     exists = true;
-                                    bool yes = false;
+                                    bool modifierFound = false;
 
                                     foreach (var item2 in c.DbselectedModifiers)
                                     {
-                                        yes = false;
+                                        modifierFound = false;
                                         foreach (var item3 in saved_Items.DbselectedModifiers)
                                         {
                                             if (item2.modifier_name.Equals(item3.modifier_name))
                                             {
-                                                yes = true;
+                                                modifierFound = true;
                                                 break;
                                             }
                                         }
 
-                                        if (!yes)
+                                        if (!modifierFound)
                                         {
                                             exists = false;
                                             break;

@@ -207,10 +207,10 @@ namespace LansaTec.Views.LoginSignupForgotPass
 
                     foreach (var cat in all)
                     {
-                        var ci = allsubcategories.FindAll(x => x.item_category_parent_code_365.Equals(cat.item_category_code_365));
-                        if (ci.Count > 0)
+                        var children = allsubcategories.FindAll(x => x.item_category_parent_code_365.Equals(cat.item_category_code_365));
+                        if (children.Count > 0)
                         {
-                            cat.item_count = ci.Count;
+                            cat.item_count = children.Count;
                         }
                     }
                     all.RemoveAll((c) => { return c.item_count == 0; });
